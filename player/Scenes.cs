@@ -1,0 +1,48 @@
+// The scene table: for each scene, the root objects that the game's code finds by name or tag,
+// carrying their components, controller first. Nothing for layout or art: every Inspector reference
+// left unset is a blank placeholder that the host makes when the object wakes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+public static class Scenes
+{
+    // Scene 0 is the boot scene: the game never loads it by name.
+    public const string BootScene = "boot";
+
+    static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
+    {
+        [BootScene] = () =>
+        {
+            var launcher = Root("MAIN_launcher").AddComponent<MAIN_launcher>();
+            launcher.sponsor_logo = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                launcher.sponsor_logo[i] = new GameObject("sponsor_logo" + i);
+                launcher.sponsor_logo[i].SetActive(false);
+            }
+        },
+    };
+
+    public static GameObject Root(string name, string tag = "Untagged")
+    {
+        return new GameObject(name) { tag = tag };
+    }
+
+    public static bool Build(string scene)
+    {
+        if (!table.TryGetValue(scene, out var build)) return false;
+        build();
+        return true;
+    }
+
+    // A fresh start of the player on a data folder: the host is reset and the boot scene loads.
+    public static void Boot(string dataPath)
+    {
+        EngineHost.Reset();
+        Application.dataPath = Path.GetFullPath(dataPath);
+        EngineHost.sceneBuilder = Build;
+        EngineHost.StartScene(BootScene);
+    }
+}

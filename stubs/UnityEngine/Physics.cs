@@ -1,0 +1,224 @@
+// Stand-in for the engine's physics, written from what the game calls: a simple physics in which a
+// Rigidbody's forces and velocity move it each fixed step and every collider is a sphere around its
+// object (a SphereCollider's radius, else half the object's largest scale) for trigger enter, stay
+// and exit, collision enter with one contact point, Physics.Raycast and OverlapSphere.
+// Joints and character controllers are plain.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+
+        internal Vector3 center { get { return transform.position; } }
+
+        internal virtual float worldRadius
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))) * 0.5f;
+            }
+        }
+
+        internal Rigidbody body
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    var rb = t.gameObject.GetComponent<Rigidbody>();
+                    if (rb != null) return rb;
+                }
+                return null;
+            }
+        }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public float radius = 0.5f;
+
+        internal override float worldRadius
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            }
+        }
+    }
+
+    public class BoxCollider : Collider { }
+
+    public class MeshCollider : Collider
+    {
+        public bool convex;
+        public Mesh sharedMesh;
+    }
+
+    public class CharacterController : Collider
+    {
+        public bool isGrounded { get { return false; } }
+        public void Move(Vector3 motion) { transform.position += motion; }
+    }
+
+    public class Joint : Component { public Rigidbody connectedBody; }
+    public class CharacterJoint : Joint { }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity, centerOfMass;
+        public float mass = 1f;
+        public float maxAngularVelocity = 7f;
+        public bool isKinematic, freezeRotation;
+        public bool detectCollisions = true;
+
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            velocity += Change(force, mode);
+        }
+
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode)
+        {
+            if (isKinematic || freezeRotation) return;
+            angularVelocity += Change(transform.rotation * torque, mode);
+            if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
+        }
+
+        Vector3 Change(Vector3 v, ForceMode mode)
+        {
+            switch (mode)
+            {
+                case ForceMode.Force: return v * (Time.FrameStep / mass);
+                case ForceMode.Acceleration: return v * Time.FrameStep;
+                case ForceMode.Impulse: return v / mass;
+                default: return v;
+            }
+        }
+
+        internal void Step(float dt)
+        {
+            if (isKinematic) return;
+            transform.position += velocity * dt;
+            if (!freezeRotation && angularVelocity != Vector3.zero)
+                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity.normalized) * transform.rotation;
+        }
+    }
+
+    public class Collision
+    {
+        public GameObject gameObject { get; internal set; }
+        public ContactPoint[] contacts { get; internal set; }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; internal set; }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Collider collider { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    public static class Physics
+    {
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        static List<Collider> Live()
+        {
+            return EngineHost.FindComponents(typeof(Collider)).Cast<Collider>()
+                .Where(c => c.enabled && (c.body == null || c.body.detectCollisions)).ToList();
+        }
+
+        internal static void Reset() { touching = new HashSet<(Collider, Collider)>(); }
+
+        internal static void Step(float dt)
+        {
+            foreach (Rigidbody rb in EngineHost.FindComponents(typeof(Rigidbody)).Cast<Rigidbody>().ToList()) rb.Step(dt);
+            var colliders = Live();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    Rigidbody ba = a.body, bb = b.body;
+                    if ((ba == null && bb == null) || ba == bb) continue;
+                    if (Vector3.Distance(a.center, b.center) > a.worldRadius + b.worldRadius) continue;
+                    now.Add((a, b));
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (!touching.Contains((a, b)))
+                    {
+                        if (trigger) { Send(a, "OnTriggerEnter", b); Send(b, "OnTriggerEnter", a); }
+                        else { Send(a, "OnCollisionEnter", Hit(b, a)); Send(b, "OnCollisionEnter", Hit(a, b)); }
+                    }
+                    else if (trigger) { Send(a, "OnTriggerStay", b); Send(b, "OnTriggerStay", a); }
+                }
+            foreach (var pair in touching)
+                if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger))
+                {
+                    if (pair.Item1) Send(pair.Item1, "OnTriggerExit", pair.Item2);
+                    if (pair.Item2) Send(pair.Item2, "OnTriggerExit", pair.Item1);
+                }
+            touching = now;
+        }
+
+        static Collision Hit(Collider other, Collider self)
+        {
+            Vector3 d = (self.center - other.center).normalized;
+            var contact = new ContactPoint { point = other.center + d * other.worldRadius };
+            return new Collision { gameObject = other.gameObject, contacts = new[] { contact } };
+        }
+
+        static void Send(Collider to, string message, object arg)
+        {
+            if (!to || !to.gameObject.activeInHierarchy) return;
+            EngineHost.CallMessage(to.gameObject, message, arg);
+            Rigidbody rb = to.body;
+            if (rb != null && rb.gameObject != to.gameObject) EngineHost.CallMessage(rb.gameObject, message, arg);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, -1); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, -1); }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            Vector3 dir = direction.normalized;
+            float best = float.MaxValue;
+            foreach (var c in Live())
+            {
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Vector3 oc = origin - c.center;
+                float r = c.worldRadius, bq = Vector3.Dot(oc, dir), cq = Vector3.Dot(oc, oc) - r * r;
+                if (cq <= 0f) continue;
+                float disc = bq * bq - cq;
+                if (disc < 0f) continue;
+                float t = -bq - (float)Math.Sqrt(disc);
+                if (t < 0f || t > maxDistance || t >= best) continue;
+                best = t;
+                hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = c };
+            }
+            return best < float.MaxValue;
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+        {
+            return Live().Where(c => Vector3.Distance(c.center, position) <= radius + c.worldRadius).ToArray();
+        }
+    }
+}
