@@ -364,6 +364,10 @@ public class GlobalVars
     public static Color GAME_OPTIONS_GRAPHICS_ui_color_3;
     public static Color GAME_OPTIONS_GRAPHICS_ui_color_4;
     public static Color GAME_OPTIONS_GRAPHICS_ui_color_sensors;
+    /// <summary>
+    /// The skybox tint a sector starts with until its light_s line sets one: the neutral mid grey.
+    /// </summary>
+    public static Color float_rgba = new Color(0.5f, 0.5f, 0.5f, 0.5f);
     public static float GAME_OPTIONS_last_dock_cam_distance = 0;
     public static bool GAME_OPTIONS_3D_map = true;
     public static float GAME_OPTIONS_mouseover_delay = 1.5f;
@@ -688,6 +692,10 @@ public class GlobalVars
     /// </summary>
     public static string[] SECTOR_array = new string[100];
 
+    /// <summary>
+    /// Script line ids that station dialogs open at. A COMM call starts at line 1 of its file.
+    /// </summary>
+    public enum STATION_SCRIPT { SS_COMM = 1 }
 
 }
 

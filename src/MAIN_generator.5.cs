@@ -42,6 +42,33 @@ public partial class MAIN_generator : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Jump through a wormhole gate, whose map filename is "generate": the ship lands at the
+    /// gate's exit id in a random other sector that has gates. An unpowered wormhole uses up one
+    /// jump, and the sector is saved again so the count is kept.
+    /// </summary>
+    public void generateWormhole(GameObject wg_gameobject)
+    {
+        if (wg_gameobject.GetComponent<WARPGATE>().WARPGATE_is_wormhole == true)
+        {
+            wg_gameobject.GetComponent<WARPGATE>().WARPGATE_fee -= 1f;
+            MAIN_vars.GetComponent<MAIN_vars>().saveActiveMapData();
+        }
+
+        List<SECTOR_ITEM> wormhole_sectors = new List<SECTOR_ITEM>();
+        foreach (SECTOR_ITEM sec in GlobalDatabase.SECITEMS)
+        {
+            if (sec != null && sec.SECgates > 0 && sec.SECfilename != GlobalVars.PLAYER_sector)
+            {
+                wormhole_sectors.Add(sec);
+            }
+        }
+
+        // Random.Range with ints excludes the maximum, so any listed sector can be picked.
+        SECTOR_ITEM wormhole_exit = wormhole_sectors[UnityEngine.Random.Range(0, wormhole_sectors.Count)];
+        loadMap(wormhole_exit.SECfilename, wg_gameobject.GetComponent<WARPGATE>().WARPGATE_exit_id);
+    }
+
     public void loadSectorEvent(string event_data)
     {
         // Event format is "kind#end playtime#arg#arg"; the event starts only while playtime is

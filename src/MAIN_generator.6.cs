@@ -6,13 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using System;
 
-public class MAIN_generator : MonoBehaviour {
-
-	public GameObject UI_logo;
-	public GameObject UI_CANVAS;
-	public Transform MAP_objects;
-
-	public GameObject MAIN_missions;
+public partial class MAIN_generator : MonoBehaviour {
 
 	public string nameGenerator(string nametype){
 

@@ -47,6 +47,9 @@ public class MAIN_gui : MonoBehaviour
     public Animation panel_ship_navigation_anime;
     public static GameObject[] UI_PANEL = new GameObject[28];
     public static GameObject[] UI_PANEL_btn = new GameObject[22];
+    // slots of UI_PANEL and GUISFX named by other scripts
+    public enum UI { PANEL_STATION = 6 }
+    public enum GAME_SFX { SFX_GUI1 = 1, SFX_GUI3 = 3, SFX_SCAN_NOTIFY = 13 }
 
     public GameObject panel_ship_stats;
     public bool panel_ship_stats_state;

@@ -22,6 +22,9 @@ public class PANEL_system : MonoBehaviour
 
     public Image gps_btn;
 
+    // GUISFX slot played on button mouse-over
+    enum SFX { FLIP = 2 }
+
     // Start is called before the first frame update
     void Start()
     {

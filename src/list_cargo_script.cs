@@ -387,8 +387,8 @@ public class list_cargo_script : MonoBehaviour {
 				cargo_is_selected = false;
 			}
 		} else if (!cargo_is_dragging){
-			GameObject[] cargo_items = GameObject.FindGameObjectsWithTag("cargo_item");
-			foreach(GameObject item in cargo_items) {
+			GameObject[] cargo_items_all = GameObject.FindGameObjectsWithTag("cargo_item");
+			foreach(GameObject item in cargo_items_all) {
 				item.GetComponent<list_cargo_script>().cargo_is_selected = false;
 				item.GetComponent<list_cargo_script>().CARGO_select.SetActive(false);
 			}

@@ -1,0 +1,438 @@
+using System.IO;
+using System.Threading;
+using System.Globalization;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The main scene's database object. On Awake it copies the inspector-assigned prefabs into
+/// GlobalPrefabs, keeping each prefab at the same index, and loads every MOD database into
+/// GlobalDatabase, so both are filled before any other main scene script's Start reads them.
+/// </summary>
+public class MAIN_database : MonoBehaviour
+{
+    //THIS OBJECT STATIC ACCESS THROUGH OTHER SCRIPTS HERE
+    public static GameObject GO;
+
+    //STATION MATERIALS (index 1 to 6, picked by station faction id in STATION)
+    public List<Material> STATION_TEXTURES = new List<Material>(new Material[7]);
+
+    //PREFABS (same sizes as GlobalPrefabs)
+    public GameObject[] ITEMPF = new GameObject[100];
+    public GameObject[] ITEM_resources = new GameObject[100];
+    public GameObject[] ITEM_shipparts = new GameObject[100];
+    public GameObject[] ITEM_module = new GameObject[101];
+    public GameObject[] ITEM_ammo = new GameObject[100];
+    public GameObject[] FX_explosion = new GameObject[20];
+    public GameObject[] ITEM_props = new GameObject[100];
+    public GameObject[] ITEM_usable = new GameObject[25];
+    public Sprite[] BILLBOARD_ads = new Sprite[200];
+
+    void Awake()
+    {
+        //DEFAULT FOR FLOAT CONVERSIONS
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+
+        GO = this.gameObject;
+
+        loadPrefabs();
+
+        // Items come first: the resource and salvage id lists are read back out of them.
+        loadItemsDatabase();
+        loadResourceLists();
+        loadSkillsDatabase();
+        loadMissionsDatabase();
+        loadEventsDatabase();
+        loadLootDatabase();
+        loadMedalsDatabase();
+        loadManagersDatabase();
+        loadSpecialDatabase();
+        loadProfessionsDatabase();
+        loadRaidersDatabase();
+        loadStructureBuildsDatabase();
+        loadNPCHeads();
+        loadShipTextures();
+    }
+
+    /// <summary>
+    /// Copies each inspector array into the GlobalPrefabs array of the same name, index for index.
+    /// An inspector array longer than its GlobalPrefabs array throws IndexOutOfRangeException.
+    /// </summary>
+    public void loadPrefabs()
+    {
+        int a = -1;
+        foreach (GameObject g in ITEMPF) {
+            a++;
+            GlobalPrefabs.ITEMPF[a] = ITEMPF[a];
+        }
+        a = -1;
+        foreach (GameObject g in ITEM_resources) {
+            a++;
+            GlobalPrefabs.ITEM_resources[a] = ITEM_resources[a];
+        }
+        a = -1;
+        foreach (GameObject g in ITEM_shipparts) {
+            a++;
+            GlobalPrefabs.ITEM_shipparts[a] = ITEM_shipparts[a];
+        }
+        a = -1;
+        foreach (GameObject g in ITEM_module) {
+            a++;
+            GlobalPrefabs.ITEM_module[a] = ITEM_module[a];
+        }
+        a = -1;
+        foreach (GameObject g in ITEM_ammo) {
+            a++;
+            GlobalPrefabs.ITEM_ammo[a] = ITEM_ammo[a];
+        }
+        a = -1;
+        foreach (GameObject g in FX_explosion) {
+            a++;
+            GlobalPrefabs.FX_explosion[a] = FX_explosion[a];
+        }
+        a = -1;
+        foreach (GameObject g in ITEM_props) {
+            a++;
+            GlobalPrefabs.ITEM_props[a] = ITEM_props[a];
+        }
+        a = -1;
+        foreach (GameObject g in ITEM_usable) {
+            a++;
+            GlobalPrefabs.ITEM_usable[a] = ITEM_usable[a];
+        }
+
+        // BILLBOARD picks a random ad below the count, so only the filled slots are counted.
+        a = -1;
+        int ads_count = 0;
+        foreach (Sprite s in BILLBOARD_ads) {
+            a++;
+            GlobalPrefabs.BILLBOARD_ads[a] = BILLBOARD_ads[a];
+            if (BILLBOARD_ads[a] != null) { ads_count++; }
+        }
+        GlobalPrefabs.BILLBOARD_ads_max_count = ads_count;
+    }
+
+    /// <summary>
+    /// ITEM, MODULE and PMODULE rows go into DBITEMS at the slot named by their id, the way
+    /// MOD_item_editor reads the same file. Other lines, like "//" comments, are skipped. The
+    /// save's player_database.txt rows are merged over these later by loadPlayerData.
+    /// </summary>
+    public void loadItemsDatabase()
+    {
+        for (int i = 0; i < GlobalDatabase.DBITEMS.Length; i++) { GlobalDatabase.DBITEMS[i] = null; }
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/items/items_database.txt");
+        foreach (string line in lines)
+        {
+            //FILTER OUT ANY BAD TABS
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "ITEM" || data[0] == "MODULE" || data[0] == "PMODULE")
+            {
+                int id = int.Parse(data[1]);
+                GlobalDatabase.DBITEMS[id] = new DATABASE_ITEM(clean_line, 0, 0, "");
+            }
+        }
+    }
+
+    /// <summary>
+    /// Sorts every Resource item id by its harvest category (value 9): "Salvage" rows, which only
+    /// a salvage beam takes, go to SALVAGE_list, and the mined rows ("Raw Ore", "Raw Energy") go to
+    /// RESOURCE_list. MAIN_event picks from these for its random resource and salvage events.
+    /// </summary>
+    public void loadResourceLists()
+    {
+        GlobalDatabase.RESOURCE_list.Clear();
+        GlobalDatabase.SALVAGE_list.Clear();
+
+        foreach (DATABASE_ITEM item in GlobalDatabase.DBITEMS)
+        {
+            if (item != null && item.DBtype == "Resource")
+            {
+                if (item.DBvalue_9 == "Salvage") {
+                    GlobalDatabase.SALVAGE_list.Add(item.DBid);
+                } else {
+                    GlobalDatabase.RESOURCE_list.Add(item.DBid);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// SKILL rows go into DBSKILLS at the slot named by their id.
+    /// </summary>
+    public void loadSkillsDatabase()
+    {
+        for (int i = 0; i < GlobalDatabase.DBSKILLS.Length; i++) { GlobalDatabase.DBSKILLS[i] = null; }
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/skills/skills_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "SKILL")
+            {
+                int id = int.Parse(data[1]);
+                GlobalDatabase.DBSKILLS[id] = new DATABASE_SKILL(clean_line, 0);
+            }
+        }
+    }
+
+    /// <summary>
+    /// MISSION rows go into DBMISSIONS at the slot named by their id; MAIN_missions reads them back
+    /// by MISSIONid.
+    /// </summary>
+    public void loadMissionsDatabase()
+    {
+        for (int i = 0; i < GlobalDatabase.DBMISSIONS.Length; i++) { GlobalDatabase.DBMISSIONS[i] = null; }
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/missions/missions_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "MISSION")
+            {
+                int id = int.Parse(data[1]);
+                GlobalDatabase.DBMISSIONS[id] = new DATABASE_MISSION(clean_line);
+            }
+        }
+    }
+
+    /// <summary>
+    /// MAIN_event indexes DBEVENTS by event id, so each EVENT row sits at the index equal to its id
+    /// and the gaps between ids are null.
+    /// </summary>
+    public void loadEventsDatabase()
+    {
+        GlobalDatabase.DBEVENTS.Clear();
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/events/events_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "EVENT")
+            {
+                int id = int.Parse(data[1]);
+                while (GlobalDatabase.DBEVENTS.Count <= id) { GlobalDatabase.DBEVENTS.Add(null); }
+                GlobalDatabase.DBEVENTS[id] = new DATABASE_EVENT(clean_line);
+            }
+        }
+    }
+
+    /// <summary>
+    /// dropLootCrate indexes DBLOOT by a rolled crate id from 1 to 30, so each LOOT row sits at the
+    /// index equal to its id.
+    /// </summary>
+    public void loadLootDatabase()
+    {
+        GlobalDatabase.DBLOOT.Clear();
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/loot/loot_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "LOOT")
+            {
+                int id = int.Parse(data[1]);
+                while (GlobalDatabase.DBLOOT.Count <= id) { GlobalDatabase.DBLOOT.Add(null); }
+                GlobalDatabase.DBLOOT[id] = new DATABASE_LOOT(clean_line);
+            }
+        }
+    }
+
+    public void loadMedalsDatabase()
+    {
+        GlobalDatabase.DBMEDALS.Clear();
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/medals/medals_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "MEDAL")
+            {
+                int id = int.Parse(data[1]);
+                while (GlobalDatabase.DBMEDALS.Count <= id) { GlobalDatabase.DBMEDALS.Add(null); }
+                GlobalDatabase.DBMEDALS[id] = new DATABASE_MEDAL(clean_line);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The station services list hands MANAGERid back as SERVICE_id, which indexes DBMANAGERS, so
+    /// each MANAGER row sits at the index equal to its id.
+    /// </summary>
+    public void loadManagersDatabase()
+    {
+        GlobalDatabase.DBMANAGERS.Clear();
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/managers/managers_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "MANAGER")
+            {
+                int id = int.Parse(data[1]);
+                while (GlobalDatabase.DBMANAGERS.Count <= id) { GlobalDatabase.DBMANAGERS.Add(null); }
+                GlobalDatabase.DBMANAGERS[id] = new DATABASE_MANAGER(clean_line);
+            }
+        }
+    }
+
+    /// <summary>
+    /// SPECIAL rows go into DBSPECIAL at the slot named by their id. generateSpecialItem rolls every
+    /// entry in order and the last one that passes wins.
+    /// </summary>
+    public void loadSpecialDatabase()
+    {
+        for (int i = 0; i < GlobalDatabase.DBSPECIAL.Length; i++) { GlobalDatabase.DBSPECIAL[i] = null; }
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/specials/specials_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "SPECIAL")
+            {
+                int id = int.Parse(data[1]);
+                GlobalDatabase.DBSPECIAL[id] = new DATABASE_SPECIAL(clean_line);
+            }
+        }
+    }
+
+    /// <summary>
+    /// PROFESSION rows go into DBPROFESSIONS at the slot named by their id, which is the
+    /// PLAYER_profession_id the new campaign writes. Hidden rows (level requirement below 0) are
+    /// kept; PANEL_pilot skips them itself.
+    /// </summary>
+    public void loadProfessionsDatabase()
+    {
+        for (int i = 0; i < GlobalDatabase.DBPROFESSIONS.Length; i++) { GlobalDatabase.DBPROFESSIONS[i] = null; }
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/professions/professions_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "PROFESSION")
+            {
+                int id = int.Parse(data[1]);
+                GlobalDatabase.DBPROFESSIONS[id] = new DATABASE_PROFESSION(clean_line);
+            }
+        }
+    }
+
+    /// <summary>
+    /// RAIDER;id;ships rows: each entry of the raider table is a comma list of NPC ship filenames,
+    /// stored at the index equal to its id. The table size is handed to the raider spawner, which
+    /// maps the sector level onto it (higher levels pick lower ids).
+    /// </summary>
+    public void loadRaidersDatabase()
+    {
+        GlobalDatabase.DBRAIDERS.Clear();
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/raiders/raiders_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "RAIDER")
+            {
+                int id = int.Parse(data[1]);
+                while (GlobalDatabase.DBRAIDERS.Count <= id) { GlobalDatabase.DBRAIDERS.Add(null); }
+                GlobalDatabase.DBRAIDERS[id] = data[2];
+            }
+        }
+        GlobalVars.WORLD_OPTIONS_max_raider_table = GlobalDatabase.DBRAIDERS.Count;
+    }
+
+    /// <summary>
+    /// BUILD rows are kept whole at the slot named by their id; PANEL_structure splits them itself
+    /// (BUILD;id;name;structure file;parent id;price;materials;build time) and reads a parent by
+    /// its id.
+    /// </summary>
+    public void loadStructureBuildsDatabase()
+    {
+        for (int i = 0; i < GlobalDatabase.DBSTRUCTUREBUILDS.Length; i++) { GlobalDatabase.DBSTRUCTUREBUILDS[i] = null; }
+
+        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/objects/structures_database.txt");
+        foreach (string line in lines)
+        {
+            string clean_line = line.Replace("\t", "");
+            string[] data = clean_line.Split(';');
+            if (data[0] == "BUILD")
+            {
+                int id = int.Parse(data[1]);
+                GlobalDatabase.DBSTRUCTUREBUILDS[id] = clean_line;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Portraits are sorted by their prefix before the first underscore, e.g. "male_03.png", as
+    /// the new campaign does. The all-heads list holds every male and female face; raider
+    /// portraits only go on raider pilots.
+    /// </summary>
+    public void loadNPCHeads()
+    {
+        GlobalDatabase.NPC_male_heads.Clear();
+        GlobalDatabase.NPC_female_heads.Clear();
+        GlobalDatabase.NPC_accessory_heads.Clear();
+        GlobalDatabase.NPC_raider_heads.Clear();
+        GlobalDatabase.NPC_all_heads.Clear();
+
+        string folderpath = Application.dataPath + "/MOD/scripting/npcs/faces/";
+        var info = new DirectoryInfo(folderpath);
+        var fileInfo = info.GetFiles("*.png");
+        foreach (FileInfo file in fileInfo) {
+            string _file = file.Name;
+            string[] _file_std = _file.Split('_');
+            if (_file_std[0] == "male") {
+                GlobalDatabase.NPC_male_heads.Add(_file);
+                GlobalDatabase.NPC_all_heads.Add(_file);
+            }
+            if (_file_std[0] == "female") {
+                GlobalDatabase.NPC_female_heads.Add(_file);
+                GlobalDatabase.NPC_all_heads.Add(_file);
+            }
+            if (_file_std[0] == "accessory") {
+                GlobalDatabase.NPC_accessory_heads.Add(_file);
+            }
+            if (_file_std[0] == "raider") {
+                GlobalDatabase.NPC_raider_heads.Add(_file);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Loads every ship texture PNG the way MAIN_modtools does; a texture and its file name share
+    /// the same index, which SHIP and SHIPYARD_carousel match against the ship's texture names.
+    /// </summary>
+    public void loadShipTextures()
+    {
+        for (int i = 0; i < GlobalDatabase.SHIP_TEXTURES_NAME.Length; i++) { GlobalDatabase.SHIP_TEXTURES_NAME[i] = null; }
+        GlobalDatabase.SHIP_TEXTURES_RAW.Clear();
+
+        string folderpath = Application.dataPath + "/MOD/ship_parts/textures/";
+        var info = new DirectoryInfo(folderpath);
+        var fileInfo = info.GetFiles("*.png");
+
+        int found_texture = 0;
+        foreach (FileInfo file in fileInfo) {
+            string _file = Path.GetFileName(file.Name);
+            GlobalDatabase.SHIP_TEXTURES_NAME[found_texture] = _file;
+
+            byte[] texture_filebyte = File.ReadAllBytes(folderpath + _file);
+            // The 2x2 size is only a placeholder; LoadImage resizes the texture to the decoded
+            // image.
+            Texture2D texture = new Texture2D(2, 2, TextureFormat.ARGB32, false);
+            texture.LoadImage(texture_filebyte);
+            GlobalDatabase.SHIP_TEXTURES_RAW.Add(texture);
+            found_texture += 1;
+        }
+    }
+}
