@@ -23,6 +23,8 @@ public static class Scenes
                 launcher.sponsor_logo[i].SetActive(false);
             }
         },
+        ["title"] = TitleScene.Build,
+        ["main"] = MainScene.Build,
     };
 
     public static GameObject Root(string name, string tag = "Untagged")

@@ -323,7 +323,7 @@ public class GlobalVars
     public static string SANDBOX_pilot_face_image_filename;
 
     // GAME OPTIONS
-    public static int GAME_OPTIONS_platform = 0; // 0=windows, 1=mac, 2=linux
+    public static int GAME_OPTIONS_platform = 0; // OPTION_platform of game_config.txt: 1 Steam, 2 GOG
     public static int GAME_OPTIONS_GRAPHICS_vsync;
     /// <summary>
     /// Bloom brightness defaults to 0.7 while the bloom toggle defaults to false, so the brightness

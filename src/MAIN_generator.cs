@@ -102,6 +102,8 @@ public partial class MAIN_generator : MonoBehaviour
 		// without a scene lookup; it is unset until Start has run.
 		GO = this.gameObject;
 		
+		//LOAD THE PILOT THE TITLE NAMED, ONCE THE OTHER OBJECTS HAVE STARTED
+		Invoke("loadSavedGame", 0.1f);
 	}
 	
 	

@@ -737,6 +737,7 @@ public class MAIN_title : MonoBehaviour
             if(tmp[0] == "OPTION_platform")
             {
                 OPTION_platform = int.Parse(tmp[1]) ;
+                GlobalVars.GAME_OPTIONS_platform = OPTION_platform ;
             }
 
             if(tmp[0] == "OPTION_ui_color_1")

@@ -27,10 +27,15 @@ namespace UnityEngine
         // Builds the root objects of a named scene; false when the table has no such scene.
         public static Func<string, bool> sceneBuilder;
         public static readonly List<string> loadedScenes = new List<string>();
+        // Inspector references to objects of the scene being built: a field links to the object
+        // named as the field, or as this table names it for the field.
+        public static readonly Dictionary<string, string> sceneLinks = new Dictionary<string, string>();
+        static List<GameObject> built = new List<GameObject>();
         public static int frameCount;
 
         public static Assembly engineAssembly { get { return typeof(EngineHost).Assembly; } }
         internal static bool IsGameType(Type t) { return t.Assembly != engineAssembly; }
+        internal static bool IsPhysics(Type t) { return typeof(Collider).IsAssignableFrom(t) || typeof(Rigidbody).IsAssignableFrom(t) || typeof(Joint).IsAssignableFrom(t); }
 
         // Clears every object, timer and record, as a fresh start of the player.
         public static void Reset()
@@ -62,16 +67,29 @@ namespace UnityEngine
             loadedScenes.Add(name);
             Debug.Log("Loading scene: " + name);
             int first = objects.Count;
+            sceneLinks.Clear();
             building = true;
             bool known;
             try { known = sceneBuilder != null && sceneBuilder(name); }
             finally { building = false; }
             if (!known) Debug.LogError("Scene '" + name + "' couldn't be loaded because it is not in the scene table");
-            var built = objects.Skip(first).Where(g => !g.destroyed).ToList();
+            built = objects.Skip(first).Where(g => !g.destroyed).ToList();
             foreach (var go in built)
                 foreach (var c in go.components.ToList()) FillPlaceholders(c);
-            foreach (var go in built)
+            var waking = built;
+            built = new List<GameObject>();
+            foreach (var go in waking)
                 if (go.activeInHierarchy) Wake(go);
+        }
+
+        static Object SceneLink(Type type, string field)
+        {
+            string name = sceneLinks.TryGetValue(field, out var n) ? n : field;
+            GameObject go = built.FirstOrDefault(g => g.name == name);
+            if (go == null) return null;
+            if (type == typeof(GameObject)) return go;
+            if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
+            return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
         }
 
         internal static void LoadScene(string name, AsyncOperation operation)
@@ -480,7 +498,7 @@ namespace UnityEngine
                         Type ft = f.FieldType;
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
-                            if (f.GetValue(c) == null) f.SetValue(c, Placeholder(ft, f.Name));
+                            if (f.GetValue(c) == null) f.SetValue(c, SceneLink(ft, f.Name) ?? Placeholder(ft, f.Name));
                         }
                         else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(c) is Array a)
                         {

@@ -112,8 +112,9 @@ namespace UnityEngine
         {
             foreach (var c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            // A placeholder stands in for a prefab: it holds whatever game script is asked of it.
-            if (placeholder && !(type.Namespace ?? "").StartsWith("UnityEngine") && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            // A placeholder stands in for a prefab: it holds whatever script, art or layout part is
+            // asked of it, though no physics part.
+            if (placeholder && !EngineHost.IsPhysics(type) && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                 return AddComponent(type);
             return null;
         }
