@@ -24,7 +24,10 @@ public static class Scenes
             }
         },
         ["title"] = TitleScene.Build,
+        ["new_campaign"] = NewCampaignScene.Build,
+        ["new_sandbox"] = NewSandboxScene.Build,
         ["main"] = MainScene.Build,
+        ["modtools"] = ModtoolsScene.Build,
     };
 
     public static GameObject Root(string name, string tag = "Untagged")

@@ -22,10 +22,9 @@ public class GlobalDatabase
 
     // --- galaxy tables, refilled by loadGalaxyStations and loadGalaxyMap
     /// <summary>
-    /// Sectors are stored by sector id, so ids must be 0 to 99, the same range as
-    /// GlobalVars.SECTOR_array.
+    /// Sectors are stored by sector id, so ids must be 0 to 999, the range createGalaxyMap walks.
     /// </summary>
-    public static SECTOR_ITEM[] SECITEMS = new SECTOR_ITEM[100];
+    public static SECTOR_ITEM[] SECITEMS = new SECTOR_ITEM[1000];
     public static STATION_ITEM[] STAITEMS = new STATION_ITEM[1000];
 
     // --- lists

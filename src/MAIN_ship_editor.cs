@@ -233,8 +233,7 @@ public class MAIN_ship_editor : MonoBehaviour
 			string time24 = System.DateTime.Now.ToString("hhmm");
 			string time24b = System.DateTime.Now.ToString("MMdd");
 			string default_filename = "ship_data_(" + time24b + time24 + ")";
-			// This writes the default into new_ship_name, not clone_ship_filename.
-			new_ship_name.text = default_filename;
+			clone_ship_filename.text = default_filename;
 		}
 	}
 

@@ -1577,14 +1577,14 @@ public class MAIN_structure_editor : MonoBehaviour
             {
                 STRUCTURE_power_drain = data[2];
             }
-            // The raider and law flags use the keys "power_is_raider" and "power_is_law", and must
-            // match the keys saveDataPanel writes. bool.Parse only accepts "True" or "False", in
-            // any case.
-            if (data[0] == "STRUCTURE" && data[1] == "power_is_raider")
+            // The raider and law flags use the keys "is_raider" and "is_law" that STRUCTURE reads,
+            // and must match the keys saveDataPanel writes. bool.Parse only accepts "True" or
+            // "False", in any case.
+            if (data[0] == "STRUCTURE" && data[1] == "is_raider")
             {
                 STRUCTURE_is_raider = bool.Parse(data[2]);
             }
-            if (data[0] == "STRUCTURE" && data[1] == "power_is_law")
+            if (data[0] == "STRUCTURE" && data[1] == "is_law")
             {
                 STRUCTURE_is_law = bool.Parse(data[2]);
             }
@@ -1828,11 +1828,11 @@ public class MAIN_structure_editor : MonoBehaviour
             {
                 outputfile += data[0] + ";" + data[1] + ";" + STRUCTURE_power_drain + "\r\n";
             }
-            else if (data[0] == "STRUCTURE" && data[1] == "power_is_raider")
+            else if (data[0] == "STRUCTURE" && data[1] == "is_raider")
             {
                 outputfile += data[0] + ";" + data[1] + ";" + STRUCTURE_is_raider.ToString() + "\r\n";
             }
-            else if (data[0] == "STRUCTURE" && data[1] == "power_is_law")
+            else if (data[0] == "STRUCTURE" && data[1] == "is_law")
             {
                 outputfile += data[0] + ";" + data[1] + ";" + STRUCTURE_is_law.ToString() + "\r\n";
             }

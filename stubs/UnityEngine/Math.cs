@@ -227,7 +227,7 @@ namespace UnityEngine
             d %= 360.0;
             if (d < 0) d += 360.0;
             float f = (float)d;
-            return f >= 360f ? 0f : f;
+            return f >= 360f || f == 0f ? 0f : f; // never -0, as the engine's angles
         }
 
         static Quaternion Normalized(Quaternion q)

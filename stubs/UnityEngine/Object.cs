@@ -28,7 +28,14 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object[] FindObjectsOfType(Type type) { return EngineHost.FindComponents(type).ToArray(); }
+        // The array is of the type asked, as the engine's, so "as GameObject[]" holds; GameObjects are found too.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = type == typeof(GameObject) ? EngineHost.SceneObjects().Where(g => g.activeInHierarchy).ToList<Object>() : EngineHost.FindComponents(type).ToList<Object>();
+            var array = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(array);
+            return array;
+        }
         public static T[] FindObjectsOfType<T>() where T : Object { return EngineHost.FindComponents(typeof(T)).Cast<T>().ToArray(); }
 
         static bool Dead(Object o) { return (object)o == null || o.destroyed; }
