@@ -1,7 +1,8 @@
 // The new-sandbox scene: MAIN_new_sandbox (it finds MAIN_title, kept from the title, by name). The
-// settings sliders carry the range and start value their Inspector gives them: "name min max value"
-// for each SLIDER_<name>. The pilot sliders get theirs from the code, and every other Inspector
-// reference is a placeholder.
+// settings sliders carry a range and start value as their Inspector would, "name min max value" for
+// each SLIDER_<name>: the ranges fit the label arrays each value indexes, the start values are the
+// main scene's defaults (MAIN_generator.loadPlayerOptions). The pilot sliders get theirs from the code,
+// and every other Inspector reference is a placeholder.
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;

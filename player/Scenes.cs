@@ -48,6 +48,7 @@ public static class Scenes
         EngineHost.Reset();
         Application.dataPath = Path.GetFullPath(dataPath);
         EngineHost.sceneBuilder = Build;
+        Prefabs.Register();
         EngineHost.StartScene(BootScene);
     }
 }

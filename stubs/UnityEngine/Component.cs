@@ -100,6 +100,8 @@ namespace UnityEngine
         {
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
+            // A placeholder that scene objects are put under stands in for an object of the scene.
+            if (newParent != null && newParent.gameObject.isAsset && !gameObject.isAsset) EngineHost.MoveIntoScene(newParent.gameObject);
             var before = EngineHost.ActiveState(gameObject);
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
@@ -192,8 +194,16 @@ namespace UnityEngine
             Transform t = this;
             foreach (string part in path.Split('/'))
             {
-                t = t.children.FirstOrDefault(c => c.gameObject.name == part && !c.destroyed);
-                if (t == null) return null;
+                Transform found = t.children.FirstOrDefault(c => c.gameObject.name == part && !c.destroyed);
+                // A placeholder stands in for a prefab: it holds whatever child is asked of it.
+                if (found == null && t.gameObject.placeholder)
+                {
+                    var child = new GameObject(part, t.gameObject.isAsset) { placeholder = true };
+                    child.transform.SetParentQuiet(t);
+                    found = child.transform;
+                }
+                if (found == null) return null;
+                t = found;
             }
             return t;
         }

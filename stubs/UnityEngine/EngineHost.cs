@@ -27,6 +27,8 @@ namespace UnityEngine
         // Builds the root objects of a named scene; false when the table has no such scene.
         public static Func<string, bool> sceneBuilder;
         public static readonly List<string> loadedScenes = new List<string>();
+        // What a prefab's Inspector holds for a script that a placeholder gains: set by the start.
+        public static readonly Dictionary<Type, Action<Component>> prefabSetup = new Dictionary<Type, Action<Component>>();
         // Inspector references to objects of the scene being built: a field links to the object
         // named as the field, or as this table names it for the field.
         public static readonly Dictionary<string, string> sceneLinks = new Dictionary<string, string>();
@@ -49,6 +51,16 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) { objects.Add(go); }
+
+        internal static void MoveIntoScene(GameObject placeholder)
+        {
+            Transform top = placeholder.transform;
+            while (top.parent != null && top.parent.gameObject.isAsset) top = top.parent;
+            var moved = new List<(GameObject, bool)>();
+            Collect(top.gameObject, moved);
+            foreach (var (go, _) in moved) { go.isAsset = false; Register(go); }
+            ActiveChanged(top.gameObject, moved.Select(m => (m.Item1, false)).ToList());
+        }
         internal static List<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToList(); }
 
         internal static List<Component> FindComponents(Type type)
@@ -85,7 +97,7 @@ namespace UnityEngine
         static Object SceneLink(Type type, string field)
         {
             string name = sceneLinks.TryGetValue(field, out var n) ? n : field;
-            GameObject go = built.FirstOrDefault(g => g.name == name);
+            GameObject go = built.FirstOrDefault(g => g.name == name) ?? built.FirstOrDefault(g => string.Equals(g.name, name, StringComparison.OrdinalIgnoreCase));
             if (go == null) return null;
             if (type == typeof(GameObject)) return go;
             if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
@@ -496,6 +508,13 @@ namespace UnityEngine
                     {
                         if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                         Type ft = f.FieldType;
+                        // What the Inspector serializes is never null: an empty text, array or list.
+                        if (f.GetValue(c) == null && Copyable(ft, true) && !typeof(Object).IsAssignableFrom(ft))
+                        {
+                            if (ft == typeof(string)) f.SetValue(c, "");
+                            else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                            else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        }
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
                             if (f.GetValue(c) == null) f.SetValue(c, SceneLink(ft, f.Name) ?? Placeholder(ft, f.Name));

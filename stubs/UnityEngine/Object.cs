@@ -108,7 +108,11 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type);
             c.Attach(this);
             components.Add(c);
-            if (placeholder) EngineHost.FillPlaceholders(c);
+            if (placeholder)
+            {
+                if (EngineHost.prefabSetup.TryGetValue(type, out var setup)) setup(c);
+                EngineHost.FillPlaceholders(c);
+            }
             EngineHost.ComponentAdded(c);
             return c;
         }

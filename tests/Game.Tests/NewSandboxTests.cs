@@ -18,14 +18,6 @@ public class NewSandboxTests
         return GameObject.Find("MAIN_new_sandbox").GetComponent<MAIN_new_sandbox>();
     }
 
-    static readonly (string method, int settings)[] groups =
-    {
-        ("updatePilotOptions", 6), ("updateGalaxyOptions", 6), ("updateResourceOptions", 7), ("updateEconomyOptions", 9),
-        ("updateMissionsOptions", 8), ("updateNpcsOptions", 8), ("updateMercOptions", 7), ("updateRaidersOptions", 5),
-        ("updateStationsOptions", 10), ("updateShipOptions", 8), ("updateEventsOptions", 8), ("updateExtrasOptions", 6),
-        ("updateSkyboxOptions", 4), ("updateWarpgateOptions", 6),
-    };
-
     [Fact]
     public void Sandbox_setup_opens_with_the_game_modes_station_types_portraits_factions_professions_and_entertainment()
     {
@@ -50,12 +42,14 @@ public class NewSandboxTests
     {
         var sandbox = Sandbox(TestData.Copy());
         var settings = typeof(MAIN_new_sandbox).GetFields().Where(f => f.FieldType == typeof(Slider)).ToArray();
+        var groups = typeof(MAIN_new_sandbox).GetMethods().Where(m => m.Name.StartsWith("update") && m.Name.EndsWith("Options")).ToArray();
+        Assert.Equal(14, groups.Length);
         foreach (string way in new[] { "up", "down" })
         {
-            foreach (var (method, count) in groups)
-                for (int n = 1; n <= count; n++)
+            foreach (var group in groups)
+                for (int n = 1; n <= 10; n++)
                     for (int press = 0; press < 1000; press++)
-                        typeof(MAIN_new_sandbox).GetMethod(method).Invoke(sandbox, new object[] { n + "_" + way });
+                        group.Invoke(sandbox, new object[] { n + "_" + way });
             foreach (var field in settings)
             {
                 var slider = (Slider)field.GetValue(sandbox);
@@ -77,7 +71,15 @@ public class NewSandboxTests
         string data = TestData.Copy(), save = data + "/MOD/saves/nova/";
         var sandbox = Sandbox(data);
         for (int press = 0; press < 50; press++) sandbox.updateGalaxyOptions("1_down");
+        Directory.CreateDirectory(data + "/MOD/saves/vega"); // a taken name is refused
+        sandbox.VALUE_pilot_name.text = "vega";
+        sandbox.updatePilotOptions("");
+        sandbox.generateNewGalaxy();
+        EngineHost.RunSeconds(1f);
+        Assert.Equal("ERROR: Duplicate pilot name.", sandbox.error_pilot_name.text);
+        Assert.Empty(Directory.GetFileSystemEntries(data + "/MOD/saves/vega"));
         sandbox.VALUE_pilot_name.text = "nova";
+        sandbox.updatePilotOptions("");
         sandbox.generateNewGalaxy();
         for (int i = 0; i < 5000 && EngineHost.loadedScenes.Last() != "main"; i++)
         {
@@ -113,15 +115,22 @@ public class NewSandboxTests
                 Assert.Contains(gate[2], sectors);
                 Assert.Contains(File.ReadAllLines(save + "sectors/" + gate[2]), l => l.StartsWith("WARPGATE;" + gate[3] + ";" + sector + ";" + gate[1] + ";"));
             }
-        Assert.True(gates >= 4);
+        Assert.Equal(4, gates); // each sector but the root links back to its parent
         string start = File.ReadAllText(save + "stations/sector_0_station_0.txt");
         foreach (string block in new[] { "<MARKET>", "<SKILLS>", "<HANGAR>", "<MERC>", "<ENTERTAINMENT>", "<OFFICE>", "<STORAGE>", "SERVICES;admin;True" })
             Assert.Contains(block, start);
 
-        // The main scene's loaders read the generated galaxy back.
+        // The main scene's loaders read the galaxy back (called here, before the scene's own load).
+        EngineHost.RunFrame();
         GlobalVars.GAME_savegame_folder = "nova";
-        GameObject.Find("MAIN_generator").GetComponent<MAIN_generator>().loadGalaxyStations();
+        var generator = GameObject.Find("MAIN_generator").GetComponent<MAIN_generator>();
+        generator.MAIN_title = GameObject.Find("MAIN_title"); // as loadSavedGame sets it
+        generator.loadPlayerOptions();
+        generator.loadGalaxyStations();
+        generator.loadGalaxyMap();
+        Assert.Equal(3, GlobalVars.SANDBOX_galaxy_number_of_sectors);
         Assert.Equal(stations.Length - 1, GlobalVars.GAME_total_stations);
-        Assert.Equal("Mining", GlobalDatabase.STAITEMS[0].STATIONtype);
+        Assert.Equal(sectors, GlobalDatabase.SECITEMS.Take(3).Select(s => s.SECfilename));
+        Assert.Equal(gates, GlobalDatabase.SECITEMS.Take(3).Sum(s => s.SECgates));
     }
 }
