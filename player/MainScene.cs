@@ -32,11 +32,12 @@ static class MainScene
         db.ITEMPF[9] = Prefabs.Make("pulse_scanner", "Untagged", typeof(PULSE_SCANNER), typeof(SphereCollider));
         db.ITEMPF[9].GetComponent<SphereCollider>().isTrigger = true;
         db.ITEMPF[10] = Prefabs.Make("STATION", "STATION", typeof(STATION), typeof(BoxCollider));
-        db.ITEMPF[11] = Prefabs.Make("STRUCTURE", "STRUCTURE", typeof(STRUCTURE), typeof(BoxCollider));
+        db.ITEMPF[11] = Prefabs.Make("STRUCTURE", "STRUCTURE", typeof(STRUCTURE), typeof(MeshCollider), typeof(MeshFilter), typeof(MeshRenderer));
         var resource = Prefabs.Make("RESOURCE", "RESOURCE", typeof(RESOURCE), typeof(Rigidbody), typeof(SphereCollider));
         for (int i = 0; i < db.ITEM_resources.Length; i++) db.ITEM_resources[i] = resource;
         for (int i = 0; i < Prefabs.modules.Length; i++) db.ITEM_module[i] = Prefabs.Make("module_" + i, "Untagged", Prefabs.modules[i]);
-        Add("MAIN_generator", typeof(MAIN_generator));
+        // The galaxy map's sector prefab is found again by its tag.
+        Add("MAIN_generator", typeof(MAIN_generator)).GetComponent<MAIN_generator>().GALAXY_MAP_prefab = Prefabs.Make("GALAXY_SECTOR", "GALAXY_SECTOR", typeof(MAP_sector));
         Add("MAIN_gui", typeof(MAIN_gui)).GetComponent<MAIN_gui>().GUISFX = new AudioClip[26];
         Add("MAIN_vars", typeof(MAIN_vars));
         var cam = Add("MAIN_camera", typeof(MAIN_camera), typeof(Camera), typeof(DynamicFogAndMist.DynamicFog));

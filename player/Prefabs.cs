@@ -24,7 +24,18 @@ static class Prefabs
             s.SHIP_fx = new GameObject[4];
             s.formation_broad = s.formation_delta = s.formation_wall = s.formation_capital = new Vector3[20];
         },
-        [typeof(STRUCTURE)] = c => { var s = (STRUCTURE)c; s.STRUCTURE_materials = new Material[3]; s.STRUCTURE_models = new GameObject[12]; },
+        [typeof(STRUCTURE)] = c =>
+        {
+            var s = (STRUCTURE)c;
+            s.STRUCTURE_materials = new Material[3];
+            s.STRUCTURE_models = new GameObject[12];
+            // The models are the structure's children, merged into its own mesh.
+            for (int i = 0; i < 12; i++)
+            {
+                s.STRUCTURE_models[i] = Make("structure_model_" + i, "Untagged", typeof(MeshFilter));
+                s.STRUCTURE_models[i].transform.SetParent(c.transform);
+            }
+        },
         [typeof(DRONE)] = c => { var s = (DRONE)c; s.DRONE_materials = new Material[2]; s.DRONE_fx = new GameObject[4]; },
         [typeof(STATION_INTERIOR)] = c => ((STATION_INTERIOR)c).STATION_structures = new GameObject[10],
         [typeof(meshCombineTurrets)] = c => ((meshCombineTurrets)c).TURRET_material = new Material[2],

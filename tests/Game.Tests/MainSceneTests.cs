@@ -1,0 +1,47 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MainSceneTests
+{
+    static string[] Lines(string data, string file, string kind)
+    {
+        return File.ReadAllLines(data + "/MOD/saves/Nova/sectors/" + file).Where(l => l.StartsWith(kind + ";")).ToArray();
+    }
+
+    [Fact]
+    public void A_new_campaign_save_opens_into_its_sector_with_the_objects_of_the_sector_file()
+    {
+        string data = MainGame.Load();
+
+        Assert.Equal("sector_0.txt", GlobalVars.PLAYER_sector);
+        Assert.Equal("/MOD/saves/Nova/ships/ship_data_(excavation_escort_1_startship).txt", MainGame.Ship.SHIP_fullpath_filename);
+        var station = Lines(data, "sector_0.txt", "STATION").Single().Split(';');
+        Assert.Equal(station[1], GameObject.FindGameObjectsWithTag("STATION").Single().GetComponent<STATION>().STATION_filename);
+        var gate = GameObject.FindGameObjectsWithTag("WARPGATE").Single().GetComponent<WARPGATE>();
+        Assert.Equal(("sector_1.txt", 1), (gate.WARPGATE_map_filename, gate.WARPGATE_exit_id));
+        Assert.Equal(Lines(data, "sector_0.txt", "NPC_SHIP").Length, GameObject.FindGameObjectsWithTag("NPC_SHIP").Length);
+        Assert.Equal(Lines(data, "sector_0.txt", "CRATE").Length, GameObject.FindGameObjectsWithTag("CRATE").Length);
+        Assert.Contains(GameObject.FindGameObjectsWithTag("RESOURCE"), r => r.GetComponent<RESOURCE>().RESOURCE_value == 500f);
+        // The galaxy map holds every sector of the save.
+        Assert.Equal(Directory.GetFiles(data + "/MOD/saves/Nova/sectors").Length, Object.FindObjectsOfType<MAP_sector>().Length);
+        Assert.Empty(Debug.exceptions);
+    }
+
+    [Fact]
+    public void The_gate_button_warps_to_the_next_sector_and_a_wormhole_to_another_sector_with_gates()
+    {
+        MainGame.Load();
+        MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").Single());
+        Assert.Equal("sector_1.txt", GlobalVars.PLAYER_sector);
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("WARPGATE").Length);
+
+        MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").First(g => g.GetComponent<WARPGATE>().WARPGATE_map_filename == "sector_2.txt"));
+        Assert.Equal("sector_2.txt", GlobalVars.PLAYER_sector);
+
+        MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").First(g => g.GetComponent<WARPGATE>().WARPGATE_type == "Wormhole"));
+        Assert.Contains(GlobalVars.PLAYER_sector, new[] { "sector_0.txt", "sector_1.txt" });
+        Assert.Empty(Debug.exceptions);
+    }
+}
