@@ -36,6 +36,8 @@ static class MainScene
         var resource = Prefabs.Make("RESOURCE", "RESOURCE", typeof(RESOURCE), typeof(Rigidbody), typeof(SphereCollider));
         for (int i = 0; i < db.ITEM_resources.Length; i++) db.ITEM_resources[i] = resource;
         for (int i = 0; i < Prefabs.modules.Length; i++) db.ITEM_module[i] = Prefabs.Make("module_" + i, "Untagged", Prefabs.modules[i]);
+        // Every passive module uses model 100.
+        db.ITEM_module[100] = Prefabs.Make("module_100", "Untagged", typeof(script_module_passive));
         // The galaxy map's sector prefab is found again by its tag.
         Add("MAIN_generator", typeof(MAIN_generator)).GetComponent<MAIN_generator>().GALAXY_MAP_prefab = Prefabs.Make("GALAXY_SECTOR", "GALAXY_SECTOR", typeof(MAP_sector));
         Add("MAIN_gui", typeof(MAIN_gui)).GetComponent<MAIN_gui>().GUISFX = new AudioClip[26];

@@ -497,7 +497,18 @@ namespace UnityEngine
 
         // An Inspector reference still unset when a scene object wakes is a blank placeholder named
         // after the field: a GameObject placeholder stands in for a prefab.
-        internal static void FillPlaceholders(Component c)
+        // A script a placeholder gains is set up as its prefab's Inspector holds it: the arrays the
+        // setup sizes get placeholders in their slots; the slots of an initializer's array stay empty.
+        internal static void SetUpPrefabPart(Component c)
+        {
+            var arrays = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.FieldType.IsArray).ToList();
+            var before = arrays.Select(f => f.GetValue(c)).ToList();
+            if (prefabSetup.TryGetValue(c.GetType(), out var setup)) setup(c);
+            var sized = new HashSet<FieldInfo>(arrays.Where((f, i) => !ReferenceEquals(before[i], f.GetValue(c))));
+            FillPlaceholders(c, sized.Contains);
+        }
+
+        internal static void FillPlaceholders(Component c, Func<FieldInfo, bool> fillSlots = null)
         {
             if (!IsGameType(c.GetType()) || placeholderDepth > 2) return;
             placeholderDepth++;
@@ -519,7 +530,7 @@ namespace UnityEngine
                         {
                             if (f.GetValue(c) == null) f.SetValue(c, SceneLink(ft, f.Name) ?? Placeholder(ft, f.Name));
                         }
-                        else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(c) is Array a)
+                        else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(c) is Array a && (fillSlots == null || fillSlots(f)))
                         {
                             for (int i = 0; i < a.Length; i++)
                                 if (a.GetValue(i) == null) a.SetValue(Placeholder(ft.GetElementType(), f.Name), i);

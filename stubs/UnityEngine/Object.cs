@@ -108,11 +108,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type);
             c.Attach(this);
             components.Add(c);
-            if (placeholder)
-            {
-                if (EngineHost.prefabSetup.TryGetValue(type, out var setup)) setup(c);
-                EngineHost.FillPlaceholders(c);
-            }
+            if (placeholder) EngineHost.SetUpPrefabPart(c);
             EngineHost.ComponentAdded(c);
             return c;
         }
