@@ -9,7 +9,7 @@ static class Prefabs
 {
     static readonly Dictionary<Type, Action<Component>> arrays = new Dictionary<Type, Action<Component>>
     {
-        [typeof(SHIP)] = c => { var s = (SHIP)c; s.SHIP_materials = new Material[1]; s.SHIP_fx = new GameObject[4]; },
+        [typeof(SHIP)] = c => { var s = (SHIP)c; s.SHIP_materials = new Material[2]; s.SHIP_fx = new GameObject[4]; },
         [typeof(STAR)] = c => ((STAR)c).STAR_colors = new Color[5],
         [typeof(STATION)] = c =>
         {
@@ -39,6 +39,11 @@ static class Prefabs
         [typeof(DRONE)] = c => { var s = (DRONE)c; s.DRONE_materials = new Material[2]; s.DRONE_fx = new GameObject[4]; },
         [typeof(STATION_INTERIOR)] = c => ((STATION_INTERIOR)c).STATION_structures = new GameObject[10],
         [typeof(meshCombineTurrets)] = c => ((meshCombineTurrets)c).TURRET_material = new Material[2],
+        [typeof(list_tactical_hud)] = c => ((list_tactical_hud)c).icons = new GameObject[20],
+        [typeof(list_prescan_script)] = c => ((list_prescan_script)c).icons = new Sprite[3],
+        // A galaxy map label's warp-drive box is hidden until its sector is picked.
+        [typeof(list_galaxy_map_item)] = c => { var m = (list_galaxy_map_item)c; m.warp_drive = Make("warp_drive", "Untagged"); m.warp_drive.SetActive(false); },
+        [typeof(list_player_skill_script)] = c => ((list_player_skill_script)c).img_meter = new Sprite[11],
     };
 
     // The module prefabs, by the prefab id the items database gives each module.
@@ -50,25 +55,79 @@ static class Prefabs
         typeof(script_module_tractor), typeof(script_module_scanner),
     };
 
+    // The projectiles, by the projectile id the items database gives (a module's field 11, a
+    // missile's prefab id): the script, and the child that holds the collider if not itself.
+    static readonly (Type script, string collider)[] ammo =
+    {
+        (typeof(script_ammo_a), null), (typeof(script_miner_a), "invisible bullet"), (typeof(script_salvager_a), "invisible bullet"),
+        (typeof(script_missile_a), null), (typeof(script_laser_a), "col"), (typeof(script_beam_a), "invisible bullet"),
+        (typeof(script_torpedo_a), null), (typeof(script_tractor_a), "invisible bullet"),
+    };
+
+    public static void Projectiles(GameObject[] slots)
+    {
+        for (int i = 0; i < ammo.Length; i++)
+        {
+            slots[i] = Make("ammo_" + i, "AMMO", ammo[i].script, typeof(Rigidbody));
+            if (ammo[i].collider == null) slots[i].AddComponent<BoxCollider>();
+            else Make(ammo[i].collider, "AMMO", typeof(BoxCollider)).transform.SetParent(slots[i].transform);
+        }
+    }
+
     public static void Register()
     {
         EngineHost.prefabSetup.Clear();
         foreach (var pair in arrays) EngineHost.prefabSetup[pair.Key] = pair.Value;
-        // Every module but the passive one has one blast effect; a launcher has up to 8 tubes.
+        // Every module but the passive one has one blast effect and its turret parts.
         foreach (var t in modules)
         {
             var fx = t.GetField("blast_fx");
-            if (fx != null) EngineHost.prefabSetup[t] = c => fx.SetValue(c, new ParticleSystem[1]);
+            EngineHost.prefabSetup[t] = c => { fx?.SetValue(c, new ParticleSystem[1]); Turret(c); };
         }
-        EngineHost.prefabSetup[typeof(script_module_launcher)] = c => { var l = (script_module_launcher)c; l.blast_fx = new ParticleSystem[1]; l.launcher_tubes = new GameObject[8]; };
     }
+
+    // A turret's rotator turns on the module and carries the elevator, the barrel, which holds the
+    // muzzle light and the tubes (a launcher has up to 8).
+    static void Turret(Component c)
+    {
+        var t = c.GetType();
+        if (t.GetField("elevator") == null) return;
+        var rotator = Part(c.transform, "rotator");
+        var elevator = Part(rotator, "elevator");
+        t.GetField("rotator").SetValue(c, rotator);
+        t.GetField("elevator").SetValue(c, elevator);
+        t.GetField("light_fx")?.SetValue(c, Part(elevator, "light_fx").gameObject.AddComponent<Light>());
+        foreach (string tube in new[] { "missile_tube", "torpedo_tube" }) t.GetField(tube)?.SetValue(c, Part(elevator, tube));
+        if (c is script_module_launcher l)
+        {
+            l.launcher_tubes = new GameObject[8];
+            for (int i = 0; i < 8; i++) l.launcher_tubes[i] = Part(elevator, "tube_" + i).gameObject;
+        }
+    }
+
+    static Transform Part(Transform parent, string name)
+    {
+        var part = Make(name, "Untagged").transform;
+        part.SetParent(parent);
+        return part;
+    }
+
+    // The runtime references a prefab's Inspector leaves empty: the code tests them against null.
+    static readonly Dictionary<Type, string[]> unset = new Dictionary<Type, string[]>
+    {
+        [typeof(list_module_script)] = new[] { "MODULE_target", "MODULE_target_btn" },
+    };
 
     // A prefab asset: a placeholder holding the scripts and parts named, with the given tag.
     public static GameObject Make(string name, string tag, params Type[] components)
     {
         var go = (GameObject)EngineHost.Placeholder(typeof(GameObject), name);
         go.tag = tag;
-        foreach (var t in components) go.AddComponent(t);
+        foreach (var t in components)
+        {
+            go.AddComponent(t);
+            if (unset.TryGetValue(t, out var fields)) foreach (string f in fields) t.GetField(f).SetValue(go.GetComponent(t), null);
+        }
         return go;
     }
 }

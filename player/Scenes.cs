@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Scenes
@@ -42,10 +44,18 @@ public static class Scenes
         return true;
     }
 
+    static Dictionary<FieldInfo, object> fresh;
+
     // A fresh start of the player on a data folder: the host is reset and the boot scene loads.
     public static void Boot(string dataPath)
     {
         EngineHost.Reset();
+        // The game's static numbers, flags and texts are as a new process has them.
+        fresh ??= typeof(GlobalVars).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string)))
+            .ToDictionary(f => f, f => f.GetValue(null));
+        foreach (var pair in fresh) pair.Key.SetValue(null, pair.Value);
         Application.dataPath = Path.GetFullPath(dataPath);
         EngineHost.sceneBuilder = Build;
         Prefabs.Register();

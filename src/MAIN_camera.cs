@@ -832,7 +832,7 @@ public class MAIN_camera : MonoBehaviour
 	{
 		// Switching is refused while the fader is still visible, during undocking, or when docked
 		// at a structure.
-		if(MAIN_gui.GO.GetComponent<MAIN_gui>().FADER.GetComponent<UnityEngine.UI.Image>().color.a > 0 || this.PANEL_station.GetComponent<PANEL_station>().is_undocking == true || GlobalVars.PLAYER_isdocked_type == "structure")
+		if(MAIN_gui.GO.GetComponent<MAIN_gui>().FADER.color.a > 0 || this.PANEL_station.GetComponent<PANEL_station>().is_undocking == true || GlobalVars.PLAYER_isdocked_type == "structure")
 			return;
 
 		if(GlobalVars.GAME_galaxy_map_on == false)

@@ -249,7 +249,10 @@ public class MAIN_vars : MonoBehaviour
 				list_module_script module = ship.SHIP_active_module_btns[i].GetComponent<list_module_script>();
 				int ammo_id = module.MODULE_preload_ammo_id;
 				if (module.MODULE_loaded_ammo_item != null) { ammo_id = module.MODULE_loaded_ammo_item.DBid; }
-				modules_data += "MODULE;" + i.ToString() + ";" + module.MODULE_item_id.ToString() + ";" + Mathf.RoundToInt(module.MODULE_life).ToString() + ";" + module.MODULE_mobility_range + ";" + ammo_id.ToString() + "\r\n";
+				// The module scripts read the mobility back as elevation/rotation limits and the modifier.
+				string mobility = module.MODULE_mobility_range;
+				if (mobility != "") { mobility += "/" + moduleMobilityModifier(module.MODULE_gameobject, module.MODULE_subclass).ToString(); }
+				modules_data += "MODULE;" + i.ToString() + ";" + module.MODULE_item_id.ToString() + ";" + Mathf.RoundToInt(module.MODULE_life).ToString() + ";" + mobility + ";" + ammo_id.ToString() + "\r\n";
 			}
 		}
 		for (int i = 0; i < ship.SHIP_passive_modules.Length; i++)
@@ -562,9 +565,21 @@ public class MAIN_vars : MonoBehaviour
 		string station_icon = "";
 		string station_interior_seed = "";
 		float station_dockfee = 0f;
+		// The cargo panel offers the station storage where the station has it; the refinery and
+		// fabricator get back what the station kept for them (STORAGE lines tagged REFINERY or
+		// FABRICATOR) and catch up on the playtime since stationSave stamped them running.
+		PANEL_station station_panel = MAIN_gui.GO.GetComponent<MAIN_gui>().panel_station_main.GetComponent<PANEL_station>();
+		PANEL_refinery refinery = MAIN_gui.GO.GetComponent<MAIN_gui>().panel_refinery.GetComponent<PANEL_refinery>();
+		PANEL_fabricator fabricator = MAIN_gui.GO.GetComponent<MAIN_gui>().panel_fabricator.GetComponent<PANEL_fabricator>();
+		station_panel.refinery_dock_time_elapsed = station_panel.fabricator_dock_time_elapsed = 0f;
 		foreach (string line in File.ReadAllLines(GlobalVars.PLAYER_STATION_fullpath_filename))
 		{
 			string[] spot = line.Split(';');
+			if (spot[0] == "SERVICES" && spot[1] == "storage") { MAIN_gui.GO.GetComponent<MAIN_gui>().panel_ship_cargo.GetComponent<PANEL_cargo>().station_has_storage = bool.Parse(spot[2]); }
+			if (spot[0] == "STORAGE" && spot.Length > 4 && spot[4] == "REFINERY") { refinery.grabToRefineryInventory(int.Parse(spot[1]), int.Parse(spot[2])); }
+			if (spot[0] == "STORAGE" && spot.Length > 4 && spot[4] == "FABRICATOR") { fabricator.FABRICATOR_inventory.Add(new DATABASE_ITEM(GlobalDatabase.DBITEMS[int.Parse(spot[1])].DBrawdata, int.Parse(spot[2]), 0f, "")); }
+			if (spot[0] == "STATION" && spot[1] == "refinery_active_time" && float.Parse(spot[2]) > 0f) { station_panel.refinery_dock_time_elapsed = GlobalVars.PLAYER_playtime - float.Parse(spot[2]); }
+			if (spot[0] == "STATION" && spot[1] == "fabricator_active_time" && float.Parse(spot[2]) > 0f) { station_panel.fabricator_dock_time_elapsed = GlobalVars.PLAYER_playtime - float.Parse(spot[2]); }
 			if (spot[0] == "STATION" && spot[1] == "faction") { station_faction = spot[2]; }
 			if (spot[0] == "STATION" && spot[1] == "color") { station_color = spot[2]; }
 			if (spot[0] == "STATION" && spot[1] == "icon") { station_icon = spot[2]; }
@@ -1059,11 +1074,27 @@ public class MAIN_vars : MonoBehaviour
 		return color.r.ToString() + separator + color.g.ToString() + separator + color.b.ToString() + separator + color.a.ToString();
 	}
 
-	// A merc's progress (level, xp, loyalty, morale) lives in its own ship file in the save.
+	// Only these subclasses carry a mobility modifier (the garage sets it); any other is 0.
+	private float moduleMobilityModifier(GameObject module, string subclass)
+	{
+		if (subclass == "GUN") { return module.GetComponent<script_module_gun>().MODULE_mobility_modifer; }
+		if (subclass == "LASER") { return module.GetComponent<script_module_laser>().MODULE_mobility_modifer; }
+		if (subclass == "BEAM") { return module.GetComponent<script_module_beam>().MODULE_mobility_modifer; }
+		if (subclass == "LAUNCHER") { return module.GetComponent<script_module_launcher>().MODULE_mobility_modifer; }
+		if (subclass == "MINER") { return module.GetComponent<script_module_miner>().MODULE_mobility_modifer; }
+		if (subclass == "SALVAGER") { return module.GetComponent<script_module_salvager>().MODULE_mobility_modifer; }
+		if (subclass == "TRACTOR") { return module.GetComponent<script_module_tractor>().MODULE_mobility_modifer; }
+		if (subclass == "TORPEDO") { return module.GetComponent<script_module_torpedo>().MODULE_mobility_modifer; }
+		if (subclass == "ECM") { return module.GetComponent<script_module_ecm>().MODULE_mobility_modifer; }
+		return 0f;
+	}
+
+	// A merc's progress (level, xp, loyalty, morale) lives in its own ship file in the save. A merc
+	// just hired has not read its file yet (its Start sets level 1), so its file is kept as written.
 	private void saveMercShipData(string merc_file, NPC_SHIP merc)
 	{
 		string merc_path = Application.dataPath + merc_file;
-		if (!File.Exists(merc_path)) { return; }
+		if (!File.Exists(merc_path) || merc.SHIP_level == 0) { return; }
 
 		Dictionary<string, string> merc_values = new Dictionary<string, string>();
 		merc_values["SHIP_level"] = merc.SHIP_level.ToString();

@@ -3120,8 +3120,8 @@ public class SHIP : MonoBehaviour
         SHIP_buff_missile_energy_damage = 0.0f;
         SHIP_buff_missile_explosive_damage = 0.0f;
 
-        // hyperwarp
-        SHIP_is_hyperwarp_capable = false;
+        // hyperwarp (a galaxy that allows the warp drive gives it to every ship)
+        SHIP_is_hyperwarp_capable = GlobalVars.SANDBOX_galaxy_allow_warpdrive == 1;
         SHIP_hyperwarp_speed = 0;
         SHIP_armor_addup_bonus = 0;
 

@@ -9,6 +9,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -47,7 +48,7 @@ namespace UnityEngine
             loadedScenes.Clear(); frameCount = 0; Time.time = 0f; Time.timeScale = 1f;
             Debug.lines.Clear(); Debug.exceptions.Clear();
             Application.quitRequested = false; Application.openedURLs.Clear();
-            Input.Reset(); Physics.Reset();
+            Input.Reset(); Physics.Reset(); Random.InitState(0);
         }
 
         internal static void Register(GameObject go) { objects.Add(go); }
@@ -526,9 +527,11 @@ namespace UnityEngine
                             else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                             else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
                         }
+                        // The slots of a serialized text array are empty texts.
+                        if (f.GetValue(c) is string[] texts) for (int i = 0; i < texts.Length; i++) texts[i] ??= "";
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
-                            if (f.GetValue(c) == null) f.SetValue(c, SceneLink(ft, f.Name) ?? Placeholder(ft, f.Name));
+                            if (f.GetValue(c) == null) f.SetValue(c, SceneLink(ft, f.Name) ?? (fillSlots != null && SetByCode(f) ? null : Placeholder(ft, f.Name)));
                         }
                         else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(c) is Array a && (fillSlots == null || fillSlots(f)))
                         {
@@ -538,6 +541,51 @@ namespace UnityEngine
                     }
             }
             finally { placeholderDepth--; }
+        }
+
+        // On a prefab, a reference that the game's code sets itself somewhere is its state, not the
+        // Inspector's, and stays empty.
+        static HashSet<FieldInfo> setByCode;
+        static readonly Dictionary<short, OpCode> opcodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
+            .Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+
+        static bool SetByCode(FieldInfo field)
+        {
+            if (setByCode == null)
+            {
+                setByCode = new HashSet<FieldInfo>();
+                foreach (var t in field.DeclaringType.Assembly.GetTypes())
+                    foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Cast<MethodBase>()
+                        .Concat(t.GetConstructors(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+                        ScanStores(m);
+            }
+            return setByCode.Contains(field);
+        }
+
+        static void ScanStores(MethodBase method)
+        {
+            byte[] il = method.GetMethodBody()?.GetILAsByteArray();
+            if (il == null) return;
+            for (int i = 0; i < il.Length;)
+            {
+                short value = il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i];
+                i += il[i] == 0xFE ? 2 : 1;
+                if (!opcodes.TryGetValue(value, out var op)) return;
+                if (op == OpCodes.Stfld)
+                {
+                    try { setByCode.Add(method.Module.ResolveField(BitConverter.ToInt32(il, i), method.DeclaringType?.GetGenericArguments(), null)); }
+                    catch (ArgumentException) { }
+                }
+                switch (op.OperandType)
+                {
+                    case OperandType.InlineNone: break;
+                    case OperandType.ShortInlineBrTarget: case OperandType.ShortInlineI: case OperandType.ShortInlineVar: i += 1; break;
+                    case OperandType.InlineVar: i += 2; break;
+                    case OperandType.InlineI8: case OperandType.InlineR: i += 8; break;
+                    case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
+                    default: i += 4; break;
+                }
+            }
         }
 
         public static Object Placeholder(Type type, string name)

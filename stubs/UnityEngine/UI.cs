@@ -223,7 +223,13 @@ namespace UnityEngine.UI
     public class CanvasScaler : UIBehaviour
     {
         public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
-        public float scaleFactor { get; set; } = 1f;
+        float m_ScaleFactor = 1f;
+        // In constant pixel size mode the scaler hands its factor to the canvas on its object.
+        public float scaleFactor
+        {
+            get { return m_ScaleFactor; }
+            set { m_ScaleFactor = value; var canvas = GetComponent<Canvas>(); if (canvas != null) canvas.scaleFactor = value; }
+        }
     }
 
     public class GridLayoutGroup : UIBehaviour
