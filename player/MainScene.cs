@@ -32,18 +32,32 @@ static class MainScene
         // The prefabs the loaders instantiate, where the code needs their tag or physics parts.
         var db = Add("MAIN_database", typeof(MAIN_database)).GetComponent<MAIN_database>();
         db.ITEMPF[0] = Prefabs.Make("SHIP", "SHIP", typeof(SHIP), typeof(Rigidbody), typeof(BoxCollider), typeof(MeshRenderer), typeof(MeshFilter));
-        db.ITEMPF[0].GetComponent<SHIP>().list_module_component = Prefabs.Make("list_module_component", "Untagged", typeof(list_module_script));
-        db.ITEMPF[3] = Prefabs.Make("WARPGATE", "WARPGATE", typeof(WARPGATE), typeof(SphereCollider));
+        db.ITEMPF[3] = Prefabs.Make("WARPGATE", "WARPGATE", typeof(WARPGATE), typeof(SphereCollider), typeof(Rigidbody));
         db.ITEMPF[4] = Prefabs.Make("STAR", "STAR", typeof(STAR));
         db.ITEMPF[6] = Prefabs.Make("NPC_SHIP", "NPC_SHIP", typeof(NPC_SHIP), typeof(Rigidbody), typeof(BoxCollider), typeof(MeshRenderer), typeof(MeshFilter));
         db.ITEMPF[7] = Prefabs.Make("CRATE", "CRATE", typeof(CRATE), typeof(Rigidbody), typeof(BoxCollider));
         db.ITEMPF[9] = Prefabs.Make("pulse_scanner", "Untagged", typeof(PULSE_SCANNER), typeof(SphereCollider), typeof(Rigidbody));
         db.ITEMPF[9].GetComponent<SphereCollider>().isTrigger = true;
-        // A kinematic body lets the pulse's trigger meet stations and gates, which have none.
+        // A kinematic body lets the pulse's trigger meet what it sweeps over.
         db.ITEMPF[9].GetComponent<Rigidbody>().isKinematic = true;
-        db.ITEMPF[10] = Prefabs.Make("STATION", "STATION", typeof(STATION), typeof(BoxCollider));
-        db.ITEMPF[11] = Prefabs.Make("STRUCTURE", "STRUCTURE", typeof(STRUCTURE), typeof(MeshCollider), typeof(MeshFilter), typeof(MeshRenderer));
+        db.ITEMPF[10] = Prefabs.Make("STATION", "STATION", typeof(STATION), typeof(BoxCollider), typeof(Rigidbody));
+        db.ITEMPF[11] = Prefabs.Make("STRUCTURE", "STRUCTURE", typeof(STRUCTURE), typeof(MeshCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(Rigidbody));
+        // Gates, stations and structures stand still; a turret aiming at one reads its body's speed.
+        foreach (int i in new[] { 3, 10, 11 }) db.ITEMPF[i].GetComponent<Rigidbody>().isKinematic = true;
+        // A drone flies on its own body and hull, with a trigger sphere for its area effects.
+        db.ITEMPF[2] = Prefabs.Make("DRONE", "DRONE", typeof(DRONE), typeof(Rigidbody), typeof(BoxCollider));
+        var drone = db.ITEMPF[2].GetComponent<DRONE>();
+        drone.DRONE_rigidbody = drone.GetComponent<Rigidbody>();
+        drone.DRONE_collider = drone.GetComponent<BoxCollider>();
+        drone.DRONE_aoe_collider = Prefabs.Make("aoe", "Untagged", typeof(SphereCollider)).GetComponent<SphereCollider>();
+        drone.DRONE_aoe_collider.isTrigger = true;
+        drone.DRONE_aoe_collider.transform.SetParent(drone.transform);
+        // A structure's lockbox part is a crate that opens itself in the transfer panel.
+        db.INTERIOR_structure_parts[3] = Prefabs.Make("structure_part_3", "Untagged", typeof(structure_part_data), typeof(CRATE), typeof(BoxCollider));
+        db.INTERIOR_structure_parts[3].GetComponent<CRATE>().CRATE_model = db.INTERIOR_structure_parts[3];
         var resource = Prefabs.Make("RESOURCE", "RESOURCE", typeof(RESOURCE), typeof(Rigidbody), typeof(SphereCollider));
+        // An asteroid is a tenth of its value across.
+        resource.GetComponent<RESOURCE>().RESOURCE_scale_modifier = 0.1f;
         for (int i = 0; i < db.ITEM_resources.Length; i++) db.ITEM_resources[i] = resource;
         for (int i = 0; i < Prefabs.modules.Length; i++) db.ITEM_module[i] = Prefabs.Make("module_" + i, "Untagged", Prefabs.modules[i]);
         Prefabs.Projectiles(db.ITEM_ammo);
@@ -72,6 +86,16 @@ static class MainScene
         Add("MAIN_scripting", typeof(MAIN_scripting));
         Add("MAIN_event", typeof(MAIN_event));
         Add("MAP_objects");
+        // A structure's interior, shown while docked in it: its parts go in beside the walker,
+        // whose head is the camera lockboxes measure their reach from.
+        var interior = Add("STRUCTURE_INTERIOR");
+        var inside = new GameObject("INTERIOR");
+        inside.transform.SetParent(interior.transform);
+        var walker = new GameObject("FPS");
+        walker.transform.SetParent(inside.transform);
+        new GameObject("cam_head").transform.SetParent(walker.transform);
+        interior.SetActive(false);
+        EngineHost.sceneLinks["STRUCTURE_interior"] = "STRUCTURE_INTERIOR";
 
         Panel("panel_SHIP_TARGETS", typeof(PANEL_targeting), "panel_ship_target");
         // The cargo panel's view of the station storage is where modules and cargo are dropped, found by tag.

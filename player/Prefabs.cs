@@ -3,6 +3,7 @@
 // parts a placeholder does not gain. Nothing for art.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 static class Prefabs
@@ -22,7 +23,12 @@ static class Prefabs
             var s = (NPC_SHIP)c;
             s.SHIP_material = new Material[2];
             s.SHIP_fx = new GameObject[4];
-            s.formation_broad = s.formation_delta = s.formation_wall = s.formation_capital = new Vector3[20];
+            // The fleet's slots (leader's right, up and behind, times the fleet spacing): a line
+            // abreast, a vee, a wall of rows and a ring.
+            s.formation_broad = Slots(i => new Vector3(Side(i), 0, 0));
+            s.formation_delta = Slots(i => new Vector3(Side(i), 0, Math.Abs(Side(i))));
+            s.formation_wall = Slots(i => new Vector3(Side(i % 4), i / 4, 0));
+            s.formation_capital = Slots(i => new Vector3(2 * Mathf.Cos(i * 0.314f), 0, 2 * Mathf.Sin(i * 0.314f)));
         },
         [typeof(STRUCTURE)] = c =>
         {
@@ -45,6 +51,9 @@ static class Prefabs
         [typeof(list_galaxy_map_item)] = c => { var m = (list_galaxy_map_item)c; m.warp_drive = Make("warp_drive", "Untagged"); m.warp_drive.SetActive(false); },
         [typeof(list_player_skill_script)] = c => ((list_player_skill_script)c).img_meter = new Sprite[11],
     };
+
+    static Vector3[] Slots(Func<int, Vector3> slot) { return Enumerable.Range(0, 20).Select(slot).ToArray(); }
+    static float Side(int i) { return (i / 2 + 1) * (i % 2 == 0 ? 1 : -1); }
 
     // The module prefabs, by the prefab id the items database gives each module.
     public static readonly Type[] modules =
@@ -87,7 +96,7 @@ static class Prefabs
     }
 
     // A turret's rotator turns on the module and carries the elevator, the barrel, which holds the
-    // muzzle light and the tubes (a launcher has up to 8).
+    // muzzle light and the tubes (a launcher has up to 8, side by side).
     static void Turret(Component c)
     {
         var t = c.GetType();
@@ -101,7 +110,11 @@ static class Prefabs
         if (c is script_module_launcher l)
         {
             l.launcher_tubes = new GameObject[8];
-            for (int i = 0; i < 8; i++) l.launcher_tubes[i] = Part(elevator, "tube_" + i).gameObject;
+            for (int i = 0; i < 8; i++)
+            {
+                l.launcher_tubes[i] = Part(elevator, "tube_" + i).gameObject;
+                l.launcher_tubes[i].transform.localPosition = new Vector3(1.5f * i - 5.25f, 0, 0);
+            }
         }
     }
 
@@ -112,12 +125,6 @@ static class Prefabs
         return part;
     }
 
-    // The runtime references a prefab's Inspector leaves empty: the code tests them against null.
-    static readonly Dictionary<Type, string[]> unset = new Dictionary<Type, string[]>
-    {
-        [typeof(list_module_script)] = new[] { "MODULE_target", "MODULE_target_btn" },
-    };
-
     // A prefab asset: a placeholder holding the scripts and parts named, with the given tag.
     public static GameObject Make(string name, string tag, params Type[] components)
     {
@@ -126,7 +133,8 @@ static class Prefabs
         foreach (var t in components)
         {
             go.AddComponent(t);
-            if (unset.TryGetValue(t, out var fields)) foreach (string f in fields) t.GetField(f).SetValue(go.GetComponent(t), null);
+            // A module's HUD button is given by the player's ship that fits it; NPC ships and structures give none.
+            if (Array.IndexOf(modules, t) >= 0) t.GetField("MODULE_ui_btn").SetValue(go.GetComponent(t), null);
         }
         return go;
     }

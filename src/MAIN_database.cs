@@ -26,6 +26,7 @@ public class MAIN_database : MonoBehaviour
     public GameObject[] FX_explosion = new GameObject[20];
     public GameObject[] ITEM_props = new GameObject[100];
     public GameObject[] ITEM_usable = new GameObject[25];
+    public GameObject[] INTERIOR_structure_parts = new GameObject[229];
     public Sprite[] BILLBOARD_ads = new Sprite[200];
 
     void Awake()
@@ -99,6 +100,11 @@ public class MAIN_database : MonoBehaviour
         foreach (GameObject g in ITEM_usable) {
             a++;
             GlobalPrefabs.ITEM_usable[a] = ITEM_usable[a];
+        }
+        a = -1;
+        foreach (GameObject g in INTERIOR_structure_parts) {
+            a++;
+            GlobalPrefabs.INTERIOR_structure_parts[a] = INTERIOR_structure_parts[a];
         }
 
         // BILLBOARD picks a random ad below the count, so only the filled slots are counted.

@@ -1899,7 +1899,20 @@ public class MAIN_structure_editor : MonoBehaviour
 
     public void newStructureFile()
     {
-
+        // The editor has no name box: a new structure is named from the date and time, as the
+        // ship editor's default file names are, and gets every key the data panel saves.
+        string NEWFILENAME = "structure_data_(" + System.DateTime.Now.ToString("MMddHHmmss") + ")";
+        string outputfile = "// STRUCTURE DATA\r\n";
+        foreach (string line in new string[] { "id;0", "name;New Structure", "type;Dock", "desc;A new structure.", "class;Platform", "owner;none", "faction;none", "faction_id;0", "material;0", "color;1,1,1,1", "level;1", "model_prefab_id;0",
+            "icon_filename;" + NEWFILENAME + ".png", "filename;" + NEWFILENAME + ".txt", "max_hp;5000", "hp;5000", "effect;none", "effect_range;0", "effect_value;0", "usefee;0", "default_script_file;none", "default_script_id;0", "sector_effect;economy#0",
+            "gen_power;False", "gen_power_rate;0", "power_points;0", "power_points_max;100", "power_drain;0", "is_raider;False", "is_law;False", "is_dockable;True", "btn_undock;True", "cargo_max;500", "upgrade_timer;0",
+            "interior_mat_color;1,1,1,1", "interior_emm_color;0.2,0.2,0.2,1", "interior_win_color;0.5,0.8,1,0.5" })
+        {
+            outputfile += "STRUCTURE;" + line + "\r\n";
+        }
+        outputfile += "<PARTS>\r\n</PARTS>\r\n";
+        System.IO.File.WriteAllText(Application.dataPath + "/MOD/structures/" + NEWFILENAME + ".txt", outputfile);
+        loadStructureList();
     }
     public void hidesavebox()
     {

@@ -719,13 +719,17 @@ public class MAIN_vars : MonoBehaviour
 				part.setupSpecials();
 
 				// A lockbox is a crate named by field 9 holding field 12 as "id,qty#id,qty", the
-				// layout STRUCTURE.saveStructureLockbox writes back on undock.
+				// layout STRUCTURE.saveStructureLockbox writes back on undock; fields 13 to 15 are
+				// its lock, the plot that opens it and the plot value needed.
 				if (DATA[2] == "Lockbox")
 				{
 					STRUCT_PART.tag = "LOCKBOX";
 					CRATE lockbox = STRUCT_PART.GetComponent<CRATE>();
 					lockbox.CRATE_name = part.var_a;
 					lockbox.CRATE_class = "Lockbox";
+					lockbox.CRATE_lockbox_islocked = part.var_e;
+					lockbox.CRATE_lockbox_plottrigger = part.var_f;
+					lockbox.CRATE_lockbox_checkval = part.var_g;
 					lockbox.CRATE_inventory.Clear();
 					foreach (string lockbox_item in part.var_d.Split('#'))
 					{

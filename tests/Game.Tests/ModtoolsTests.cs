@@ -306,6 +306,19 @@ public class ModtoolsTests
         Assert.Contains("STRUCTURE;level;2", File.ReadAllLines(file));
         EngineHost.RunSeconds(2.5f);
         Assert.False(structures.PARTS_panel_notify.activeSelf);
+
+        // A new structure: listed, loaded with no parts, a floor placed and saved.
+        structures.newStructureFile();
+        EngineHost.RunSeconds(0.5f);
+        structures.LIST_box_structure.transform.Cast<Transform>().Single(t => t.Find("var_name").GetComponent<Text>().text == "New Structure").GetComponent<Button>().onClick.Invoke();
+        EngineHost.RunFrame();
+        Assert.Empty(map.Cast<Transform>());
+        structures.BTNselectPart(0);
+        structures.placeBuildPart();
+        structures.saveStructureData();
+        string[] made = File.ReadAllLines(data + "/MOD/structures/" + structures.STRUCTURE_LOADED_filename + ".txt");
+        Assert.Contains("STRUCTURE;filename;" + structures.STRUCTURE_LOADED_filename + ".txt", made);
+        Assert.Equal(new[] { "<PARTS>", "PART;0;Floor", "</PARTS>" }, made.SkipWhile(l => l != "<PARTS>").Select(l => string.Join(";", l.Split(';').Take(3))));
         Assert.Empty(Debug.exceptions);
     }
 
