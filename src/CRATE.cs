@@ -473,6 +473,25 @@ public class CRATE : MonoBehaviour
 
     public void takeDamage(int ammo_id, float dmg_value, GameObject owner_go)
     {
+        // An item's impact, energy and explosive parts (DBvalue_2..4) scale the hit; lasers, beams
+        // and blanks (id 0 or less) hit for the value as it is. A crate has no resistances.
+        if (ammo_id > 0)
+        {
+            dmg_value *= float.Parse(GlobalDatabase.DBITEMS[ammo_id].DBvalue_2) + float.Parse(GlobalDatabase.DBITEMS[ammo_id].DBvalue_3) + float.Parse(GlobalDatabase.DBITEMS[ammo_id].DBvalue_4);
+        }
+
+        CRATE_hp -= dmg_value;
+
+        if (owner_go != null && owner_go.tag == "SHIP")
+        {
+            MAIN_gui.GO.GetComponent<MAIN_gui>().showUIHud("damage", dmg_value, gameObject);
+        }
+
+        //DESTROYED: THE LIFETIME RUNS OUT AND UPDATE BLOWS THE CRATE UP WITH ITS CONTENTS
+        if (CRATE_hp <= 0)
+        {
+            CRATE_lifetime = 0;
+        }
     }
 
 

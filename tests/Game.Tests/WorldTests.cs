@@ -428,22 +428,7 @@ public class WorldTests
     public void Structures_deploy_from_kits_build_on_a_timer_link_power_dock_open_a_locked_lockbox_and_take_an_upgrade()
     {
         string data = Undocked();
-        Skills((18, 1));
-        Ship.loadToShipCargo(90, 1);
-        Ship.loadToShipCargo(91, 1);
-        var msgbox = Find<MAIN_gui>("MAIN_gui").panel_msgbox.GetComponent<PANEL_msgbox>();
-        foreach (int kit in new[] { 90, 91 })
-        {
-            // The kit's use button asks, and the confirmation deploys it where the ship is.
-            Ship.transform.position += new Vector3(300, 0, 0);
-            Find<PANEL_cargo>("panel_SHIP_CARGO").updateCargo();
-            EngineHost.RunFrame();
-            Object.FindObjectsOfType<list_cargo_script>().First(r => r.CARGO_id == kit).useItem();
-            msgbox.pressOKbutton();
-            EngineHost.RunSeconds(1f);
-            Assert.Equal(0, Ship.checkShipCargoForQty(kit));
-        }
-        var built = GameObject.FindGameObjectsWithTag("STRUCTURE").Select(g => g.GetComponent<STRUCTURE>()).ToArray();
+        var built = Deploy(90, 91);
         var platform = built.Single(b => b.STRUCTURE_type == "Dock");
         var generator = built.Single(b => b.STRUCTURE_type == "Generator");
         string file = data + "/MOD/saves/Nova/structures/" + platform.STRUCTURE_filename;
@@ -458,11 +443,7 @@ public class WorldTests
         Assert.True(platform.STRUCTURE_has_power);
 
         // Docked inside, the locker stays shut until the pilot holds its plot key.
-        Ship.transform.position = platform.transform.position + new Vector3(0, 0, -100);
-        Ship.addToShipTargeting(platform.gameObject);
-        EngineHost.RunFrame();
-        Object.FindObjectsOfType<list_target_hud_script>().First(h => h.TARGET_gameobject == platform.gameObject).dockStructureButton();
-        EngineHost.RunSeconds(1f);
+        Dock(platform);
         Assert.Equal((true, "structure"), (GlobalVars.PLAYER_isdocked, GlobalVars.PLAYER_isdocked_type));
         var locker = GameObject.FindGameObjectsWithTag("LOCKBOX").Single();
         GameObject.Find("STRUCTURE_INTERIOR/INTERIOR/FPS").transform.position = locker.transform.position + new Vector3(0, 1.5f, -1);
@@ -490,6 +471,54 @@ public class WorldTests
         Assert.Contains("STRUCTURE;type;Storage", lines);
         Assert.Contains("STRUCTURE;owner;Nova", lines);
         Assert.Contains("CARGO;0;20", lines);
+        Assert.Empty(Debug.exceptions);
+    }
+
+    [Fact]
+    public void A_platform_built_up_to_a_station_core_becomes_a_station_in_the_save_and_the_sector()
+    {
+        string data = Undocked();
+        var platform = Deploy(90).Single();
+        EngineHost.RunSeconds(95f);
+        Dock(platform);
+        // The admin's build list offers the station core; bought, it builds for a minute.
+        var panel = Find<MAIN_gui>("MAIN_gui").panel_structure_admin.GetComponent<PANEL_structure>();
+        platform.addToCargo(20, 100);
+        platform.addToCargo(21, 50);
+        panel.openAdminPanel();
+        panel.showBuild();
+        EngineHost.RunFrame();
+        Object.FindObjectsOfType<list_build_item>().Single(r => r.BUILD_id == 5).ClickMouse();
+        panel.buyUpgrade();
+        Assert.Equal("Station", platform.STRUCTURE_type);
+        panel.undockFromStructure();
+        EngineHost.RunSeconds(61f);
+
+        // Built, the platform gives way to a station of the pilot's with only the admin offices.
+        Assert.True(platform == null);
+        var station = GameObject.FindGameObjectsWithTag("STATION").Select(g => g.GetComponent<STATION>()).Single(s => s.STATION_owner == "Nova");
+        Assert.Equal((true, false), (station.SERVICES_admin, station.SERVICES_market));
+        var lines = File.ReadAllLines(data + "/MOD/saves/Nova/stations/" + station.STATION_filename);
+        Assert.Contains("STATION;filename;" + station.STATION_filename, lines);
+        Assert.Equal(101, lines.Count(l => l.StartsWith("ITEM;")));
+        Assert.Contains(File.ReadAllLines(data + "/MOD/saves/Nova/sectors/sector_0.txt"), l => l.StartsWith("STATION;" + station.STATION_filename + ";"));
+        Assert.Equal(station.STATION_name, GlobalDatabase.STAITEMS[GlobalVars.GAME_total_stations + 1].STATIONname);
+        Assert.Empty(Debug.exceptions);
+    }
+
+    [Fact]
+    public void A_crate_loses_armour_by_the_ammo_values_and_with_none_left_blows_up_with_its_contents()
+    {
+        Undocked();
+        var crate = GameObject.FindGameObjectsWithTag("CRATE").Single().GetComponent<CRATE>();
+        // A light missile's 40 hits half impact, half explosive, and a crate resists neither.
+        crate.takeDamage(81, 40, Ship.gameObject);
+        Assert.Equal(960f, crate.CRATE_hp);
+        Assert.Equal(40f, Object.FindObjectsOfType<indicator_ui>().Single(i => i.indicator_target == crate.gameObject).indicator_float);
+        crate.takeDamage(-2, 960, Ship.gameObject);
+        EngineHost.RunFrames(2);
+        Assert.True(crate == null);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("CRATE"));
         Assert.Empty(Debug.exceptions);
     }
 
@@ -557,6 +586,36 @@ public class WorldTests
         Assert.Equal(1, Ship.checkShipCargoForQty(71));
         Assert.Contains("drones.png;Cannot Launch drone.", File.ReadAllText(data + "/MOD/saves/Nova/log_notifications.txt"));
         Assert.Empty(Debug.exceptions);
+    }
+
+    // The kits used from the cargo panel: each use button asks, and the confirmation deploys the
+    // kit where the ship is, 300 further along each time. The structures in the sector are returned.
+    static STRUCTURE[] Deploy(params int[] kits)
+    {
+        Skills((18, 1));
+        var msgbox = Find<MAIN_gui>("MAIN_gui").panel_msgbox.GetComponent<PANEL_msgbox>();
+        foreach (int kit in kits)
+        {
+            Ship.loadToShipCargo(kit, 1);
+            Ship.transform.position += new Vector3(300, 0, 0);
+            Find<PANEL_cargo>("panel_SHIP_CARGO").updateCargo();
+            EngineHost.RunFrame();
+            Object.FindObjectsOfType<list_cargo_script>().First(r => r.CARGO_id == kit).useItem();
+            msgbox.pressOKbutton();
+            EngineHost.RunSeconds(1f);
+            Assert.Equal(0, Ship.checkShipCargoForQty(kit));
+        }
+        return GameObject.FindGameObjectsWithTag("STRUCTURE").Select(g => g.GetComponent<STRUCTURE>()).ToArray();
+    }
+
+    // Docked at the structure through its target HUD row's dock button.
+    static void Dock(STRUCTURE structure)
+    {
+        Ship.transform.position = structure.transform.position + new Vector3(0, 0, -100);
+        Ship.addToShipTargeting(structure.gameObject);
+        EngineHost.RunFrame();
+        Object.FindObjectsOfType<list_target_hud_script>().First(h => h.TARGET_gameobject == structure.gameObject).dockStructureButton();
+        EngineHost.RunSeconds(1f);
     }
 
     // The miner switched on against a rock 200 ahead of the ship.
