@@ -61,12 +61,12 @@ public class NewCampaignTests
 
         Cam().openPilotFacePanel();
         Assert.Equal("Nova", campaign.PILOT_LOAD_NAME);
-        Assert.Equal(("Male", "male_01.png", "accessory_01.png"), (campaign.txt_gender.text, campaign.face_filename, campaign.accessory_filename));
+        Assert.Equal(("Male", "male_1.png", "accessory_1.png"), (campaign.txt_gender.text, campaign.face_filename, campaign.accessory_filename));
         campaign.scrollGender(0);
-        Assert.Equal(("Female", "female_01.png"), (campaign.txt_gender.text, campaign.face_filename));
+        Assert.Equal(("Female", "female_1.png"), (campaign.txt_gender.text, campaign.face_filename));
         Assert.NotNull(campaign.face_1.sprite);
         campaign.randomizeCharacter();
-        Assert.Contains(campaign.face_filename, new[] { "male_01.png", "female_01.png" });
+        Assert.Contains(campaign.face_filename, new[] { "male_1.png", "female_1.png" });
 
         campaign.continueToFaction();
         Cam().openPilotFactionPanel();
@@ -111,7 +111,7 @@ public class NewCampaignTests
         foreach (string placeholder in new[] { "<PILOTNAME>", "<STARTSHIP>", "<FACE1>", "<FACE2>", "<PROFESSION_ID>", "<UI_SCALE>" })
             Assert.DoesNotContain(placeholder, player + options);
         Assert.Contains("PLAYER;name;Nova\r\n", player);
-        Assert.Contains("PLAYER;face_1;female_01.png\r\nPLAYER;face_2;accessory_01.png\r\nPLAYER;profession_id;1\r\n", player);
+        Assert.Contains("PLAYER;face_1;female_1.png\r\nPLAYER;face_2;accessory_1.png\r\nPLAYER;profession_id;1\r\n", player);
         Assert.Contains("SHIP;/MOD/saves/Nova/ships/ship_data_(excavation_escort_1_startship).txt;True;", player);
         // The trader's "7-1,8-1,13-1" follows the <SKILLS> marker line the code keeps.
         Assert.Contains("<SKILLS>\r\nSKILL;7;1;0;0\r\nSKILL;8;1;0;0\r\nSKILL;13;1;0;0\r\n", player);

@@ -18,7 +18,7 @@ public class TitleTests
     {
         Directory.CreateDirectory(data + "/MOD/saves/" + name + "/ships");
         File.WriteAllText(data + "/MOD/saves/" + name + "/player_data.txt", "PLAYER;name;" + name + "\r\nPLAYER;level;3\r\n" +
-            "PLAYER;credits;1234567\r\nPLAYER;playtime;" + playtime + "\r\nPLAYER;face_1;male_01.png\r\nPLAYER;face_2;accessory_01.png\r\n");
+            "PLAYER;credits;1234567\r\nPLAYER;playtime;" + playtime + "\r\nPLAYER;face_1;male_1.png\r\nPLAYER;face_2;accessory_1.png\r\n");
     }
 
     static list_saved_game_slot[] Rows(MAIN_title title)
