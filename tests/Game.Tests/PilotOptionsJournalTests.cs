@@ -391,7 +391,8 @@ public class PilotOptionsJournalTests
         Assert.Equal(("intro.mp4", true), (video.video_player.url, video.PANEL_video_isplaying));
         Assert.StartsWith("Locating Video", video.panel_title_video_details.text);
 
-        options.quitAstrox();
+        // The quit button's method carries the game's name: it is the one quit method that is not to the title or desktop.
+        typeof(PANEL_options).GetMethods().Single(m => m.Name.StartsWith("quit") && m.Name != "quitToTitle" && m.Name != "quitToDesktop").Invoke(options, null);
         Assert.Equal("QUIT_GAME", box.MSGBOX_mode);
         box.pressOKbutton();
         EngineHost.RunSeconds(4.5f);
