@@ -6,16 +6,9 @@ using UnityEngine.UI;
 
 static class MainScene
 {
-    static GameObject Add(string name, params Type[] components)
-    {
-        var go = Scenes.Root(name);
-        foreach (var t in components) go.AddComponent(t);
-        return go;
-    }
-
     static GameObject Panel(string name, Type script, string guiField, bool open = true)
     {
-        var go = Add(name, script, typeof(Animation), typeof(CanvasGroup));
+        var go = Scenes.Add(name, script, typeof(Animation), typeof(CanvasGroup));
         if (guiField != null) EngineHost.sceneLinks[guiField] = name;
         go.SetActive(open);
         return go;
@@ -24,13 +17,13 @@ static class MainScene
     // A panel's dialogs are its children in the scene; their Inspectors link back to the panel by name.
     static void Parts(GameObject panel, params (string name, Type script)[] parts)
     {
-        foreach (var (name, script) in parts) Add(name, script).transform.SetParent(panel.transform);
+        foreach (var (name, script) in parts) Scenes.Add(name, script).transform.SetParent(panel.transform);
     }
 
     public static void Build()
     {
         // The prefabs the loaders instantiate, where the code needs their tag or physics parts.
-        var db = Add("MAIN_database", typeof(MAIN_database)).GetComponent<MAIN_database>();
+        var db = Scenes.Add("MAIN_database", typeof(MAIN_database)).GetComponent<MAIN_database>();
         db.ITEMPF[0] = Prefabs.Make("SHIP", "SHIP", typeof(SHIP), typeof(Rigidbody), typeof(BoxCollider), typeof(MeshRenderer), typeof(MeshFilter));
         db.ITEMPF[3] = Prefabs.Make("WARPGATE", "WARPGATE", typeof(WARPGATE), typeof(SphereCollider), typeof(Rigidbody));
         db.ITEMPF[4] = Prefabs.Make("STAR", "STAR", typeof(STAR));
@@ -64,31 +57,31 @@ static class MainScene
         // Every passive module uses model 100.
         db.ITEM_module[100] = Prefabs.Make("module_100", "Untagged", typeof(script_module_passive));
         // The galaxy map's sector prefab is found again by its tag.
-        Add("MAIN_generator", typeof(MAIN_generator)).GetComponent<MAIN_generator>().GALAXY_MAP_prefab = Prefabs.Make("GALAXY_SECTOR", "GALAXY_SECTOR", typeof(MAP_sector));
-        Add("MAIN_gui", typeof(MAIN_gui)).GetComponent<MAIN_gui>().GUISFX = new AudioClip[26];
+        Scenes.Add("MAIN_generator", typeof(MAIN_generator)).GetComponent<MAIN_generator>().GALAXY_MAP_prefab = Prefabs.Make("GALAXY_SECTOR", "GALAXY_SECTOR", typeof(MAP_sector));
+        Scenes.Add("MAIN_gui", typeof(MAIN_gui)).GetComponent<MAIN_gui>().GUISFX = new AudioClip[26];
         // The HUD canvas: its scaler gives the canvas the UI scale of the options.
-        Add("UI_CANVAS", typeof(Canvas), typeof(CanvasScaler));
+        Scenes.Add("UI_CANVAS", typeof(Canvas), typeof(CanvasScaler));
         foreach (string field in new[] { "ui_canvas_main_panel", "CANVAS_scaler", "canvas_scaler", "main_canvas" }) EngineHost.sceneLinks[field] = "UI_CANVAS";
-        Add("MAIN_vars", typeof(MAIN_vars));
-        var cam = Add("MAIN_camera", typeof(MAIN_camera), typeof(Camera), typeof(DynamicFogAndMist.DynamicFog));
+        Scenes.Add("MAIN_vars", typeof(MAIN_vars));
+        var cam = Scenes.Add("MAIN_camera", typeof(MAIN_camera), typeof(Camera), typeof(DynamicFogAndMist.DynamicFog));
         cam.tag = "MainCamera";
         cam.GetComponent<MAIN_camera>().SHIP_warp_fx = new ParticleSystem[2];
-        Add("MAP_camera", typeof(MAP_camera), typeof(Camera));
+        Scenes.Add("MAP_camera", typeof(MAP_camera), typeof(Camera));
         // The sky holds up to 12 cloud layers.
-        var sky = Add("SKYBOX", typeof(SKYBOX)).GetComponent<SKYBOX>();
+        var sky = Scenes.Add("SKYBOX", typeof(SKYBOX)).GetComponent<SKYBOX>();
         sky.SKYBOX_cloud = new ParticleSystem[12];
         sky.SKYBOX_materials = new Material[12];
         sky.SKYBOX_matid = new int[12];
         sky.SKYBOX_color = new Color[12];
         sky.SKYBOX_size = new int[12];
         sky.SKYBOX_rotation = new float[12];
-        Add("MAIN_missions", typeof(MAIN_missions));
-        Add("MAIN_scripting", typeof(MAIN_scripting));
-        Add("MAIN_event", typeof(MAIN_event));
-        Add("MAP_objects");
+        Scenes.Add("MAIN_missions", typeof(MAIN_missions));
+        Scenes.Add("MAIN_scripting", typeof(MAIN_scripting));
+        Scenes.Add("MAIN_event", typeof(MAIN_event));
+        Scenes.Add("MAP_objects");
         // A structure's interior, shown while docked in it: its parts go in beside the walker,
         // whose head is the camera lockboxes measure their reach from.
-        var interior = Add("STRUCTURE_INTERIOR");
+        var interior = Scenes.Add("STRUCTURE_INTERIOR");
         var inside = new GameObject("INTERIOR");
         inside.transform.SetParent(interior.transform);
         var walker = new GameObject("FPS");
@@ -115,7 +108,7 @@ static class MainScene
         Panel("panel_garage", typeof(PANEL_garage), null, false);
         Parts(Panel("panel_hangar", typeof(PANEL_hangar), null, false), ("hangar_buy_ship", typeof(hangar_buy_ship)), ("hangar_sell_ship", typeof(hangar_sell_ship)),
             ("hangar_activate_ship", typeof(hangar_active_ship)));
-        Add("SHIPYARD_carousel", typeof(SHIPYARD_carousel));
+        Scenes.Add("SHIPYARD_carousel", typeof(SHIPYARD_carousel));
         Parts(Panel("panel_storage", typeof(PANEL_storage), null, false), ("box_add_edit_locker", typeof(box_add_edit_locker)));
         var pilot = Panel("panel_SHIP_PILOT", typeof(PANEL_pilot), "panel_ship_pilot");
         foreach (string tab in new[] { "skills", "faction", "mission", "medals", "assets", "stats", "fleet", "keys" })
@@ -144,11 +137,11 @@ static class MainScene
         Panel("panel_msgbox", typeof(PANEL_msgbox), null, false);
         Panel("panel_bookmark", typeof(PANEL_bookmark), null, false);
         // The scan text sits in a scroll view's viewport inside the journal.
-        var journal_scroll = Add("journal_scan_scroll", typeof(ScrollRect));
+        var journal_scroll = Scenes.Add("journal_scan_scroll", typeof(ScrollRect));
         journal_scroll.transform.SetParent(Panel("panel_journal", typeof(PANEL_journal), null, false).transform);
         var journal_view = new GameObject("journal_scan_viewport");
         journal_view.transform.SetParent(journal_scroll.transform);
-        Add("text_scan_overview", typeof(Text)).transform.SetParent(journal_view.transform);
+        Scenes.Add("text_scan_overview", typeof(Text)).transform.SetParent(journal_view.transform);
         Panel("panel_STRUCTURE", typeof(PANEL_structure), "panel_structure_admin", false);
         Panel("panel_DEATH", typeof(PANEL_death), "panel_death", false);
         Panel("panel_LS_warning", typeof(PANEL_ls_warning), null);

@@ -8,16 +8,9 @@ using UnityEngine.UI;
 
 static class ModtoolsScene
 {
-    static GameObject Add(string name, params Type[] components)
-    {
-        var go = Scenes.Root(name);
-        foreach (var t in components) go.AddComponent(t);
-        return go;
-    }
-
     static GameObject UI(string name, params Type[] components)
     {
-        var go = Add(name, components);
+        var go = Scenes.Add(name, components);
         go.transform.SetParent(GameObject.Find("Canvas").transform, false);
         return go;
     }
@@ -49,15 +42,15 @@ static class ModtoolsScene
 
     public static void Build()
     {
-        Add("MAIN_modtools", typeof(MAIN_modtools));
+        Scenes.Add("MAIN_modtools", typeof(MAIN_modtools));
         // The UI canvas: the tools menu and the editors are its children.
-        Add("Canvas", typeof(CanvasScaler));
+        Scenes.Add("Canvas", typeof(CanvasScaler));
         // Ship parts by prefab id; the module slot is id 99, the id every MODSLOT line is saved with.
-        var parts = Add("MAIN_moddatabase", typeof(MAIN_moddatabase)).GetComponent<MAIN_moddatabase>();
+        var parts = Scenes.Add("MAIN_moddatabase", typeof(MAIN_moddatabase)).GetComponent<MAIN_moddatabase>();
         parts.ITEM_SHIPPARTS = new GameObject[100];
         parts.ITEM_SHIPPARTS[99] = Prefab("module_slot");
-        Add("MOD_wallpaper", typeof(MOD_wallpaper));
-        Add("MOD_camera", typeof(MOD_camera), typeof(Camera));
+        Scenes.Add("MOD_wallpaper", typeof(MOD_wallpaper));
+        Scenes.Add("MOD_camera", typeof(MOD_camera), typeof(Camera));
         UI("MOD_tools_menu");
         // The title's colours go to the objects tagged ui_color_btn.
         foreach (string name in new[] { "img_bg_titlebar", "img_bg_window", "btn_modtools_exit" })
@@ -89,17 +82,17 @@ static class ModtoolsScene
         ship.Slider_xpos = Range(-50f, 50f); ship.Slider_ypos = Range(-50f, 50f); ship.Slider_zpos = Range(-50f, 50f);
         ship.Slider_xrot = Range(0f, 360f); ship.Slider_yrot = Range(0f, 360f); ship.Slider_zrot = Range(0f, 360f);
         // The ship editor's camera, shown while that editor is open.
-        Add("SHIP_camera", typeof(Camera), typeof(script_ship_editor_camera)).SetActive(false);
+        Scenes.Add("SHIP_camera", typeof(Camera), typeof(script_ship_editor_camera)).SetActive(false);
 
         var structures = Editor("STRUCTURE_EDITOR", typeof(MAIN_structure_editor), "LIST_box_structure", "PARTS_panel_list").GetComponent<MAIN_structure_editor>();
         structures.LIST_item_structure = Prefab("LIST_item_structure", "var_name", "var_class", "var_filename", "var_type", "img_icon");
         structures.PARTS_panel_list_item = Prefab("PARTS_panel_list_item", "var_id", "var_name");
         // Part prefabs are named <type>_<n>: the editor reads the type from the name.
-        Add("DATABASE_structure_parts", typeof(DATABASE_structure_parts)).GetComponent<DATABASE_structure_parts>().PART_prefab =
+        Scenes.Add("DATABASE_structure_parts", typeof(DATABASE_structure_parts)).GetComponent<DATABASE_structure_parts>().PART_prefab =
             new[] { Prefab("Floor_1"), Prefab("Wall_1"), Prefab("Doors_1"), Prefab("Lockbox_1") };
-        var objects = Add("STRUCTURE_objects");
+        var objects = Scenes.Add("STRUCTURE_objects");
         new GameObject("structure_highlight").transform.SetParent(objects.transform, false);
-        Add("STRUCTURE_map");
+        Scenes.Add("STRUCTURE_map");
 
         EngineHost.sceneLinks["PART_structure_highlight"] = "structure_highlight";
         EngineHost.sceneLinks["canvas_scaler"] = "Canvas";

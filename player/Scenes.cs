@@ -37,6 +37,14 @@ public static class Scenes
         return new GameObject(name) { tag = tag };
     }
 
+    // A root object of the scene carrying the components named, controller first.
+    public static GameObject Add(string name, params Type[] components)
+    {
+        var go = Root(name);
+        foreach (var t in components) go.AddComponent(t);
+        return go;
+    }
+
     public static bool Build(string scene)
     {
         if (!table.TryGetValue(scene, out var build)) return false;

@@ -119,25 +119,43 @@ public class MAIN_database : MonoBehaviour
     }
 
     /// <summary>
-    /// ITEM, MODULE and PMODULE rows go into DBITEMS at the slot named by their id, the way
-    /// MOD_item_editor reads the same file. Other lines, like "//" comments, are skipped. The
-    /// save's player_database.txt rows are merged over these later by loadPlayerData.
+    /// The rows of a MOD database whose first field is one of the kinds given, with any bad tabs
+    /// filtered out; other lines, like "//" comments, are skipped.
     /// </summary>
-    public void loadItemsDatabase()
+    IEnumerable<string> databaseRows(string path, params string[] kinds)
     {
-        for (int i = 0; i < GlobalDatabase.DBITEMS.Length; i++) { GlobalDatabase.DBITEMS[i] = null; }
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/items/items_database.txt");
-        foreach (string line in lines)
+        foreach (string line in File.ReadAllLines(Application.dataPath + path))
         {
             //FILTER OUT ANY BAD TABS
             string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "ITEM" || data[0] == "MODULE" || data[0] == "PMODULE")
-            {
-                int id = int.Parse(data[1]);
-                GlobalDatabase.DBITEMS[id] = new DATABASE_ITEM(clean_line, 0, 0, "");
-            }
+            if (System.Array.IndexOf(kinds, clean_line.Split(';')[0]) >= 0) { yield return clean_line; }
+        }
+    }
+
+    // The id in a row's second field.
+    static int rowId(string row)
+    {
+        return int.Parse(row.Split(';')[1]);
+    }
+
+    // Lists read by id hold each row at the index equal to its id, with null in the gaps.
+    static void placeAtId<T>(List<T> list, int id, T value) where T : class
+    {
+        while (list.Count <= id) { list.Add(null); }
+        list[id] = value;
+    }
+
+    /// <summary>
+    /// ITEM, MODULE and PMODULE rows go into DBITEMS at the slot named by their id, the way
+    /// MOD_item_editor reads the same file. The save's player_database.txt rows are merged over
+    /// these later by loadPlayerData.
+    /// </summary>
+    public void loadItemsDatabase()
+    {
+        System.Array.Clear(GlobalDatabase.DBITEMS, 0, GlobalDatabase.DBITEMS.Length);
+        foreach (string row in databaseRows("/MOD/items/items_database.txt", "ITEM", "MODULE", "PMODULE"))
+        {
+            GlobalDatabase.DBITEMS[rowId(row)] = new DATABASE_ITEM(row, 0, 0, "");
         }
     }
 
@@ -169,18 +187,10 @@ public class MAIN_database : MonoBehaviour
     /// </summary>
     public void loadSkillsDatabase()
     {
-        for (int i = 0; i < GlobalDatabase.DBSKILLS.Length; i++) { GlobalDatabase.DBSKILLS[i] = null; }
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/skills/skills_database.txt");
-        foreach (string line in lines)
+        System.Array.Clear(GlobalDatabase.DBSKILLS, 0, GlobalDatabase.DBSKILLS.Length);
+        foreach (string row in databaseRows("/MOD/skills/skills_database.txt", "SKILL"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "SKILL")
-            {
-                int id = int.Parse(data[1]);
-                GlobalDatabase.DBSKILLS[id] = new DATABASE_SKILL(clean_line, 0);
-            }
+            GlobalDatabase.DBSKILLS[rowId(row)] = new DATABASE_SKILL(row, 0);
         }
     }
 
@@ -190,102 +200,55 @@ public class MAIN_database : MonoBehaviour
     /// </summary>
     public void loadMissionsDatabase()
     {
-        for (int i = 0; i < GlobalDatabase.DBMISSIONS.Length; i++) { GlobalDatabase.DBMISSIONS[i] = null; }
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/missions/missions_database.txt");
-        foreach (string line in lines)
+        System.Array.Clear(GlobalDatabase.DBMISSIONS, 0, GlobalDatabase.DBMISSIONS.Length);
+        foreach (string row in databaseRows("/MOD/missions/missions_database.txt", "MISSION"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "MISSION")
-            {
-                int id = int.Parse(data[1]);
-                GlobalDatabase.DBMISSIONS[id] = new DATABASE_MISSION(clean_line);
-            }
+            GlobalDatabase.DBMISSIONS[rowId(row)] = new DATABASE_MISSION(row);
         }
     }
 
     /// <summary>
-    /// MAIN_event indexes DBEVENTS by event id, so each EVENT row sits at the index equal to its id
-    /// and the gaps between ids are null.
+    /// MAIN_event indexes DBEVENTS by event id.
     /// </summary>
     public void loadEventsDatabase()
     {
         GlobalDatabase.DBEVENTS.Clear();
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/events/events_database.txt");
-        foreach (string line in lines)
+        foreach (string row in databaseRows("/MOD/events/events_database.txt", "EVENT"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "EVENT")
-            {
-                int id = int.Parse(data[1]);
-                while (GlobalDatabase.DBEVENTS.Count <= id) { GlobalDatabase.DBEVENTS.Add(null); }
-                GlobalDatabase.DBEVENTS[id] = new DATABASE_EVENT(clean_line);
-            }
+            placeAtId(GlobalDatabase.DBEVENTS, rowId(row), new DATABASE_EVENT(row));
         }
     }
 
     /// <summary>
-    /// dropLootCrate indexes DBLOOT by a rolled crate id from 1 to 30, so each LOOT row sits at the
-    /// index equal to its id.
+    /// dropLootCrate indexes DBLOOT by a rolled crate id from 1 to 30.
     /// </summary>
     public void loadLootDatabase()
     {
         GlobalDatabase.DBLOOT.Clear();
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/loot/loot_database.txt");
-        foreach (string line in lines)
+        foreach (string row in databaseRows("/MOD/loot/loot_database.txt", "LOOT"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "LOOT")
-            {
-                int id = int.Parse(data[1]);
-                while (GlobalDatabase.DBLOOT.Count <= id) { GlobalDatabase.DBLOOT.Add(null); }
-                GlobalDatabase.DBLOOT[id] = new DATABASE_LOOT(clean_line);
-            }
+            placeAtId(GlobalDatabase.DBLOOT, rowId(row), new DATABASE_LOOT(row));
         }
     }
 
     public void loadMedalsDatabase()
     {
         GlobalDatabase.DBMEDALS.Clear();
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/medals/medals_database.txt");
-        foreach (string line in lines)
+        foreach (string row in databaseRows("/MOD/medals/medals_database.txt", "MEDAL"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "MEDAL")
-            {
-                int id = int.Parse(data[1]);
-                while (GlobalDatabase.DBMEDALS.Count <= id) { GlobalDatabase.DBMEDALS.Add(null); }
-                GlobalDatabase.DBMEDALS[id] = new DATABASE_MEDAL(clean_line);
-            }
+            placeAtId(GlobalDatabase.DBMEDALS, rowId(row), new DATABASE_MEDAL(row));
         }
     }
 
     /// <summary>
-    /// The station services list hands MANAGERid back as SERVICE_id, which indexes DBMANAGERS, so
-    /// each MANAGER row sits at the index equal to its id.
+    /// The station services list hands MANAGERid back as SERVICE_id, which indexes DBMANAGERS.
     /// </summary>
     public void loadManagersDatabase()
     {
         GlobalDatabase.DBMANAGERS.Clear();
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/managers/managers_database.txt");
-        foreach (string line in lines)
+        foreach (string row in databaseRows("/MOD/managers/managers_database.txt", "MANAGER"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "MANAGER")
-            {
-                int id = int.Parse(data[1]);
-                while (GlobalDatabase.DBMANAGERS.Count <= id) { GlobalDatabase.DBMANAGERS.Add(null); }
-                GlobalDatabase.DBMANAGERS[id] = new DATABASE_MANAGER(clean_line);
-            }
+            placeAtId(GlobalDatabase.DBMANAGERS, rowId(row), new DATABASE_MANAGER(row));
         }
     }
 
@@ -295,18 +258,10 @@ public class MAIN_database : MonoBehaviour
     /// </summary>
     public void loadSpecialDatabase()
     {
-        for (int i = 0; i < GlobalDatabase.DBSPECIAL.Length; i++) { GlobalDatabase.DBSPECIAL[i] = null; }
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/specials/specials_database.txt");
-        foreach (string line in lines)
+        System.Array.Clear(GlobalDatabase.DBSPECIAL, 0, GlobalDatabase.DBSPECIAL.Length);
+        foreach (string row in databaseRows("/MOD/specials/specials_database.txt", "SPECIAL"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "SPECIAL")
-            {
-                int id = int.Parse(data[1]);
-                GlobalDatabase.DBSPECIAL[id] = new DATABASE_SPECIAL(clean_line);
-            }
+            GlobalDatabase.DBSPECIAL[rowId(row)] = new DATABASE_SPECIAL(row);
         }
     }
 
@@ -317,18 +272,10 @@ public class MAIN_database : MonoBehaviour
     /// </summary>
     public void loadProfessionsDatabase()
     {
-        for (int i = 0; i < GlobalDatabase.DBPROFESSIONS.Length; i++) { GlobalDatabase.DBPROFESSIONS[i] = null; }
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/professions/professions_database.txt");
-        foreach (string line in lines)
+        System.Array.Clear(GlobalDatabase.DBPROFESSIONS, 0, GlobalDatabase.DBPROFESSIONS.Length);
+        foreach (string row in databaseRows("/MOD/professions/professions_database.txt", "PROFESSION"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "PROFESSION")
-            {
-                int id = int.Parse(data[1]);
-                GlobalDatabase.DBPROFESSIONS[id] = new DATABASE_PROFESSION(clean_line);
-            }
+            GlobalDatabase.DBPROFESSIONS[rowId(row)] = new DATABASE_PROFESSION(row);
         }
     }
 
@@ -340,18 +287,9 @@ public class MAIN_database : MonoBehaviour
     public void loadRaidersDatabase()
     {
         GlobalDatabase.DBRAIDERS.Clear();
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/raiders/raiders_database.txt");
-        foreach (string line in lines)
+        foreach (string row in databaseRows("/MOD/raiders/raiders_database.txt", "RAIDER"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "RAIDER")
-            {
-                int id = int.Parse(data[1]);
-                while (GlobalDatabase.DBRAIDERS.Count <= id) { GlobalDatabase.DBRAIDERS.Add(null); }
-                GlobalDatabase.DBRAIDERS[id] = data[2];
-            }
+            placeAtId(GlobalDatabase.DBRAIDERS, rowId(row), row.Split(';')[2]);
         }
         GlobalVars.WORLD_OPTIONS_max_raider_table = GlobalDatabase.DBRAIDERS.Count;
     }
@@ -363,18 +301,10 @@ public class MAIN_database : MonoBehaviour
     /// </summary>
     public void loadStructureBuildsDatabase()
     {
-        for (int i = 0; i < GlobalDatabase.DBSTRUCTUREBUILDS.Length; i++) { GlobalDatabase.DBSTRUCTUREBUILDS[i] = null; }
-
-        string[] lines = File.ReadAllLines(Application.dataPath + "/MOD/objects/structures_database.txt");
-        foreach (string line in lines)
+        System.Array.Clear(GlobalDatabase.DBSTRUCTUREBUILDS, 0, GlobalDatabase.DBSTRUCTUREBUILDS.Length);
+        foreach (string row in databaseRows("/MOD/objects/structures_database.txt", "BUILD"))
         {
-            string clean_line = line.Replace("\t", "");
-            string[] data = clean_line.Split(';');
-            if (data[0] == "BUILD")
-            {
-                int id = int.Parse(data[1]);
-                GlobalDatabase.DBSTRUCTUREBUILDS[id] = clean_line;
-            }
+            GlobalDatabase.DBSTRUCTUREBUILDS[rowId(row)] = row;
         }
     }
 
@@ -420,7 +350,7 @@ public class MAIN_database : MonoBehaviour
     /// </summary>
     public void loadShipTextures()
     {
-        for (int i = 0; i < GlobalDatabase.SHIP_TEXTURES_NAME.Length; i++) { GlobalDatabase.SHIP_TEXTURES_NAME[i] = null; }
+        System.Array.Clear(GlobalDatabase.SHIP_TEXTURES_NAME, 0, GlobalDatabase.SHIP_TEXTURES_NAME.Length);
         GlobalDatabase.SHIP_TEXTURES_RAW.Clear();
 
         string folderpath = Application.dataPath + "/MOD/ship_parts/textures/";
