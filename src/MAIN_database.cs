@@ -57,63 +57,25 @@ public class MAIN_database : MonoBehaviour
 
     /// <summary>
     /// Copies each inspector array into the GlobalPrefabs array of the same name, index for index.
-    /// An inspector array longer than its GlobalPrefabs array throws IndexOutOfRangeException.
+    /// An inspector array longer than its GlobalPrefabs array throws.
     /// </summary>
     public void loadPrefabs()
     {
-        int a = -1;
-        foreach (GameObject g in ITEMPF) {
-            a++;
-            GlobalPrefabs.ITEMPF[a] = ITEMPF[a];
-        }
-        a = -1;
-        foreach (GameObject g in ITEM_resources) {
-            a++;
-            GlobalPrefabs.ITEM_resources[a] = ITEM_resources[a];
-        }
-        a = -1;
-        foreach (GameObject g in ITEM_shipparts) {
-            a++;
-            GlobalPrefabs.ITEM_shipparts[a] = ITEM_shipparts[a];
-        }
-        a = -1;
-        foreach (GameObject g in ITEM_module) {
-            a++;
-            GlobalPrefabs.ITEM_module[a] = ITEM_module[a];
-        }
-        a = -1;
-        foreach (GameObject g in ITEM_ammo) {
-            a++;
-            GlobalPrefabs.ITEM_ammo[a] = ITEM_ammo[a];
-        }
-        a = -1;
-        foreach (GameObject g in FX_explosion) {
-            a++;
-            GlobalPrefabs.FX_explosion[a] = FX_explosion[a];
-        }
-        a = -1;
-        foreach (GameObject g in ITEM_props) {
-            a++;
-            GlobalPrefabs.ITEM_props[a] = ITEM_props[a];
-        }
-        a = -1;
-        foreach (GameObject g in ITEM_usable) {
-            a++;
-            GlobalPrefabs.ITEM_usable[a] = ITEM_usable[a];
-        }
-        a = -1;
-        foreach (GameObject g in INTERIOR_structure_parts) {
-            a++;
-            GlobalPrefabs.INTERIOR_structure_parts[a] = INTERIOR_structure_parts[a];
-        }
+        System.Array.Copy(ITEMPF, GlobalPrefabs.ITEMPF, ITEMPF.Length);
+        System.Array.Copy(ITEM_resources, GlobalPrefabs.ITEM_resources, ITEM_resources.Length);
+        System.Array.Copy(ITEM_shipparts, GlobalPrefabs.ITEM_shipparts, ITEM_shipparts.Length);
+        System.Array.Copy(ITEM_module, GlobalPrefabs.ITEM_module, ITEM_module.Length);
+        System.Array.Copy(ITEM_ammo, GlobalPrefabs.ITEM_ammo, ITEM_ammo.Length);
+        System.Array.Copy(FX_explosion, GlobalPrefabs.FX_explosion, FX_explosion.Length);
+        System.Array.Copy(ITEM_props, GlobalPrefabs.ITEM_props, ITEM_props.Length);
+        System.Array.Copy(ITEM_usable, GlobalPrefabs.ITEM_usable, ITEM_usable.Length);
+        System.Array.Copy(INTERIOR_structure_parts, GlobalPrefabs.INTERIOR_structure_parts, INTERIOR_structure_parts.Length);
 
         // BILLBOARD picks a random ad below the count, so only the filled slots are counted.
-        a = -1;
+        System.Array.Copy(BILLBOARD_ads, GlobalPrefabs.BILLBOARD_ads, BILLBOARD_ads.Length);
         int ads_count = 0;
         foreach (Sprite s in BILLBOARD_ads) {
-            a++;
-            GlobalPrefabs.BILLBOARD_ads[a] = BILLBOARD_ads[a];
-            if (BILLBOARD_ads[a] != null) { ads_count++; }
+            if (s != null) { ads_count++; }
         }
         GlobalPrefabs.BILLBOARD_ads_max_count = ads_count;
     }

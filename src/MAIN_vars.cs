@@ -528,11 +528,10 @@ public class MAIN_vars : MonoBehaviour
 	//##########
 
 	/// <summary>
-	/// Docks the player inside a station: dock state and station globals, the station interior around
-	/// the ship, the station panel with its storage, then the dock-time missions and events and a
-	/// save. A re-dock right after a load (first_load_ignore_save) only restores the state.
+	/// What docking at a station or a structure shares: off the galaxy map, the player's docked
+	/// state and where the ship docked, and the ship stopped with no target.
 	/// </summary>
-	public void dockInsideStation(string station_filename)
+	void setDockedState(string docked_type, string filename)
 	{
 		GameObject ship_object = GlobalGUIVars.SHIP_gameobject;
 		SHIP ship = ship_object.GetComponent<SHIP>();
@@ -542,18 +541,30 @@ public class MAIN_vars : MonoBehaviour
 
 		//PLAYER DOCKED STATE
 		GlobalVars.PLAYER_isdocked = true;
-		GlobalVars.PLAYER_isdocked_type = "station";
-		GlobalVars.PLAYER_station = station_filename;
-		GlobalVars.PLAYER_STATION_filename = station_filename;
-		GlobalVars.PLAYER_STATION_fullpath_filename = Application.dataPath + "/MOD/saves/" + GlobalVars.GAME_savegame_folder + "/stations/" + station_filename;
+		GlobalVars.PLAYER_isdocked_type = docked_type;
+		GlobalVars.PLAYER_station = filename;
+		GlobalVars.PLAYER_STATION_filename = filename;
+		GlobalVars.PLAYER_STATION_fullpath_filename = Application.dataPath + "/MOD/saves/" + GlobalVars.GAME_savegame_folder + "/stations/" + filename;
 		GlobalVars.PLAYER_docked_at_position = ship_object.transform.position;
 
 		//SHIP
-		ship.SHIP_is_docked_at_station = true;
 		ship.SHIP_thrust = 0;
 		ship.SHIP_autopilot_target = null;
 		ship.SHIP_target = null;
 		if (ship.SHIP_is_afterburner) { MAIN_gui.GO.GetComponent<MAIN_gui>().toggleSHIPafterburner(); }
+	}
+
+	/// <summary>
+	/// Docks the player inside a station: dock state and station globals, the station interior around
+	/// the ship, the station panel with its storage, then the dock-time missions and events and a
+	/// save. A re-dock right after a load (first_load_ignore_save) only restores the state.
+	/// </summary>
+	public void dockInsideStation(string station_filename)
+	{
+		GameObject ship_object = GlobalGUIVars.SHIP_gameobject;
+		SHIP ship = ship_object.GetComponent<SHIP>();
+		setDockedState("station", station_filename);
+		ship.SHIP_is_docked_at_station = true;
 		foreach (GameObject station_object in GameObject.FindGameObjectsWithTag("STATION"))
 		{
 			if (station_object.GetComponent<STATION>().STATION_filename == station_filename) { ship.SHIP_docked_target = station_object; break; }
@@ -664,23 +675,8 @@ public class MAIN_vars : MonoBehaviour
 		GameObject ship_object = GlobalGUIVars.SHIP_gameobject;
 		SHIP ship = ship_object.GetComponent<SHIP>();
 		STRUCTURE structure = structure_object.GetComponent<STRUCTURE>();
-
-		if (GlobalVars.GAME_galaxy_map_on) { GameObject.Find("MAIN_camera").GetComponent<MAIN_camera>().toggleGalaxyView(); }
-
-		//PLAYER DOCKED STATE
-		GlobalVars.PLAYER_isdocked = true;
-		GlobalVars.PLAYER_isdocked_type = "structure";
-		GlobalVars.PLAYER_station = structure_filename;
-		GlobalVars.PLAYER_STATION_filename = structure_filename;
-		GlobalVars.PLAYER_STATION_fullpath_filename = Application.dataPath + "/MOD/saves/" + GlobalVars.GAME_savegame_folder + "/stations/" + structure_filename;
-		GlobalVars.PLAYER_docked_at_position = ship_object.transform.position;
-
-		//SHIP
+		setDockedState("structure", structure_filename);
 		ship.SHIP_docked_target = structure_object;
-		ship.SHIP_thrust = 0;
-		ship.SHIP_autopilot_target = null;
-		ship.SHIP_target = null;
-		if (ship.SHIP_is_afterburner) { MAIN_gui.GO.GetComponent<MAIN_gui>().toggleSHIPafterburner(); }
 
 		//STRUCTURE FILE: MOD copy first, then the save's own structures
 		string filename = Application.dataPath + "/MOD/structures/" + structure_filename;
