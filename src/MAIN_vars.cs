@@ -907,27 +907,14 @@ public class MAIN_vars : MonoBehaviour
 		merc_values["SHIP_level"] = merc_level.ToString();
 		if (face_1 != "") { merc_values["SHIP_pilot_face_1"] = face_1; }
 		if (face_2 != "") { merc_values["SHIP_pilot_face_2"] = face_2; }
-		string merc_data = "";
 		float merc_payroll = 0f;
-		foreach (string line in File.ReadAllLines(source_file + ".txt"))
+		string[] merc_lines = File.ReadAllLines(source_file + ".txt");
+		foreach (string line in merc_lines)
 		{
 			string[] line_split = line.Split(';');
 			if (line_split[0] == "SHIP_payroll") { merc_payroll = float.Parse(line_split[1]); }
-			if (merc_values.ContainsKey(line_split[0]))
-			{
-				merc_data += line_split[0] + ";" + merc_values[line_split[0]] + "\r\n";
-				merc_values.Remove(line_split[0]);
-			}
-			else
-			{
-				merc_data += line + "\r\n";
-			}
 		}
-		foreach (KeyValuePair<string, string> value in merc_values)
-		{
-			merc_data += value.Key + ";" + value.Value + "\r\n";
-		}
-		File.WriteAllText(Application.dataPath + merc_file, merc_data);
+		File.WriteAllText(Application.dataPath + merc_file, withShipValues(merc_lines, merc_values));
 		if (File.Exists(source_file + ".png")) { File.Copy(source_file + ".png", Application.dataPath + "/MOD/saves/" + GlobalVars.GAME_savegame_folder + "/ships/" + merc_filename + ".png", true); }
 
 		//JOIN THE FLEET
@@ -1103,25 +1090,34 @@ public class MAIN_vars : MonoBehaviour
 		merc_values["SHIP_loyalty"] = merc.SHIP_loyalty.ToString();
 		merc_values["SHIP_morale"] = merc.SHIP_morale.ToString();
 
-		string merc_data = "";
-		foreach (string line in File.ReadAllLines(merc_path))
+		File.WriteAllText(merc_path, withShipValues(File.ReadAllLines(merc_path), merc_values));
+	}
+
+	/// <summary>
+	/// A ship file's text with the given "key;value" lines rewritten in place and the keys it
+	/// lacked added at the end; every other line is kept.
+	/// </summary>
+	string withShipValues(string[] lines, Dictionary<string, string> values)
+	{
+		string ship_data = "";
+		foreach (string line in lines)
 		{
 			string[] line_split = line.Split(';');
-			if (merc_values.ContainsKey(line_split[0]))
+			if (values.ContainsKey(line_split[0]))
 			{
-				merc_data += line_split[0] + ";" + merc_values[line_split[0]] + "\r\n";
-				merc_values.Remove(line_split[0]);
+				ship_data += line_split[0] + ";" + values[line_split[0]] + "\r\n";
+				values.Remove(line_split[0]);
 			}
 			else
 			{
-				merc_data += line + "\r\n";
+				ship_data += line + "\r\n";
 			}
 		}
-		foreach (KeyValuePair<string, string> value in merc_values)
+		foreach (KeyValuePair<string, string> value in values)
 		{
-			merc_data += value.Key + ";" + value.Value + "\r\n";
+			ship_data += value.Key + ";" + value.Value + "\r\n";
 		}
-		File.WriteAllText(merc_path, merc_data);
+		return ship_data;
 	}
 
 } //END MAIN VARS CLASS
