@@ -130,12 +130,7 @@ static class Prefabs
     {
         var go = (GameObject)EngineHost.Placeholder(typeof(GameObject), name);
         go.tag = tag;
-        foreach (var t in components)
-        {
-            go.AddComponent(t);
-            // A module's HUD button is given by the player's ship that fits it; NPC ships and structures give none.
-            if (Array.IndexOf(modules, t) >= 0) t.GetField("MODULE_ui_btn").SetValue(go.GetComponent(t), null);
-        }
+        foreach (var t in components) go.AddComponent(t);
         return go;
     }
 }
