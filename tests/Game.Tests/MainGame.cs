@@ -4,7 +4,8 @@ using UnityEngine;
 // A pilot made by the new-campaign job and loaded into the main scene, as the start would run it.
 public static class MainGame
 {
-    public static string Load()
+    // The pilot takes the profession the profession panel's scroll button picks (0, the first, unless asked).
+    public static string Load(int profession = 0)
     {
         string data = TestData.Copy();
         Scenes.Boot(data);
@@ -23,6 +24,7 @@ public static class MainGame
         campaign.continueToFaction();
         cam.openPilotFactionPanel();
         campaign.openNewPilotProfession();
+        campaign.clickScrollProfession(profession);
         campaign.continueToStation();
         cam.openConsolePanel();
         RunUntilLoaded("main");

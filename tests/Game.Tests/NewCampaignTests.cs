@@ -113,8 +113,8 @@ public class NewCampaignTests
         Assert.Contains("PLAYER;name;Nova\r\n", player);
         Assert.Contains("PLAYER;face_1;female_1.png\r\nPLAYER;face_2;accessory_1.png\r\nPLAYER;profession_id;1\r\n", player);
         Assert.Contains("SHIP;/MOD/saves/Nova/ships/ship_data_(excavation_escort_1_startship).txt;True;", player);
-        // The trader's "7-1,8-1,13-1" follows the <SKILLS> marker line the code keeps.
-        Assert.Contains("<SKILLS>\r\nSKILL;7;1;0;0\r\nSKILL;8;1;0;0\r\nSKILL;13;1;0;0\r\n", player);
+        // The trader's "1-1,4-1,7-1,8-1,13-1" follows the <SKILLS> marker line the code keeps.
+        Assert.Contains("<SKILLS>\r\nSKILL;1;1;0;0\r\nSKILL;4;1;0;0\r\nSKILL;7;1;0;0\r\nSKILL;8;1;0;0\r\nSKILL;13;1;0;0\r\n", player);
         Assert.Contains("OPTION_ui_scale;1.00\r\n", options);
 
         Assert.Equal("// SPECIAL ITEMS DATABASE \r\n", File.ReadAllText(save + "player_database.txt"));

@@ -196,6 +196,29 @@ public class StationTests
         Assert.Empty(Debug.exceptions);
     }
 
+    // Each offered profession (Miner, Trader, Mercenary) opens main with the start ship fitted as
+    // shipped, flies it again from the hangar after the shuttle, and keeps its modules undocked.
+    [Fact]
+    public void Every_new_pilot_keeps_the_start_ship_modules_and_flies_it_again_from_the_hangar()
+    {
+        for (int profession = 0; profession < 3; profession++)
+        {
+            string data = MainGame.Load(profession);
+            string start = GlobalVars.PLAYER_SHIP_fullpath_filename;
+            Assert.False(MAIN_gui.GO.GetComponent<MAIN_gui>().panel_msgbox.activeSelf);
+            BoardShuttle();
+            Row<list_dock_script>(d => d.SHIP_fullpath_file == start).clickShipActivateButton();
+            Panel<PANEL_hangar>("panel_hangar").hangar_activate_ship.GetComponent<hangar_active_ship>().activeShip();
+            EngineHost.RunSeconds(2f);
+            Assert.Equal(start, MainGame.Ship.SHIP_fullpath_filename);
+            Undock();
+            System.Func<string, string[]> fitted = file => File.ReadAllLines(data + file)
+                .Where(l => l.Contains("MODULE;")).Select(l => string.Join(";", l.Split(';').Take(3))).ToArray();
+            Assert.Equal(fitted("/MOD/ships/ship_data_(excavation_escort_1_startship).txt"), fitted(start));
+            Assert.Empty(Debug.exceptions);
+        }
+    }
+
     [Fact]
     public void Garage_fits_and_uninstalls_modules_and_repairs_for_credits()
     {
@@ -205,14 +228,18 @@ public class StationTests
         var garage = Panel<PANEL_garage>("panel_garage");
         var manage = garage.garage_manage_box.GetComponent<garage_manage_item>();
         var ship = MainGame.Ship;
-        // The beam of slot 1 goes to cargo, then is dragged into the empty slot 2.
-        Input.HoldMouseButton(0, 1);
-        Row<list_garage_item>(r => r.MODULE_slot_id == 1 && r.MODULE_id == 101).clickGarageItemButton();
-        EngineHost.RunSeconds(0.5f);
-        manage.clickGarageUninstallItemButton();
-        EngineHost.RunSeconds(0.5f);
-        Assert.Null(ship.SHIP_active_modules[1]);
-        Assert.Equal(1, Cargo(101));
+        // The turret of slot 2 and the beam of slot 1 go to cargo, then the beam is dragged into
+        // the emptied slot 2.
+        foreach (var (slot_id, module_id) in new[] { (2, 100), (1, 101) })
+        {
+            Input.HoldMouseButton(0, 1);
+            Row<list_garage_item>(r => r.MODULE_slot_id == slot_id && r.MODULE_id == module_id).clickGarageItemButton();
+            EngineHost.RunSeconds(0.5f);
+            manage.clickGarageUninstallItemButton();
+            EngineHost.RunSeconds(0.5f);
+            Assert.Null(ship.SHIP_active_modules[slot_id]);
+            Assert.Equal(1, Cargo(module_id));
+        }
         Drop(CargoRow(101), 1, garage.gameObject, Row<list_garage_item>(r => r.MODULE_slot_id == 2 && r.MODULE_name == "ACTIVE SLOT").gameObject);
         Assert.Equal(101, ship.SHIP_active_module_btns[2].GetComponent<list_module_script>().MODULE_item_id);
         Assert.Equal(0, Cargo(101));
@@ -374,7 +401,7 @@ public class StationTests
         EngineHost.RunSeconds(2.5f);
         Assert.Equal((1, 0f), (skill.SKILLlevel, skill.SKILLtime));
 
-        // A reset is refused in the start frigate and returns the points in a shuttle.
+        // A reset is refused in the start ship and returns the points in a shuttle.
         uni.confirmRespecSkills();
         Panel<PANEL_msgbox>("panel_msgbox").pressOKbutton();
         EngineHost.RunSeconds(0.5f);

@@ -572,10 +572,11 @@ public class WorldTests
     public void A_module_without_its_skill_goes_back_to_the_hold_and_a_drone_without_a_bay_stays_in_it()
     {
         string data = Undocked();
-        Ship.loadToShipCargo(100, 1);
-        Ship.addModuleToShip(100, 2, true, "SHIP", 0, "", 0);
+        Ship.removeModuleFromShip("Active Module", 2);
+        Ship.loadToShipCargo(103, 1);
+        Ship.addModuleToShip(103, 2, true, "SHIP", 0, "", 0);
         Assert.Null(Ship.SHIP_active_modules[2]);
-        Assert.Equal(1, Ship.checkShipCargoForQty(100));
+        Assert.Equal(1, Ship.checkShipCargoForQty(103));
         Assert.Equal("Skill training required to perform this action.", Find<MAIN_gui>("MAIN_gui").panel_msgbox.GetComponent<PANEL_msgbox>().MSGBOX_title.text);
 
         Skills((9, 1));
