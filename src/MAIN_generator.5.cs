@@ -43,30 +43,69 @@ public partial class MAIN_generator : MonoBehaviour
     }
 
     /// <summary>
-    /// Jump through a wormhole gate, whose map filename is "generate": the ship lands at the
-    /// gate's exit id in a random other sector that has gates. An unpowered wormhole uses up one
-    /// jump, and the sector is saved again so the count is kept.
+    /// Jump through a wormhole gate, whose map filename is "generate": a new sector of a random
+    /// wormhole type (loot, ambush or null) is written to the save, with a gate at the wormhole's
+    /// exit id that leads back to the wormhole, and the ship lands there. An unpowered wormhole
+    /// uses up one jump, and the sector is saved again so the count is kept.
     /// </summary>
     public void generateWormhole(GameObject wg_gameobject)
     {
-        if (wg_gameobject.GetComponent<WARPGATE>().WARPGATE_is_wormhole == true)
+        WARPGATE wormhole = wg_gameobject.GetComponent<WARPGATE>();
+        if (wormhole.WARPGATE_is_wormhole == true)
         {
-            wg_gameobject.GetComponent<WARPGATE>().WARPGATE_fee -= 1f;
+            wormhole.WARPGATE_fee -= 1f;
             MAIN_vars.GetComponent<MAIN_vars>().saveActiveMapData();
         }
 
-        List<SECTOR_ITEM> wormhole_sectors = new List<SECTOR_ITEM>();
-        foreach (SECTOR_ITEM sec in GlobalDatabase.SECITEMS)
-        {
-            if (sec != null && sec.SECgates > 0 && sec.SECfilename != GlobalVars.PLAYER_sector)
-            {
-                wormhole_sectors.Add(sec);
-            }
-        }
+        // The new sector takes the first free sector id, and its file is named after that id as
+        // the path finding and mission code read it. It lies near the sector the ship came from.
+        int sec_id = 0;
+        while (GlobalDatabase.SECITEMS[sec_id] != null) { sec_id++; }
+        SECTOR_ITEM origin = GlobalDatabase.SECITEMS[GlobalVars.PLAYER_sector_id];
+        Vector3 map_pos = origin.SECposition + UnityEngine.Random.insideUnitSphere * 500f;
+        string[] wormhole_types = new string[] { "loot", "ambush", "null" };
 
-        // Random.Range with ints excludes the maximum, so any listed sector can be picked.
-        SECTOR_ITEM wormhole_exit = wormhole_sectors[UnityEngine.Random.Range(0, wormhole_sectors.Count)];
-        loadMap(wormhole_exit.SECfilename, wg_gameobject.GetComponent<WARPGATE>().WARPGATE_exit_id);
+        string sector_data = "// GENERATED WORMHOLE SECTOR\r\n";
+        sector_data += "SECTOR;id;" + sec_id.ToString() + "\r\n";
+        sector_data += "SECTOR;pid;" + origin.SECid.ToString() + "\r\n";
+        sector_data += "SECTOR;name;" + nameGenerator("station_name") + "\r\n";
+        sector_data += "SECTOR;level;" + origin.SEClvl.ToString("F2") + "\r\n";
+        sector_data += "SECTOR;faction;" + origin.SECfaction + "\r\n";
+        sector_data += "SECTOR;filename;sector_" + sec_id.ToString() + ".txt" + "\r\n";
+        sector_data += "SECTOR;is_explored;False" + "\r\n";
+        sector_data += "SECTOR;energy;20\r\nSECTOR;population;20\r\nSECTOR;habitation;20\r\nSECTOR;farming;20\r\nSECTOR;economy;20\r\nSECTOR;production;20\r\nSECTOR;defense;20\r\nSECTOR;environment;20\r\n";
+        sector_data += "SECTOR;event_type;null" + "\r\n";
+        sector_data += "SECTOR;gamemode_data;clear" + "\r\n";
+        // Random.Range with ints excludes the maximum, so each of the three types can be picked.
+        sector_data += "SECTOR;wormhole_type;" + wormhole_types[UnityEngine.Random.Range(0, 3)] + "\r\n";
+        sector_data += "SECTORXYZ;location;" + map_pos.x.ToString("F3") + ";" + map_pos.y.ToString("F3") + ";" + map_pos.z.ToString("F3") + "\r\n";
+
+        sector_data += "FOG;foggy;" + (UnityEngine.Random.Range(0, 2) == 0).ToString() + "\r\n";
+        sector_data += "FOG;distance;" + UnityEngine.Random.Range(0.001f, 0.007f).ToString("F3") + "\r\n";
+        sector_data += "FOG;alpha;" + UnityEngine.Random.Range(0.05f, 0.5f).ToString("F2") + "\r\n";
+        sector_data += "FOG;color_1;" + UnityEngine.Random.Range(0f, 0.5f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.5f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.5f).ToString("F2") + ";" + UnityEngine.Random.Range(0.05f, 0.5f).ToString("F2") + "\r\n";
+        sector_data += "FOG;color_2;" + UnityEngine.Random.Range(0f, 0.5f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.5f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.5f).ToString("F2") + ";" + UnityEngine.Random.Range(0.05f, 0.5f).ToString("F2") + "\r\n";
+        sector_data += "NEBULA;cloud_1;" + UnityEngine.Random.Range(1, 13) + ";" + UnityEngine.Random.Range(0f, 1f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 1f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 1f).ToString("F2") + ";" + UnityEngine.Random.Range(0.1f, 0.75f).ToString("F2") + ";150000;" + UnityEngine.Random.Range(0, 5) + "\r\n";
+        sector_data += "LIGHT;light_t;" + UnityEngine.Random.Range(0f, 0.99f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.99f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.99f).ToString("F2") + ";" + UnityEngine.Random.Range(0.01f, 0.15f).ToString("F2") + "\r\n";
+        sector_data += "LIGHT;light_b;" + UnityEngine.Random.Range(0f, 0.99f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.99f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.99f).ToString("F2") + ";" + UnityEngine.Random.Range(0.01f, 0.15f).ToString("F2") + "\r\n";
+        sector_data += "LIGHT;light_s;" + UnityEngine.Random.Range(0f, 0.99f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.99f).ToString("F2") + ";" + UnityEngine.Random.Range(0f, 0.99f).ToString("F2") + ";" + UnityEngine.Random.Range(0.05f, 0.5f).ToString("F2") + "\r\n";
+        Vector3 star_pos = UnityEngine.Random.onUnitSphere * UnityEngine.Random.Range(25000f, 80000f);
+        sector_data += "STAR;object;1;" + star_pos.x.ToString("F0") + ";" + star_pos.y.ToString("F0") + ";" + star_pos.z.ToString("F0") + ";" + UnityEngine.Random.Range(1f, 10f).ToString("F2") + ";6000" + "\r\n";
+        sector_data += "STARLIGHT;color_1;" + UnityEngine.Random.Range(0.1f, 1f).ToString("F2") + ";" + UnityEngine.Random.Range(0.1f, 1f).ToString("F2") + ";" + UnityEngine.Random.Range(0.1f, 1f).ToString("F2") + ";" + UnityEngine.Random.Range(0.15f, 0.75f).ToString("F2") + "\r\n";
+        sector_data += "LIFESUPPORT;food;" + UnityEngine.Random.Range(0f, 1f).ToString("F2") + "\r\n";
+        sector_data += "LIFESUPPORT;water;" + UnityEngine.Random.Range(0f, 1f).ToString("F2") + "\r\n";
+        sector_data += "LIFESUPPORT;thermal;" + UnityEngine.Random.Range(0f, 1f).ToString("F2") + "\r\n";
+        sector_data += "LIFESUPPORT;waste;" + UnityEngine.Random.Range(0f, 1f).ToString("F2") + "\r\n";
+
+        // The way back: a free gate at the wormhole's exit id that leads to the wormhole itself.
+        sector_data += "// WARPGATE;id;sector file;exit gate id;x;y;z;toll;faction|wormhole;rotation" + "\r\n";
+        sector_data += "WARPGATE;" + wormhole.WARPGATE_exit_id.ToString() + ";" + origin.SECfilename + ";" + wormhole.WARPGATE_id.ToString() + ";" + UnityEngine.Random.Range(-2000, 2000) + ";" + UnityEngine.Random.Range(-2000, 2000) + ";" + UnityEngine.Random.Range(-2000, 2000) + ";0;null;0.0" + "\r\n";
+
+        System.IO.File.WriteAllText(Application.dataPath + "/MOD/saves/" + GlobalVars.GAME_savegame_folder + "/sectors/sector_" + sec_id.ToString() + ".txt", sector_data);
+
+        // The galaxy is read again, so the new sector has its database entry and map object.
+        loadGalaxyMap();
+        loadMap("sector_" + sec_id.ToString() + ".txt", wormhole.WARPGATE_exit_id);
     }
 
     public void loadSectorEvent(string event_data)

@@ -342,8 +342,9 @@ public class MAIN_vars : MonoBehaviour
 			if (!resources.ContainsKey(resource.name)) { resources.Add(resource.name, resource); }
 		}
 
-		//PRESCANNED OBJECT LINES
+		//PRESCANNED OBJECT LINES, AND THE JUMPS LEFT OF EACH WORMHOLE BY ITS LINE
 		List<int> prescanned_lines = new List<int>();
+		Dictionary<int, int> wormhole_jumps = new Dictionary<int, int>();
 		foreach (GameObject station in GameObject.FindGameObjectsWithTag("STATION"))
 		{
 			if (station.GetComponent<STATION>().STATION_prescanned) { prescanned_lines.Add(station.GetComponent<STATION>().STATION_line_id); }
@@ -351,6 +352,7 @@ public class MAIN_vars : MonoBehaviour
 		foreach (GameObject warpgate in GameObject.FindGameObjectsWithTag("WARPGATE"))
 		{
 			if (warpgate.GetComponent<WARPGATE>().WARPGATE_prescanned) { prescanned_lines.Add(warpgate.GetComponent<WARPGATE>().WARPGATE_line_id); }
+			if (warpgate.GetComponent<WARPGATE>().WARPGATE_is_wormhole) { wormhole_jumps[warpgate.GetComponent<WARPGATE>().WARPGATE_line_id] = Mathf.RoundToInt(warpgate.GetComponent<WARPGATE>().WARPGATE_fee); }
 		}
 		foreach (GameObject structure in GameObject.FindGameObjectsWithTag("STRUCTURE"))
 		{
@@ -388,6 +390,13 @@ public class MAIN_vars : MonoBehaviour
 					resource_value = resources["RESOURCE_" + line_count.ToString()].GetComponent<RESOURCE>().RESOURCE_value.ToString();
 				}
 				linedata[6] = resource_value;
+				new_line = string.Join(";", linedata);
+			}
+
+			//WARPGATE;id;sector file;exit id;x;y;z;toll;... - the loader reads the toll as a whole number
+			if (linedata[0] == "WARPGATE" && wormhole_jumps.ContainsKey(line_count))
+			{
+				linedata[7] = wormhole_jumps[line_count].ToString();
 				new_line = string.Join(";", linedata);
 			}
 

@@ -30,9 +30,9 @@ public class MainSceneTests
     }
 
     [Fact]
-    public void The_gate_button_warps_to_the_next_sector_and_a_wormhole_to_another_sector_with_gates()
+    public void The_gate_button_warps_to_the_next_sector_and_a_wormhole_to_a_generated_sector_that_leads_back()
     {
-        MainGame.Load();
+        string data = MainGame.Load();
         MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").Single());
         Assert.Equal("sector_1.txt", GlobalVars.PLAYER_sector);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("WARPGATE").Length);
@@ -40,8 +40,21 @@ public class MainSceneTests
         MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").First(g => g.GetComponent<WARPGATE>().WARPGATE_map_filename == "sector_2.txt"));
         Assert.Equal("sector_2.txt", GlobalVars.PLAYER_sector);
 
+        // A wormhole's toll field holds its jumps left minus one.
+        string jumps = Lines(data, "sector_2.txt", "WARPGATE").Single(l => l.Contains(";wormhole;")).Split(';')[7];
         MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").First(g => g.GetComponent<WARPGATE>().WARPGATE_type == "Wormhole"));
-        Assert.Contains(GlobalVars.PLAYER_sector, new[] { "sector_0.txt", "sector_1.txt" });
+        Assert.Equal("sector_3.txt", GlobalVars.PLAYER_sector);
+        // loadWormhole has run for the new sector's type; a loot reward is given once, so its file no longer says loot.
+        Assert.True(GlobalVars.SECTOR_is_wormhole);
+        Assert.Contains(Lines(data, "sector_3.txt", "SECTOR"), l => l == "SECTOR;wormhole_type;ambush" || l == "SECTOR;wormhole_type;null");
+        Assert.Equal((int.Parse(jumps) - 1).ToString(), Lines(data, "sector_2.txt", "WARPGATE").Single(l => l.Contains(";wormhole;")).Split(';')[7]);
+        Assert.Equal(4, Object.FindObjectsOfType<MAP_sector>().Length);
+
+        // The way back lands at the wormhole, which has no jump left and refuses the next one.
+        MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").Single());
+        Assert.Equal("sector_2.txt", GlobalVars.PLAYER_sector);
+        MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").First(g => g.GetComponent<WARPGATE>().WARPGATE_type == "Wormhole"));
+        Assert.Equal("sector_2.txt", GlobalVars.PLAYER_sector);
         Assert.Empty(Debug.exceptions);
     }
 }
