@@ -2,7 +2,7 @@
 // Rigidbody's forces and velocity move it each fixed step and every collider is a sphere around its
 // object (a SphereCollider's radius, else half the object's largest scale) for trigger enter, stay
 // and exit, collision enter with one contact point, Physics.Raycast and OverlapSphere.
-// Joints and character controllers are plain.
+// Joints are plain; a character controller stops on the colliders below it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,10 +61,28 @@ namespace UnityEngine
         public Mesh sharedMesh;
     }
 
+    // A move stops where the controller's sphere meets a solid collider below it, whose top is
+    // then the ground it stands on until the next move.
     public class CharacterController : Collider
     {
-        public bool isGrounded { get { return false; } }
-        public void Move(Vector3 motion) { transform.position += motion; }
+        bool grounded;
+
+        public bool isGrounded { get { return grounded; } }
+
+        public void Move(Vector3 motion)
+        {
+            Vector3 from = transform.position, to = from + motion;
+            grounded = false;
+            foreach (var c in Physics.OverlapSphere((from + to) * 0.5f, motion.magnitude * 0.5f + worldRadius))
+            {
+                if (c.gameObject == gameObject || c.isTrigger || c.center.y >= from.y) continue;
+                float reach = worldRadius + c.worldRadius, dx = to.x - c.center.x, dz = to.z - c.center.z;
+                if (dx * dx + dz * dz >= reach * reach) continue;
+                float top = c.center.y + (float)Math.Sqrt(reach * reach - dx * dx - dz * dz);
+                if (to.y <= top) { to.y = top; grounded = true; }
+            }
+            transform.position = to;
+        }
     }
 
     public class Joint : Component { public Rigidbody connectedBody; }
