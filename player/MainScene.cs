@@ -48,6 +48,18 @@ static class MainScene
         // A structure's lockbox part is a crate that opens itself in the transfer panel.
         db.INTERIOR_structure_parts[3] = Prefabs.Make("structure_part_3", "Untagged", typeof(structure_part_data), typeof(CRATE), typeof(BoxCollider));
         db.INTERIOR_structure_parts[3].GetComponent<CRATE>().CRATE_model = db.INTERIOR_structure_parts[3];
+        // The floor (0), doors (2) and trigger (4) parts fill their 4-unit cell with a collider the
+        // walker stands on or walks into; doors play their open, close, denied and locked sounds.
+        foreach (int i in new[] { 0, 2, 4 })
+        {
+            db.INTERIOR_structure_parts[i] = Prefabs.Make("structure_part_" + i, "Untagged", typeof(structure_part_data), typeof(SphereCollider));
+            db.INTERIOR_structure_parts[i].GetComponent<SphereCollider>().radius = 2f;
+            db.INTERIOR_structure_parts[i].GetComponent<SphereCollider>().isTrigger = i > 0;
+        }
+        for (int i = 0; i < 5; i++) db.INTERIOR_structure_parts[2].AddComponent<AudioSource>();
+        // Station traffic: bots fly to the docked ship, and a tram pulls a chain of its own copies.
+        db.ITEM_props[2] = Prefabs.Make("STATION_bot", "station_bot", typeof(STATION_bot), typeof(Rigidbody), typeof(BoxCollider));
+        db.ITEM_props[4] = Prefabs.Make("STATION_tram", "station_bot", typeof(STATION_tram), typeof(Rigidbody), typeof(CharacterJoint));
         var resource = Prefabs.Make("RESOURCE", "RESOURCE", typeof(RESOURCE), typeof(Rigidbody), typeof(SphereCollider));
         // An asteroid is a tenth of its value across.
         resource.GetComponent<RESOURCE>().RESOURCE_scale_modifier = 0.1f;
@@ -62,7 +74,17 @@ static class MainScene
         // The HUD canvas: its scaler gives the canvas the UI scale of the options.
         Scenes.Add("UI_CANVAS", typeof(Canvas), typeof(CanvasScaler));
         foreach (string field in new[] { "ui_canvas_main_panel", "CANVAS_scaler", "canvas_scaler", "main_canvas" }) EngineHost.sceneLinks[field] = "UI_CANVAS";
-        Scenes.Add("MAIN_vars", typeof(MAIN_vars));
+        // The station interior, placed around the docked ship, holds a video screen (interior part 19):
+        // lit, with particles and turned to the walker while it plays.
+        var station_interior = Prefabs.Make("STATION_INTERIOR", "STATION_interior", typeof(STATION_INTERIOR));
+        var screen = Prefabs.Make("INTERIOR_part_19", "Untagged", typeof(INTERIOR_part), typeof(Light), typeof(ParticleSystem)).GetComponent<INTERIOR_part>();
+        screen.prefab_id = 19;
+        screen.data_1 = "station_screen";
+        screen.videoScreen = Prefabs.Make("screen", "Untagged", typeof(MeshRenderer));
+        screen.video_renderer = screen.videoScreen.GetComponent<MeshRenderer>();
+        screen.videoScreen.transform.SetParent(screen.transform);
+        screen.transform.SetParent(station_interior.transform);
+        Scenes.Add("MAIN_vars", typeof(MAIN_vars)).GetComponent<MAIN_vars>().STATION_interior_prefab = station_interior;
         var cam = Scenes.Add("MAIN_camera", typeof(MAIN_camera), typeof(Camera), typeof(DynamicFogAndMist.DynamicFog));
         cam.tag = "MainCamera";
         cam.GetComponent<MAIN_camera>().SHIP_warp_fx = new ParticleSystem[2];
@@ -80,13 +102,18 @@ static class MainScene
         Scenes.Add("MAIN_event", typeof(MAIN_event));
         Scenes.Add("MAP_objects");
         // A structure's interior, shown while docked in it: its parts go in beside the walker,
-        // whose head is the camera lockboxes measure their reach from.
+        // whose head is the camera lockboxes measure their reach from. The engine lets a character
+        // controller meet triggers; the stand-in's physics pairs only colliders with a body, so the
+        // walker carries a kinematic one.
         var interior = Scenes.Add("STRUCTURE_INTERIOR");
         var inside = new GameObject("INTERIOR");
         inside.transform.SetParent(interior.transform);
-        var walker = new GameObject("FPS");
+        var walker = Scenes.Add("FPS", typeof(interior_fps), typeof(CharacterController), typeof(Rigidbody));
+        walker.tag = "Player";
+        walker.GetComponent<Rigidbody>().isKinematic = true;
         walker.transform.SetParent(inside.transform);
         new GameObject("cam_head").transform.SetParent(walker.transform);
+        EngineHost.sceneLinks["CameraHead"] = "cam_head";
         interior.SetActive(false);
         EngineHost.sceneLinks["STRUCTURE_interior"] = "STRUCTURE_INTERIOR";
 
@@ -134,6 +161,8 @@ static class MainScene
         Parts(Panel("panel_university", typeof(PANEL_university), null, false), ("skill_buy_item", typeof(skill_buy_item)));
         Parts(Panel("panel_MISSIONS", typeof(PANEL_missions), "panel_missions", false), ("mission_overview_box", typeof(mission_overview_box)));
         Panel("panel_DIALOG", typeof(PANEL_dialog), "panel_dialog");
+        // The dialogue inside a structure, found by name and held by the scripting controller.
+        Panel("panel_DIALOG_NPC", typeof(PANEL_dialog), "npc_dialog", false);
         Panel("panel_msgbox", typeof(PANEL_msgbox), null, false);
         Panel("panel_bookmark", typeof(PANEL_bookmark), null, false);
         // The scan text sits in a scroll view's viewport inside the journal.

@@ -44,6 +44,15 @@ static class Prefabs
         },
         [typeof(DRONE)] = c => { var s = (DRONE)c; s.DRONE_materials = new Material[2]; s.DRONE_fx = new GameObject[4]; },
         [typeof(STATION_INTERIOR)] = c => ((STATION_INTERIOR)c).STATION_structures = new GameObject[10],
+        [typeof(STATION_bot)] = c => ((STATION_bot)c).BOT_work_effects = new ParticleSystem[1],
+        // A tram car carries its head lamps, its blinking light and its trail.
+        [typeof(STATION_tram)] = c =>
+        {
+            var t = (STATION_tram)c;
+            t.TRAM_head = Part(c.transform, "head").gameObject;
+            t.TRAM_light_blinker = Part(c.transform, "light_blinker").gameObject;
+            t.TRAM_trail = Part(c.transform, "trail").gameObject.AddComponent<TrailRenderer>();
+        },
         [typeof(meshCombineTurrets)] = c => ((meshCombineTurrets)c).TURRET_material = new Material[2],
         [typeof(list_tactical_hud)] = c => ((list_tactical_hud)c).icons = new GameObject[20],
         [typeof(list_prescan_script)] = c => ((list_prescan_script)c).icons = new Sprite[3],

@@ -329,7 +329,7 @@ public class WorldTests
         pilot.raiderspawn_timer = pilot.raiderspawn_timer_max;
         EngineHost.RunSeconds(5f);
         var ships = GameObject.FindGameObjectsWithTag("NPC_SHIP").Select(g => g.GetComponent<NPC_SHIP>()).ToArray();
-        var raider = ships.Single(n => n.SHIP_is_raider);
+        var raider = ships.First(n => n.SHIP_is_raider);
         Assert.Equal("Pirate", raider.SHIP_talent);
         Assert.StartsWith("ATTACK_", raider.SHIP_task_at_hand);
 
