@@ -629,4 +629,71 @@ public class WorldTests
         button.MODULE_is_active = true;
         return button;
     }
+
+    [Fact]
+    public void Interiors_run_station_traffic_and_a_video_screen_and_the_walker_stands_walks_opens_doors_and_sets_off_a_trigger()
+    {
+        // Docked at the start station with traffic on, two bots fly to the ship and a tram pulls its cars.
+        string data = MainGame.Load();
+        var bots = Object.FindObjectsOfType<STATION_bot>();
+        var trams = Object.FindObjectsOfType<STATION_tram>();
+        var tram = trams.Single(t => t.TRAM_mode == "goto");
+        float reach = bots.Sum(b => Vector3.Distance(b.transform.position, Ship.transform.position));
+        Vector3 at = tram.transform.position;
+        EngineHost.RunSeconds(1f);
+        Assert.Equal(2, bots.Length);
+        Assert.True(bots.Sum(b => Vector3.Distance(b.transform.position, Ship.transform.position)) < reach - 9f);
+        Assert.InRange(trams.Length, 11, 20);
+        Assert.All(trams.Where(t => t != tram), t => Assert.NotNull(t.GetComponent<CharacterJoint>().connectedBody));
+        Assert.NotEqual(at, tram.transform.position);
+        var screen = Object.FindObjectsOfType<INTERIOR_part>().Single();
+        Assert.Equal("station_screen", screen.videoPlayer.clip.name);
+        Find<PANEL_station>("panel_STATION").undockBtn();
+        EngineHost.RunSeconds(2f);
+        Assert.Empty(Object.FindObjectsOfType<STATION_tram>());
+
+        // A platform with an open door ahead of the start, a locked one behind and a trigger to the
+        // right that opens the office's welcome script.
+        string template = data + "/MOD/structures/structure_dock_1.txt";
+        File.WriteAllText(template, File.ReadAllText(template).Replace("</PARTS>", "PART;2;Doors;0;0;4;0;0;0;Unlocked\r\nPART;2;Doors;0;0;-4;0;0;0;Locked;platform_key;1\r\n"
+            + "PART;4;Trigger;4;0;0;0;0;0;Haven Outpost;blank.png,blank.png;office_welcome.txt,1;1\r\n</PARTS>"));
+        var platform = Deploy(90).Single();
+        EngineHost.RunSeconds(95f);
+        Dock(platform);
+        var walker = GameObject.Find("STRUCTURE_INTERIOR/INTERIOR/FPS");
+        Assert.True(walker.GetComponent<CharacterController>().isGrounded);
+        float y = walker.transform.position.y;
+        var doors = GameObject.FindGameObjectsWithTag("structure_placed_model").Where(p => p.name == "PART_2_Doors").OrderBy(d => d.transform.position.z).ToArray();
+        AudioSource[] locked = doors[0].transform.GetComponents<AudioSource>(), open = doors[1].transform.GetComponents<AudioSource>();
+
+        // Held keys walk it over the floor into the open door, which opens, and out, which closes it.
+        Walk(GlobalVars.KEY_OPTIONS_forward, () => open[0].isPlaying);
+        Assert.Equal(0.9f, doors[1].GetComponent<Animation>()["doors_open"].speed);
+        Walk(GlobalVars.KEY_OPTIONS_reverse, () => open[1].isPlaying);
+        Assert.True(walker.GetComponent<CharacterController>().isGrounded);
+
+        // The locked door stays shut until the pilot holds its pass.
+        Walk(GlobalVars.KEY_OPTIONS_reverse, () => locked[2].isPlaying);
+        GlobalVars.PLAYER_plot.Add(new PLAYER_PLOT("platform_key;1"));
+        Walk(GlobalVars.KEY_OPTIONS_forward, () => locked[4].isPlaying);
+        Walk(GlobalVars.KEY_OPTIONS_reverse, () => doors[0].GetComponent<Animation>()["doors_open"].speed == 0.25f);
+
+        // The trigger opens its dialogue script.
+        Walk(GlobalVars.KEY_OPTIONS_forward, () => walker.transform.position.z >= 0f);
+        var dialog = GameObject.Find("MAIN_scripting").GetComponent<MAIN_scripting>().npc_dialog.GetComponent<PANEL_dialog>();
+        Walk(GlobalVars.KEY_OPTIONS_right, () => dialog.DIALOG_message.StartsWith("Welcome to Haven Outpost"));
+        Assert.InRange(walker.transform.position.y, 1f, y);
+        Assert.Empty(Debug.exceptions);
+    }
+
+    // The walker walks on the held key until done.
+    static void Walk(KeyCode key, System.Func<bool> done)
+    {
+        for (int i = 0; i < 200 && !done(); i++)
+        {
+            Input.HoldKey(key, 1);
+            EngineHost.RunFrame();
+        }
+        Assert.True(done());
+    }
 }
