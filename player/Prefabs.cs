@@ -16,7 +16,8 @@ static class Prefabs
         {
             var s = (STATION)c;
             s.STATION_materials = new Material[2];
-            s.STATION_main_models = new[] { Make("station_model_0", "Untagged", typeof(MeshCollider)), Make("station_model_1", "Untagged", typeof(MeshCollider)) };
+            // One model for each value 0..9 that a station seed's model field takes.
+            s.STATION_main_models = Enumerable.Range(0, 10).Select(i => Make("station_model_" + i, "Untagged", typeof(MeshCollider))).ToArray();
         },
         [typeof(NPC_SHIP)] = c =>
         {
