@@ -954,9 +954,11 @@ public partial class MAIN_new_sandbox : MonoBehaviour
 
             // We get a list of files from the saved directory, 
             DirectoryInfo dir = new DirectoryInfo(Application.dataPath + "/MOD/saves/" + SANDBOX_pilot_name + "/sectors/");
-            // Every .txt file in the sectors folder is processed, in GetFiles order. Only files
-            // written above should be here, since the folder was created by this run.
+            // Every .txt file in the sectors folder is processed, sorted by name so that sector_0
+            // comes first. Only files written above should be here, since the folder was created
+            // by this run.
             FileInfo[] fi = dir.GetFiles("*.txt");
+            Array.Sort(fi, (a, b) => string.CompareOrdinal(a.Name, b.Name));
             List<string> database_station_names = new List<string>();
             // We use the sector to specify what station names should be applied, the max to total means a few stations per sector needs specific names and info data.
             string[] station_names_data = File.ReadAllLines(Application.dataPath + "/MOD/objects/station_names.txt");
@@ -1596,8 +1598,8 @@ public partial class MAIN_new_sandbox : MonoBehaviour
 
                     saved_station = saved_station + "// OFFICES;office_name;npc_name;faction_id;faction_req;level;img;scripting_file;scripting_id" + "\r\n";
                     // sector_id counts stations here, not sectors. Only the first station written
-                    // gets the tutorial offices. The FileInfo order from GetFiles is not
-                    // guaranteed to be numeric, so "first" means first in that enumeration.
+                    // gets the tutorial offices: the sector files are sorted by name, so that is
+                    // the start station, sector_0_station_0.
                     if (sector_id == 0)
                     {
 
