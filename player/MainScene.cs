@@ -89,10 +89,10 @@ static class MainScene
         cam.tag = "MainCamera";
         cam.GetComponent<MAIN_camera>().SHIP_warp_fx = new ParticleSystem[2];
         Scenes.Add("MAP_camera", typeof(MAP_camera), typeof(Camera));
-        // The sky holds up to 12 cloud layers.
+        // The sky holds up to 12 cloud layers; a sandbox sector picks a layer's material 1..12.
         var sky = Scenes.Add("SKYBOX", typeof(SKYBOX)).GetComponent<SKYBOX>();
         sky.SKYBOX_cloud = new ParticleSystem[12];
-        sky.SKYBOX_materials = new Material[12];
+        sky.SKYBOX_materials = new Material[13];
         sky.SKYBOX_matid = new int[12];
         sky.SKYBOX_color = new Color[12];
         sky.SKYBOX_size = new int[12];
