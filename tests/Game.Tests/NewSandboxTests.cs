@@ -120,17 +120,16 @@ public class NewSandboxTests
         foreach (string block in new[] { "<MARKET>", "<SKILLS>", "<HANGAR>", "<MERC>", "<ENTERTAINMENT>", "<OFFICE>", "<STORAGE>", "SERVICES;admin;True" })
             Assert.Contains(block, start);
 
-        // The main scene's loaders read the galaxy back (called here, before the scene's own load).
-        EngineHost.RunFrame();
-        GlobalVars.GAME_savegame_folder = "nova";
-        var generator = GameObject.Find("MAIN_generator").GetComponent<MAIN_generator>();
-        generator.MAIN_title = GameObject.Find("MAIN_title"); // as loadSavedGame sets it
-        generator.loadPlayerOptions();
-        generator.loadGalaxyStations();
-        generator.loadGalaxyMap();
+        Assert.Equal(7, File.ReadAllLines(save + "stations/sector_0_station_0.txt").Count(l => l.StartsWith("OFFICE;(Tutorial Office)")));
+
+        // main loads the pilot into its start sector, with that sector's stations built.
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(File.ReadAllLines(save + "sectors/sector_0.txt").Where(l => l.StartsWith("STATION;")).Select(l => l.Split(';')[1]).OrderBy(f => f),
+            GameObject.FindGameObjectsWithTag("STATION").Select(g => g.GetComponent<STATION>().STATION_filename).OrderBy(f => f));
         Assert.Equal(3, GlobalVars.SANDBOX_galaxy_number_of_sectors);
         Assert.Equal(stations.Length - 1, GlobalVars.GAME_total_stations);
         Assert.Equal(sectors, GlobalDatabase.SECITEMS.Take(3).Select(s => s.SECfilename));
         Assert.Equal(gates, GlobalDatabase.SECITEMS.Take(3).Sum(s => s.SECgates));
+        Assert.Empty(Debug.exceptions);
     }
 }
