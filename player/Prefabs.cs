@@ -12,6 +12,7 @@ static class Prefabs
     {
         [typeof(SHIP)] = c => { var s = (SHIP)c; s.SHIP_materials = new Material[2]; s.SHIP_fx = new GameObject[4]; },
         [typeof(STAR)] = c => ((STAR)c).STAR_colors = new Color[5],
+        [typeof(WARPGATE)] = c => ((WARPGATE)c).WARPGATE_materials = new Material[2],
         [typeof(STATION)] = c =>
         {
             var s = (STATION)c;

@@ -44,6 +44,9 @@ public class WARPGATE : MonoBehaviour {
 	public float WARPGATE_wormhole_recharge_timer;
 	public float WARPGATE_wormhole_recharge_timer_max = 600f;
 
+	// MATERIALS - the gate's own look and its tactical overlay look
+	public Material[] WARPGATE_materials;
+
 	public float GAMETIMER;
 
 	/// <summary>
@@ -102,6 +105,18 @@ public class WARPGATE : MonoBehaviour {
 		}
 		if (GetComponent<AudioSource>()) {
 			GetComponent<AudioSource>().Play();
+		}
+	}
+
+	/// <summary>
+	/// Above zero restores the gate's own material; zero or below applies the tactical material.
+	/// A non-numeric id throws.
+	/// </summary>
+	public void swapMaterial(string id) {
+		if (int.Parse(id) > 0) {
+			GetComponent<MeshRenderer>().material = WARPGATE_materials[0];
+		} else {
+			GetComponent<MeshRenderer>().material = WARPGATE_materials[1];
 		}
 	}
 }

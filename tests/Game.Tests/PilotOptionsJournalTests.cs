@@ -62,10 +62,15 @@ public class PilotOptionsJournalTests
         Assert.True(gui.panel_ship_lifesupport.activeSelf && !gui.panel_ship_details.activeSelf);
         gui.toggleSHIPLIFESUPPORTpanel();
         Assert.False(gui.panel_ship_lifesupport.activeSelf);
+        // The overlay gives every gate its tactical look and takes it back.
+        var gate = GameObject.FindGameObjectsWithTag("WARPGATE").Single().GetComponent<WARPGATE>();
         gui.toggleTacticalOverlay("toggle");
         Assert.True(GlobalVars.PLAYER_tactical_overlay);
+        Assert.Equal(gate.WARPGATE_materials[1], gate.GetComponent<MeshRenderer>().sharedMaterials[0]);
         gui.toggleTacticalOverlay("toggle");
         Assert.False(GlobalVars.PLAYER_tactical_overlay);
+        Assert.Equal(gate.WARPGATE_materials[0], gate.GetComponent<MeshRenderer>().sharedMaterials[0]);
+        Assert.DoesNotContain(Debug.lines, l => l.Contains("has no receiver"));
 
         // Opening the options pauses the clock; the UI scale set there reaches the HUD canvas.
         var options = OpenOptions();
