@@ -74,6 +74,7 @@ public partial class MAIN_generator : MonoBehaviour {
 		GlobalVars.SANDBOX_repair_module_modfier = 1.0f;
 		GlobalVars.SANDBOX_storage_lease_space = 100.0f;
 		GlobalVars.SANDBOX_storage_lease_cost = 1.0f;
+		GlobalVars.SANDBOX_dock_fee_modifier = 1.0f;
 
 		GlobalVars.SANDBOX_ship_lifesupport_drain = 0.5f;
 		GlobalVars.SANDBOX_ship_afterburner_drain = 17.5f;

@@ -546,7 +546,7 @@ public class MAIN_vars : MonoBehaviour
 		SHIP ship = ship_object.GetComponent<SHIP>();
 
 		//LEAVE THE GALAXY MAP
-		if (GlobalVars.GAME_galaxy_map_on) { GameObject.Find("MAIN_camera").GetComponent<MAIN_camera>().toggleGalaxyView(); }
+		if (GlobalVars.GAME_galaxy_map_on) { MAIN_camera.GO.GetComponent<MAIN_camera>().toggleGalaxyView(); }
 
 		//PLAYER DOCKED STATE
 		GlobalVars.PLAYER_isdocked = true;

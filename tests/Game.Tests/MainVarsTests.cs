@@ -48,7 +48,7 @@ public class MainVarsTests
     [Fact]
     public void Dock_then_undock_restores_the_flying_state()
     {
-        MainGame.Load();
+        string data = MainGame.Load();
         Undock();
         Assert.False(GlobalVars.PLAYER_isdocked);
         GameObject station = GameObject.FindGameObjectsWithTag("STATION").Single();
@@ -56,9 +56,16 @@ public class MainVarsTests
         MainGame.Ship.addToShipTargeting(station);
         EngineHost.RunFrame();
         Vector3 flying_at = GlobalGUIVars.SHIP_gameobject.transform.position;
-        Object.FindObjectsOfType<list_target_hud_script>().First(h => h.TARGET_gameobject == station).dockStationButton();
+        // A station with a fee, docked at with the galaxy map open: the campaign pays the fee in full.
+        string station_file = data + "/MOD/saves/Nova/stations/sector_0_station_0.txt";
+        File.WriteAllText(station_file, File.ReadAllText(station_file).Replace("STATION;dockfee;0", "STATION;dockfee;350"));
+        var row = Object.FindObjectsOfType<list_target_hud_script>().First(h => h.TARGET_gameobject == station);
+        MAIN_camera.GO.GetComponent<MAIN_camera>().toggleGalaxyView();
+        double credits = GlobalVars.PLAYER_credits;
+        row.dockStationButton();
         EngineHost.RunSeconds(1f);
         Assert.True(GlobalVars.PLAYER_isdocked && MainGame.Ship.SHIP_is_docked_at_station);
+        Assert.Equal((credits - 350, false), (GlobalVars.PLAYER_credits, GlobalVars.GAME_galaxy_map_on));
         Assert.True(MAIN_gui.GO.GetComponent<MAIN_gui>().panel_station_main.activeSelf);
 
         Undock();
