@@ -32,9 +32,11 @@ public partial class MAIN_generator : MonoBehaviour
     {
 
 
-        //read the save.
+        //read the save: the newest backup makeSaveBackup wrote for this pilot.
         string extractPath = Application.dataPath + "/MOD/saves/" + "backup_temp";
-        System.IO.Compression.ZipFile.ExtractToDirectory(Application.dataPath + "/MOD/saves/" + "backup(325043)_" + GlobalVars.GAME_savegame_folder + ".zip", extractPath);
+        string[] backups = Directory.GetFiles(Application.dataPath + "/MOD/saves/", "backup_*_" + GlobalVars.GAME_savegame_folder + ".zip");
+        Array.Sort(backups, (a, b) => File.GetLastWriteTime(a).CompareTo(File.GetLastWriteTime(b)));
+        System.IO.Compression.ZipFile.ExtractToDirectory(backups[backups.Length - 1], extractPath);
         yield return new WaitForSeconds(0.25f);
 
 

@@ -309,14 +309,16 @@ public class PilotOptionsJournalTests
         Assert.Contains("DBCMD> Location :" + MainGame.Ship.transform.position, console.debug_console.text);
         Assert.Contains("JUMPS: 2", console.debug_console.text);
 
+        // The restore takes the newest of the pilot's backups: the later one, made without the market log.
         Console("backup");
-        string backup = Directory.GetFiles(data + "/MOD/saves", "backup_*_Nova.zip").Single();
-        // The console's restore reads the backup by the name MAIN_generator.8 gives it.
-        File.Copy(backup, data + "/MOD/saves/backup(325043)_Nova.zip");
+        EngineHost.RunSeconds(2f);
         File.Delete(Save(data, "log_market.txt"));
+        Console("backup");
+        Assert.Equal(2, Directory.GetFiles(data + "/MOD/saves", "backup_*_Nova.zip").Length);
+        File.WriteAllText(Save(data, "log_market.txt"), "");
         Console("loadbackup");
         EngineHost.RunSeconds(3f);
-        Assert.True(File.Exists(Save(data, "log_market.txt")));
+        Assert.False(File.Exists(Save(data, "log_market.txt")));
         Assert.False(Directory.Exists(data + "/MOD/saves/backup_temp"));
         Assert.NotNull(GlobalGUIVars.SHIP_gameobject);
 
