@@ -61,12 +61,14 @@ public class NewCampaignTests
 
         Cam().openPilotFacePanel();
         Assert.Equal("Nova", campaign.PILOT_LOAD_NAME);
-        Assert.Equal(("Male", "male_1.png", "accessory_1.png"), (campaign.txt_gender.text, campaign.face_filename, campaign.accessory_filename));
+        // The portraits are listed in the order the folder gives them; the first of each kind is shown.
+        Assert.Equal(("Male", campaign.NPC_male_heads[0], campaign.NPC_accessory_heads[0]), (campaign.txt_gender.text, campaign.face_filename, campaign.accessory_filename));
+        Assert.Equal(new[] { "male_0.png", "male_1.png" }, campaign.NPC_male_heads.OrderBy(f => f));
         campaign.scrollGender(0);
-        Assert.Equal(("Female", "female_1.png"), (campaign.txt_gender.text, campaign.face_filename));
+        Assert.Equal(("Female", campaign.NPC_female_heads[0]), (campaign.txt_gender.text, campaign.face_filename));
         Assert.NotNull(campaign.face_1.sprite);
         campaign.randomizeCharacter();
-        Assert.Contains(campaign.face_filename, new[] { "male_1.png", "female_1.png" });
+        Assert.Contains(campaign.face_filename, campaign.NPC_male_heads.Concat(campaign.NPC_female_heads));
 
         campaign.continueToFaction();
         Cam().openPilotFactionPanel();
@@ -111,7 +113,7 @@ public class NewCampaignTests
         foreach (string placeholder in new[] { "<PILOTNAME>", "<STARTSHIP>", "<FACE1>", "<FACE2>", "<PROFESSION_ID>", "<UI_SCALE>" })
             Assert.DoesNotContain(placeholder, player + options);
         Assert.Contains("PLAYER;name;Nova\r\n", player);
-        Assert.Contains("PLAYER;face_1;female_1.png\r\nPLAYER;face_2;accessory_1.png\r\nPLAYER;profession_id;1\r\n", player);
+        Assert.Matches(@"PLAYER;face_1;female_[01]\.png\r\nPLAYER;face_2;accessory_[01]\.png\r\nPLAYER;profession_id;1\r\n", player);
         Assert.Contains("SHIP;/MOD/saves/Nova/ships/ship_data_(excavation_escort_1_startship).txt;True;", player);
         // The trader's "1-1,4-1,7-1,8-1,13-1" follows the <SKILLS> marker line the code keeps.
         Assert.Contains("<SKILLS>\r\nSKILL;1;1;0;0\r\nSKILL;4;1;0;0\r\nSKILL;7;1;0;0\r\nSKILL;8;1;0;0\r\nSKILL;13;1;0;0\r\n", player);

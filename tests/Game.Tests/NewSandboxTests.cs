@@ -26,7 +26,8 @@ public class NewSandboxTests
         Assert.Equal("Freeplay", sandbox.VALUE_pilot_gamemode.text);
         Assert.StartsWith("Freeplay:", sandbox.VALUE_pilot_gamemode_desc.text);
         Assert.Equal(new[] { "Mining", "Trade" }, sandbox.LIST_station_types);
-        Assert.Equal(new[] { "female_1.png", "male_1.png", "accessory_1.png" }, sandbox.LIST_female_heads.Concat(sandbox.LIST_male_heads).Concat(sandbox.LIST_accessory_heads));
+        Assert.Equal(new[] { "female_0.png", "female_1.png", "male_0.png", "male_1.png", "accessory_0.png", "accessory_1.png" },
+            new[] { sandbox.LIST_female_heads, sandbox.LIST_male_heads, sandbox.LIST_accessory_heads }.SelectMany(l => l.OrderBy(f => f)));
         Assert.Equal(3, sandbox.LIST_factions_data.Count);
         Assert.Equal(3, sandbox.LIST_professions_data.Count); // the hidden profession is left out
         Assert.Equal(5, sandbox.LIST_entertainment_data.Count);

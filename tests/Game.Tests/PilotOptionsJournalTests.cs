@@ -126,7 +126,11 @@ public class PilotOptionsJournalTests
 
         pilot.toggleEditFace();
         pilot.editFace("gen-");
-        Assert.Equal(("female_1.png", "accessory_1.png"), (GlobalVars.PLAYER_face_1, GlobalVars.PLAYER_face_2));
+        Assert.Equal("female_1.png", GlobalVars.PLAYER_face_1);
+        // Stepping past either end wraps to a portrait that is a file.
+        pilot.editFace("face-");
+        pilot.editFace("acc+");
+        Assert.All(new[] { GlobalVars.PLAYER_face_1, GlobalVars.PLAYER_face_2 }, f => Assert.True(File.Exists(data + "/MOD/scripting/npcs/faces/" + f), f));
         Assert.Empty(Debug.exceptions);
     }
 

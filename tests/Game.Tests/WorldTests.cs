@@ -326,6 +326,8 @@ public class WorldTests
         // Beyond the home sector the pilot clock's raider roll brings a group of pirates that hunt.
         MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").Single());
         var pilot = Find<PANEL_pilot>("panel_SHIP_PILOT");
+        // The roll and the loot draw from the host's seed, whatever the load and the warp drew before.
+        Random.InitState(0);
         pilot.raiderspawn_timer = pilot.raiderspawn_timer_max;
         EngineHost.RunSeconds(5f);
         var ships = GameObject.FindGameObjectsWithTag("NPC_SHIP").Select(g => g.GetComponent<NPC_SHIP>()).ToArray();
