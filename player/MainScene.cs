@@ -130,7 +130,10 @@ static class MainScene
         Panel("panel_SHIP_SYSTEM", typeof(PANEL_system), "panel_ship_navigation");
         Panel("panel_debug", typeof(PANEL_debug), null, false);
         Panel("panel_refinery", typeof(PANEL_refinery), null, false);
-        Parts(Panel("panel_market", typeof(PANEL_market), null, false), ("market_buy_item", typeof(market_buy_item)), ("market_sell_item", typeof(market_sell_item)),
+        // The market rows' box sits in the market panel, so that its rows start only while the panel is open.
+        var market = Panel("panel_market", typeof(PANEL_market), null, false);
+        new GameObject("list_market_content_box").transform.SetParent(market.transform);
+        Parts(market, ("market_buy_item", typeof(market_buy_item)), ("market_sell_item", typeof(market_sell_item)),
             ("market_sell_multi", typeof(market_sell_multi)), ("market_buy_order", typeof(market_buy_order)), ("market_sell_order", typeof(market_buy_order)));
         Panel("panel_garage", typeof(PANEL_garage), null, false);
         Parts(Panel("panel_hangar", typeof(PANEL_hangar), null, false), ("hangar_buy_ship", typeof(hangar_buy_ship)), ("hangar_sell_ship", typeof(hangar_sell_ship)),
