@@ -28,6 +28,13 @@ static class MainScene
         db.ITEMPF[3] = Prefabs.Make("WARPGATE", "WARPGATE", typeof(WARPGATE), typeof(SphereCollider), typeof(Rigidbody));
         db.ITEMPF[4] = Prefabs.Make("STAR", "STAR", typeof(STAR));
         db.ITEMPF[6] = Prefabs.Make("NPC_SHIP", "NPC_SHIP", typeof(NPC_SHIP), typeof(Rigidbody), typeof(BoxCollider), typeof(MeshRenderer), typeof(MeshFilter));
+        // An NPC ship's hull box is the ships' 2 by 1 by 4 (SHIP_collider_x/y/z), so a missile pulled onto it strikes it.
+        db.ITEMPF[6].GetComponent<BoxCollider>().size = new Vector3(2, 1, 4);
+        // The player's ship is on its own layer, and the project's collision matrix lets rounds pass through the
+        // kind of ship that fires them: the player's (14), an NPC's (15), a merc's (17), a raider's (19), law and
+        // war team A (21) and war team B (31).
+        db.ITEMPF[0].layer = LayerMask.NameToLayer("player_ship");
+        foreach (var (rounds, ship) in new[] { (14, db.ITEMPF[0].layer), (15, 16), (17, 18), (19, 20), (21, 22), (31, 30) }) Physics.IgnoreLayerCollision(rounds, ship);
         db.ITEMPF[7] = Prefabs.Make("CRATE", "CRATE", typeof(CRATE), typeof(Rigidbody), typeof(BoxCollider));
         db.ITEMPF[9] = Prefabs.Make("pulse_scanner", "Untagged", typeof(PULSE_SCANNER), typeof(SphereCollider), typeof(Rigidbody));
         db.ITEMPF[9].GetComponent<SphereCollider>().isTrigger = true;

@@ -92,6 +92,8 @@ static class Prefabs
             if (ammo[i].collider == null) slots[i].AddComponent<BoxCollider>();
             else Make(ammo[i].collider, "AMMO", typeof(BoxCollider)).transform.SetParent(slots[i].transform);
         }
+        // A torpedo steers and fuses only below its top speed.
+        slots[6].GetComponent<script_torpedo_a>().TORPEDO_max_speed = 1000;
     }
 
     public static void Register()

@@ -1,7 +1,10 @@
 // Stand-in for the engine's physics, written from what the game calls: a simple physics in which a
 // Rigidbody's forces and velocity move it each fixed step and every collider is a sphere around its
-// object (a SphereCollider's radius, else half the object's largest scale) for trigger enter, stay
-// and exit, collision enter with one contact point, Physics.Raycast and OverlapSphere.
+// object (a SphereCollider's radius, half a BoxCollider's largest side around its centre, else half
+// the object's largest scale) for trigger enter, stay and exit, collision enter of two bodies with
+// one contact point, the layer collision matrix, Physics.Raycast and OverlapSphere. Two colliders
+// touch in a step where their paths in the step come within reach, as the engine's continuous
+// collision detection finds fast projectiles.
 // Joints are plain; a character controller stops on the colliders below it.
 using System;
 using System.Collections.Generic;
@@ -14,16 +17,11 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
 
-        internal Vector3 center { get { return transform.position; } }
+        internal virtual Vector3 worldCenter { get { return transform.position; } }
 
-        internal virtual float worldRadius
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))) * 0.5f;
-            }
-        }
+        internal virtual float worldRadius { get { return Largest(transform.lossyScale) * 0.5f; } }
+
+        internal static float Largest(Vector3 s) { return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
 
         internal Rigidbody body
         {
@@ -43,17 +41,17 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
 
-        internal override float worldRadius
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            }
-        }
+        internal override float worldRadius { get { return radius * Largest(transform.lossyScale); } }
     }
 
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+
+        internal override Vector3 worldCenter { get { return transform.TransformPoint(center); } }
+        internal override float worldRadius { get { return Largest(Vector3.Scale(size, transform.lossyScale)) * 0.5f; } }
+    }
 
     public class MeshCollider : Collider
     {
@@ -75,10 +73,10 @@ namespace UnityEngine
             grounded = false;
             foreach (var c in Physics.OverlapSphere((from + to) * 0.5f, motion.magnitude * 0.5f + worldRadius))
             {
-                if (c.gameObject == gameObject || c.isTrigger || c.center.y >= from.y) continue;
-                float reach = worldRadius + c.worldRadius, dx = to.x - c.center.x, dz = to.z - c.center.z;
+                if (c.gameObject == gameObject || c.isTrigger || c.worldCenter.y >= from.y) continue;
+                float reach = worldRadius + c.worldRadius, dx = to.x - c.worldCenter.x, dz = to.z - c.worldCenter.z;
                 if (dx * dx + dz * dz >= reach * reach) continue;
-                float top = c.center.y + (float)Math.Sqrt(reach * reach - dx * dx - dz * dz);
+                float top = c.worldCenter.y + (float)Math.Sqrt(reach * reach - dx * dx - dz * dz);
                 if (to.y <= top) { to.y = top; grounded = true; }
             }
             transform.position = to;
@@ -155,6 +153,8 @@ namespace UnityEngine
     public static class Physics
     {
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static HashSet<(Object, Object)> meeting = new HashSet<(Object, Object)>();
+        static int[] ignored = new int[32];
 
         static List<Collider> Live()
         {
@@ -162,28 +162,49 @@ namespace UnityEngine
                 .Where(c => c.enabled && (c.body == null || c.body.detectCollisions)).ToList();
         }
 
-        internal static void Reset() { touching = new HashSet<(Collider, Collider)>(); }
+        internal static void Reset()
+        {
+            touching = new HashSet<(Collider, Collider)>();
+            meeting = new HashSet<(Object, Object)>();
+            ignored = new int[32];
+        }
+
+        // The layer collision matrix of the project settings.
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignored[layer1] |= 1 << layer2;
+            ignored[layer2] |= 1 << layer1;
+        }
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody rb in EngineHost.FindComponents(typeof(Rigidbody)).Cast<Rigidbody>().ToList()) rb.Step(dt);
             var colliders = Live();
+            var from = colliders.ToDictionary(c => c, c => c.worldCenter);
+            foreach (Rigidbody rb in EngineHost.FindComponents(typeof(Rigidbody)).Cast<Rigidbody>().ToList()) rb.Step(dt);
             var now = new HashSet<(Collider, Collider)>();
+            var met = new HashSet<(Object, Object)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
                     Rigidbody ba = a.body, bb = b.body;
-                    if ((ba == null && bb == null) || ba == bb) continue;
-                    if (Vector3.Distance(a.center, b.center) > a.worldRadius + b.worldRadius) continue;
+                    if ((ba == null && bb == null) || ba == bb || (ignored[a.gameObject.layer] & (1 << b.gameObject.layer)) != 0) continue;
+                    // Where the two come closest on their paths in this step.
+                    Vector3 p = from[a] - from[b], v = a.worldCenter - from[a] - (b.worldCenter - from[b]);
+                    float t = v == Vector3.zero ? 1f : Mathf.Clamp(-Vector3.Dot(p, v) / Vector3.Dot(v, v), 0f, 1f);
+                    Vector3 pa = Vector3.Lerp(from[a], a.worldCenter, t), pb = Vector3.Lerp(from[b], b.worldCenter, t);
+                    if (Vector3.Distance(pa, pb) > a.worldRadius + b.worldRadius) continue;
                     now.Add((a, b));
-                    bool trigger = a.isTrigger || b.isTrigger;
-                    if (!touching.Contains((a, b)))
+                    if (a.isTrigger || b.isTrigger)
                     {
-                        if (trigger) { Send(a, "OnTriggerEnter", b); Send(b, "OnTriggerEnter", a); }
-                        else { Send(a, "OnCollisionEnter", Hit(b, a)); Send(b, "OnCollisionEnter", Hit(a, b)); }
+                        if (!touching.Contains((a, b))) { Send(a, "OnTriggerEnter", b); Send(b, "OnTriggerEnter", a); }
+                        else { Send(a, "OnTriggerStay", b); Send(b, "OnTriggerStay", a); }
+                        continue;
                     }
-                    else if (trigger) { Send(a, "OnTriggerStay", b); Send(b, "OnTriggerStay", a); }
+                    // A collision is reported once for the two bodies, whichever of their colliders meet.
+                    Object ka = (Object)ba ?? a.gameObject, kb = (Object)bb ?? b.gameObject;
+                    bool first = met.Add((ka, kb)) && met.Add((kb, ka));
+                    if (first && !meeting.Contains((ka, kb))) { Send(a, "OnCollisionEnter", Hit(b, pb, pa)); Send(b, "OnCollisionEnter", Hit(a, pa, pb)); }
                 }
             foreach (var pair in touching)
                 if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger))
@@ -192,12 +213,12 @@ namespace UnityEngine
                     if (pair.Item2) Send(pair.Item2, "OnTriggerExit", pair.Item1);
                 }
             touching = now;
+            meeting = met;
         }
 
-        static Collision Hit(Collider other, Collider self)
+        static Collision Hit(Collider other, Vector3 at, Vector3 self)
         {
-            Vector3 d = (self.center - other.center).normalized;
-            var contact = new ContactPoint { point = other.center + d * other.worldRadius };
+            var contact = new ContactPoint { point = at + (self - at).normalized * other.worldRadius };
             return new Collision { gameObject = other.gameObject, contacts = new[] { contact } };
         }
 
@@ -221,7 +242,7 @@ namespace UnityEngine
             foreach (var c in Live())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                Vector3 oc = origin - c.center;
+                Vector3 oc = origin - c.worldCenter;
                 float r = c.worldRadius, bq = Vector3.Dot(oc, dir), cq = Vector3.Dot(oc, oc) - r * r;
                 if (cq <= 0f) continue;
                 float disc = bq * bq - cq;
@@ -236,7 +257,7 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return Live().Where(c => Vector3.Distance(c.center, position) <= radius + c.worldRadius).ToArray();
+            return Live().Where(c => Vector3.Distance(c.worldCenter, position) <= radius + c.worldRadius).ToArray();
         }
     }
 }

@@ -36,25 +36,33 @@ public class WorldTests
     }
 
     // The target held still ahead of the ship while frames run, until done.
-    static void Hold(GameObject target, float seconds, System.Func<bool> done)
+    static void Hold(GameObject target, float seconds, System.Func<bool> done, float ahead = 200)
     {
         for (int i = 0; i < seconds * 50 && !done(); i++)
         {
-            target.transform.position = Ship.transform.position + new Vector3(0, 0, 200);
+            target.transform.position = Ship.transform.position + new Vector3(0, 0, ahead);
             target.GetComponent<Rigidbody>().velocity = Vector3.zero;
             EngineHost.RunFrame();
         }
     }
 
     // The module switched on against the target, run until it has fired.
-    static T FireAt<T>(list_module_script btn, GameObject target) where T : Component
+    static T FireAt<T>(list_module_script btn, GameObject target, float ahead = 200) where T : Component
     {
         Ship.addToShipTargeting(target);
         btn.MODULE_target = target;
         btn.MODULE_is_active = true;
-        Hold(target, 10f, () => Object.FindObjectsOfType<T>().Length > 0);
+        Hold(target, 10f, () => Object.FindObjectsOfType<T>().Length > 0, ahead);
         btn.MODULE_is_active = false;
         return Object.FindObjectsOfType<T>().FirstOrDefault();
+    }
+
+    // What the NPC ship's shield and armour lose when what was fired reaches it.
+    static float Hit(NPC_SHIP npc, float ahead = 200)
+    {
+        float before = npc.SHIP_shield + npc.SHIP_armor;
+        Hold(npc.gameObject, 5f, () => npc.SHIP_shield + npc.SHIP_armor < before, ahead);
+        return before - npc.SHIP_shield - npc.SHIP_armor;
     }
 
     [Fact]
@@ -112,45 +120,46 @@ public class WorldTests
         var npc = GameObject.FindGameObjectsWithTag("NPC_SHIP").Single().GetComponent<NPC_SHIP>();
         Ship.loadToShipCargo(81, 10);
         Ship.loadToShipCargo(82, 2);
-        float shield = npc.SHIP_shield;
 
-        // A 20mm round: 10 damage +10%, all impact.
+        // Out of the 20mm turret's range it fires nothing and the target loses nothing.
         var gun = Fit(100, 2);
         gun.reloadAmmo();
+        Ship.addToShipTargeting(npc.gameObject);
+        gun.MODULE_target = npc.gameObject;
+        gun.MODULE_is_active = true;
+        Assert.Equal(0f, Hit(npc, 5000));
+        Assert.Equal(200, Ship.checkShipCargoForQty(80));
+
+        // In range a round hits for 10 damage +10%, all impact.
         var bullet = FireAt<script_ammo_a>(gun, npc.gameObject);
         Assert.Equal(11f, bullet.AMMO_damage, 3);
         Assert.Equal(199, Ship.checkShipCargoForQty(80));
-        npc.takeDamage(bullet.AMMO_id, bullet.AMMO_damage, bullet.AMMO_owner);
-        Assert.Equal(shield - 11f, npc.SHIP_shield, 3);
+        Assert.Equal(11f, Hit(npc), 3);
 
         // A laser pulse and an ion beam hit as energy damage.
         var laser = FireAt<script_laser_a>(Fit(104, 2), npc.gameObject);
         Assert.Equal(12f, laser.LASER_damage);
-        npc.takeDamage(laser.AMMO_id, laser.LASER_damage, laser.LASER_owner);
+        Assert.Equal(12f, Hit(npc), 3);
         var beam = FireAt<script_beam_a>(Fit(105, 2), npc.gameObject);
         Assert.Equal(15f, beam.AMMO_damage);
-        npc.takeDamage(-2, beam.AMMO_damage, beam.BEAM_owner);
-        Assert.Equal(shield - 11f - 12f - 15f, npc.SHIP_shield, 3);
+        Assert.Equal(15f, Hit(npc), 3);
 
-        // The launcher fires a salvo of two missiles from the hold, half impact, half explosive.
+        // The launcher takes a salvo of two missiles from the hold, half impact, half explosive;
+        // switched off once the first is away, it drops its target and launches no second.
         var launcher = Fit(103, 2);
         launcher.reloadAmmo();
-        var missile = FireAt<script_missile_a>(launcher, npc.gameObject);
+        var missile = FireAt<script_missile_a>(launcher, npc.gameObject, 50);
         Assert.Equal(8, Ship.checkShipCargoForQty(81));
-        npc.takeDamage(missile.AMMO_id, missile.MISSILE_damage, missile.MISSILE_owner);
-        Assert.Equal(shield - 38f - 20f, npc.SHIP_shield, 3);
+        Assert.Equal(20f, missile.MISSILE_damage, 3);
+        Assert.Equal(20f, Hit(npc, 50), 3);
 
         // A torpedo bursts on everything within 20 of it, once a collider.
         var tube = Fit(106, 2);
         tube.reloadAmmo();
         var torpedo = FireAt<script_torpedo_a>(tube, npc.gameObject);
-        EngineHost.RunFrame();
+        Assert.Equal(80f, torpedo.TORPEDO_damage, 3);
+        Assert.Equal(80f * npc.GetComponents<Collider>().Length, Hit(npc), 3);
         Assert.Equal(1, Ship.checkShipCargoForQty(82));
-        float armor = npc.SHIP_armor;
-        npc.SHIP_shield = 0;
-        torpedo.transform.position = npc.transform.position;
-        torpedo.detonateTorpedo();
-        Assert.Equal(armor - 80f * npc.GetComponents<Collider>().Length, npc.SHIP_armor, 3);
         Assert.Empty(Debug.exceptions);
     }
 
