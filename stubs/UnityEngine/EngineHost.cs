@@ -603,6 +603,9 @@ namespace UnityEngine
             var args = ctor.GetParameters().Select(p => p.ParameterType == typeof(int) ? (object)4 : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
             var obj = (Object)ctor.Invoke(args);
             obj.name = name;
+            // A blank model is one point at its origin: no shape, but a vertex that code picking
+            // a point on a hull can take.
+            if (obj is Mesh mesh) mesh.vertices = new Vector3[1];
             return obj;
         }
     }

@@ -160,6 +160,8 @@ public class WorldTests
         Assert.Equal(80f, torpedo.TORPEDO_damage, 3);
         Assert.Equal(80f * npc.GetComponents<Collider>().Length, Hit(npc), 3);
         Assert.Equal(1, Ship.checkShipCargoForQty(82));
+        // Below half its hull the ship shows damage effects on it.
+        EngineHost.RunSeconds(11f);
         Assert.Empty(Debug.exceptions);
     }
 
