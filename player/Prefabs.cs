@@ -94,6 +94,8 @@ static class Prefabs
         }
         // A torpedo steers and fuses only below its top speed.
         slots[6].GetComponent<script_torpedo_a>().TORPEDO_max_speed = 1000;
+        // A missile's drag damps its sideways wobble, so its pull keeps it on the target.
+        slots[3].GetComponent<Rigidbody>().drag = 1;
     }
 
     public static void Register()

@@ -2,7 +2,7 @@
 // Rigidbody's forces and velocity move it each fixed step and every collider is a sphere around its
 // object (a SphereCollider's radius, half a BoxCollider's largest side around its centre, else half
 // the object's largest scale) for trigger enter, stay and exit, collision enter of two bodies with
-// one contact point, the layer collision matrix, Physics.Raycast and OverlapSphere. Two colliders
+// one contact point, the layer collision matrix, drag, Physics.Raycast and OverlapSphere. Two colliders
 // touch in a step where their paths in the step come within reach, as the engine's continuous
 // collision detection finds fast projectiles.
 // Joints are plain; a character controller stops on the colliders below it.
@@ -90,6 +90,7 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity, centerOfMass;
         public float mass = 1f;
+        public float drag;
         public float maxAngularVelocity = 7f;
         public bool isKinematic, freezeRotation;
         public bool detectCollisions = true;
@@ -125,6 +126,7 @@ namespace UnityEngine
         internal void Step(float dt)
         {
             if (isKinematic) return;
+            velocity *= Math.Max(0f, 1f - drag * dt);
             transform.position += velocity * dt;
             if (!freezeRotation && angularVelocity != Vector3.zero)
                 transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity.normalized) * transform.rotation;

@@ -148,10 +148,10 @@ public class WorldTests
         // switched off once the first is away, it drops its target and launches no second.
         var launcher = Fit(103, 2);
         launcher.reloadAmmo();
-        var missile = FireAt<script_missile_a>(launcher, npc.gameObject, 50);
+        var missile = FireAt<script_missile_a>(launcher, npc.gameObject, 400);
         Assert.Equal(8, Ship.checkShipCargoForQty(81));
         Assert.Equal(20f, missile.MISSILE_damage, 3);
-        Assert.Equal(20f, Hit(npc, 50), 3);
+        Assert.Equal(20f, Hit(npc, 400), 3);
 
         // A torpedo bursts on everything within 20 of it, once a collider.
         var tube = Fit(106, 2);
