@@ -329,7 +329,8 @@ public class MAIN_vars : MonoBehaviour
 	/// Writes the live state of the loaded sector back into its map file. Lines keep their place, so
 	/// the line ids the objects were loaded with stay valid: resources keep their remaining value (0
 	/// once harvested away), scanned stations, gates and structures get the "prescan" tag, the
-	/// sector's game mode state is kept, and the free crates are written again from the scene.
+	/// sector's game mode state is kept, and the free crates are written again from the scene, into the
+	/// crate lines first.
 	/// </summary>
 	public void saveActiveMapData()
 	{
@@ -365,6 +366,28 @@ public class MAIN_vars : MonoBehaviour
 				if (prescan.PRESCANobject.tag == "STATION") { prescanned_lines.Add(prescan.PRESCANobject.GetComponent<STATION>().STATION_line_id); }
 				if (prescan.PRESCANobject.tag == "WARPGATE") { prescanned_lines.Add(prescan.PRESCANobject.GetComponent<WARPGATE>().WARPGATE_line_id); }
 				if (prescan.PRESCANobject.tag == "STRUCTURE") { prescanned_lines.Add(prescan.PRESCANobject.GetComponent<STRUCTURE>().STRUCTURE_line_id); }
+			}
+		}
+
+		//FREE CRATES OF THE SCENE, CRATE;name;owner;class;max_cap;lifetime;max_life;credits;x;y;z;unsealed;scriptfile;scriptid;mission_key;{itemid#qty,...}
+		List<string> crate_lines = new List<string>();
+		foreach (GameObject crate_object in GameObject.FindGameObjectsWithTag("CRATE"))
+		{
+			CRATE crate = crate_object.GetComponent<CRATE>();
+			// Mission crates are spawned again from the mission keys on every load.
+			if (crate.MISSION_key <= 0)
+			{
+				string crate_cargo = "";
+				foreach (DATABASE_ITEM item in crate.CRATE_inventory)
+				{
+					if (item != null && item.DBqty > 0)
+					{
+						if (crate_cargo != "") { crate_cargo += ","; }
+						crate_cargo += item.DBid.ToString() + "#" + item.DBqty.ToString();
+					}
+				}
+				Vector3 crate_pos = crate_object.transform.position;
+				crate_lines.Add("CRATE;" + crate.CRATE_name + ";" + crate.CRATE_owner + ";" + crate.CRATE_class + ";" + crate.CRATE_max_capacity.ToString() + ";" + crate.CRATE_lifetime.ToString() + ";" + crate.CRATE_max_lifetime.ToString() + ";" + crate.CRATE_credits.ToString() + ";" + crate_pos.x.ToString("F2") + ";" + crate_pos.y.ToString("F2") + ";" + crate_pos.z.ToString("F2") + ";" + crate.CRATE_unsealed.ToString() + ";" + crate.CRATE_scripting_filename + ";" + crate.CRATE_scripting_id.ToString() + ";" + crate.MISSION_key.ToString() + ";" + crate_cargo);
 			}
 		}
 
@@ -405,34 +428,17 @@ public class MAIN_vars : MonoBehaviour
 				new_line = new_line + ";prescan";
 			}
 
-			// Crates are written again from the scene below, so lines of crates taken or expired go.
-			if (linedata[0] != "CRATE")
+			// Crate lines take the scene's crates, and stay blank for crates taken or expired.
+			if (linedata[0] == "CRATE")
 			{
-				save_data += new_line + "\r\n";
+				new_line = "";
+				if (crate_lines.Count > 0) { new_line = crate_lines[0]; crate_lines.RemoveAt(0); }
 			}
+			save_data += new_line + "\r\n";
 			line_count++;
 		}
 
-		//CRATE;name;owner;class;max_cap;lifetime;max_life;credits;x;y;z;unsealed;scriptfile;scriptid;mission_key;{itemid#qty,...}
-		foreach (GameObject crate_object in GameObject.FindGameObjectsWithTag("CRATE"))
-		{
-			CRATE crate = crate_object.GetComponent<CRATE>();
-			// Mission crates are spawned again from the mission keys on every load.
-			if (crate.MISSION_key <= 0)
-			{
-				string crate_cargo = "";
-				foreach (DATABASE_ITEM item in crate.CRATE_inventory)
-				{
-					if (item != null && item.DBqty > 0)
-					{
-						if (crate_cargo != "") { crate_cargo += ","; }
-						crate_cargo += item.DBid.ToString() + "#" + item.DBqty.ToString();
-					}
-				}
-				Vector3 crate_pos = crate_object.transform.position;
-				save_data += "CRATE;" + crate.CRATE_name + ";" + crate.CRATE_owner + ";" + crate.CRATE_class + ";" + crate.CRATE_max_capacity.ToString() + ";" + crate.CRATE_lifetime.ToString() + ";" + crate.CRATE_max_lifetime.ToString() + ";" + crate.CRATE_credits.ToString() + ";" + crate_pos.x.ToString("F2") + ";" + crate_pos.y.ToString("F2") + ";" + crate_pos.z.ToString("F2") + ";" + crate.CRATE_unsealed.ToString() + ";" + crate.CRATE_scripting_filename + ";" + crate.CRATE_scripting_id.ToString() + ";" + crate.MISSION_key.ToString() + ";" + crate_cargo + "\r\n";
-			}
-		}
+		foreach (string crate_line in crate_lines) { save_data += crate_line + "\r\n"; }
 
 		File.WriteAllText(GlobalVars.PLAYER_MAP_fullpath_filename, save_data);
 	}

@@ -4,10 +4,12 @@ using UnityEngine;
 // A pilot made by the new-campaign job and loaded into the main scene, as the start would run it.
 public static class MainGame
 {
-    // The pilot takes the profession the profession panel's scroll button picks (0, the first, unless asked).
-    public static string Load(int profession = 0)
+    // The pilot takes the profession the profession panel's scroll button picks (0, the first, unless asked);
+    // edit, if given, changes the copy of data/ before the game starts.
+    public static string Load(int profession = 0, System.Action<string> edit = null)
     {
         string data = TestData.Copy();
+        if (edit != null) edit(data);
         Scenes.Boot(data);
         EngineHost.StartScene("title");
         EngineHost.RunSeconds(4f);

@@ -57,4 +57,23 @@ public class MainSceneTests
         Assert.Equal("sector_2.txt", GlobalVars.PLAYER_sector);
         Assert.Empty(Debug.exceptions);
     }
+
+    [Fact]
+    public void A_wormhole_after_a_crate_line_counts_its_first_jump_and_a_resource_after_it_keeps_its_value()
+    {
+        // As a sector edited in the map editor can hold: a resource and a wormhole after the crate line.
+        string data = MainGame.Load(0, d => File.AppendAllText(d + "/MOD/sectors/sector_0.txt", "\r\nRESOURCE;1;-900;100;250;500;450\r\nWARPGATE;2;generate;1;300;0;600;2;wormhole;0.0\r\n"));
+
+        // The jump saves sector_0 twice before it is loaded again, and the file does not grow.
+        string sector = data + "/MOD/saves/Nova/sectors/sector_0.txt";
+        int lines = File.ReadAllLines(sector).Length;
+        MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").First(g => g.GetComponent<WARPGATE>().WARPGATE_type == "Wormhole"));
+        Assert.True(GlobalVars.SECTOR_is_wormhole);
+        // The toll field holds one jump less, and the targeted wormhole is tagged scanned once.
+        Assert.Equal("WARPGATE;2;generate;1;300;0;600;1;wormhole;0.0;prescan", Lines(data, "sector_0.txt", "WARPGATE").Single(l => l.Contains(";wormhole;")));
+        Assert.Contains(Lines(data, "sector_0.txt", "RESOURCE"), l => l.StartsWith("RESOURCE;1;-900;100;250;") && l.EndsWith(";450"));
+        Assert.Single(Lines(data, "sector_0.txt", "CRATE"));
+        Assert.Equal(lines, File.ReadAllLines(sector).Length);
+        Assert.Empty(Debug.exceptions);
+    }
 }
