@@ -51,14 +51,15 @@ public class WARPGATE : MonoBehaviour {
 
 	/// <summary>
 	/// The destination is looked up by the sector filename, so a gate whose sector is not in
-	/// SECITEMS (a wormhole) keeps goto id -1 and is named after its type.
+	/// SECITEMS is named after its type and keeps goto id -1, or, a wormhole, the id of the sector it
+	/// stands in, which a route's next sector never is.
 	/// </summary>
 	void Start () {
 		WARPGATE_is_wormhole = (WARPGATE_type == "Wormhole");
 		WARPGATE_icon_filename = "warpgate.png";
 		if (WARPGATE_is_wormhole) { WARPGATE_icon_filename = "wormhole.png"; }
 
-		WARPGATE_goto_id = -1;
+		WARPGATE_goto_id = WARPGATE_is_wormhole ? GlobalVars.SECTOR_id : -1;
 		WARPGATE_name = WARPGATE_type;
 		foreach (SECTOR_ITEM sec in GlobalDatabase.SECITEMS) {
 			if (sec != null && sec.SECfilename == WARPGATE_map_filename) {

@@ -133,4 +133,26 @@ public class NewSandboxTests
         Assert.Equal(gates, GlobalDatabase.SECITEMS.Take(3).Sum(s => s.SECgates));
         Assert.Empty(Debug.exceptions);
     }
+
+    [Fact]
+    public void In_game_mode_1_the_gate_button_takes_the_ship_through_a_wormhole_of_the_start_sector()
+    {
+        string data = TestData.Copy();
+        var sandbox = Sandbox(data);
+        for (int press = 0; press < 50; press++) sandbox.updateGalaxyOptions("1_down");
+        sandbox.updatePilotOptions("6_up");
+        sandbox.VALUE_pilot_name.text = "nova";
+        sandbox.updatePilotOptions("");
+        sandbox.generateNewGalaxy();
+        for (int i = 0; i < 5000 && EngineHost.loadedScenes.Last() != "main"; i++) EngineHost.RunFrame();
+        // A wormhole in the start sector, as the world event WORMHOLE_GENERATE writes it.
+        File.AppendAllText(data + "/MOD/saves/nova/sectors/sector_0.txt", "WARPGATE;9;generate;1;300;0;600;3;wormhole;0.0\r\n\r\n");
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(1, GlobalVars.SANDBOX_pilot_gamemode);
+
+        MainGame.Warp(GameObject.FindGameObjectsWithTag("WARPGATE").Single(g => g.GetComponent<WARPGATE>().WARPGATE_is_wormhole));
+        Assert.Equal("sector_3.txt", GlobalVars.PLAYER_sector);
+        Assert.True(GlobalVars.SECTOR_is_wormhole);
+        Assert.Empty(Debug.exceptions);
+    }
 }
