@@ -35,6 +35,9 @@ public class CombineChildren : MonoBehaviour
 					// indices 0, 1, 1.
 					instance.subMeshIndex = System.Math.Min(m, instance.mesh.subMeshCount - 1);
 
+					if (materials[m] == null)
+						continue;
+
 					// Instances are grouped by shared material; one combined mesh is built per
 					// key.
 					ArrayList objects = (ArrayList)materialToMesh[materials[m]];
