@@ -529,10 +529,9 @@ public class DRONE : MonoBehaviour {
 					//deliver loot//
 					if(DRONE_action == "Deliver Item"){
 						DRONE_action = "Stealing";
-						// DRONE_special_value must parse as an int here. It is blanked after
-						// delivery, so later parses rely on stealCargoItem having refilled it
-						// first.
-						if(int.Parse(DRONE_special_value)>0){
+						// DRONE_special_value holds the stolen item id. It is blanked after
+						// delivery, so a dock with nothing stolen since delivers nothing.
+						if(DRONE_special_value != "" && int.Parse(DRONE_special_value)>0){
 							//deliver item to structure//
 							if(DRONE_parent.tag == "STRUCTURE"){
 								DRONE_parent.GetComponent<STRUCTURE>().addToCargo(int.Parse(DRONE_special_value),1);
@@ -907,6 +906,7 @@ public class DRONE : MonoBehaviour {
 				if(target.GetComponent<NPC_SHIP>().NPC_cargo_inventory[my_loot].DBqty > 0){
 					item_id = target.GetComponent<NPC_SHIP>().NPC_cargo_inventory[my_loot].DBid;
 					target.GetComponent<NPC_SHIP>().addToShipCargo(item_id,-1);
+					DRONE_special_value = item_id.ToString();
 				}
 			}
 		}
@@ -917,6 +917,7 @@ public class DRONE : MonoBehaviour {
 			if(target.GetComponent<SHIP>().SHIP_cargo_inventory[my_loot].DBqty > 0){
 				item_id = target.GetComponent<SHIP>().SHIP_cargo_inventory[my_loot].DBid;
 				target.GetComponent<SHIP>().addToShipCargo(item_id,-1);
+				DRONE_special_value = item_id.ToString();
 			}
 		}
 
