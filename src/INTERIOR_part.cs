@@ -115,9 +115,9 @@ public class INTERIOR_part : MonoBehaviour
         GameObject PANEL_dialog = GameObject.Find("panel_DIALOG");
         GameObject PANEL_dialog_NPCTALK = GameObject.Find("panel_DIALOG_NPC");
 
-        // A click only starts the part when both dialog panels exist and are closed, so a click
-        // cannot stack a second dialog on an open one.
-        if (PANEL_dialog != null && PANEL_dialog.activeSelf == false && PANEL_dialog_NPCTALK != null && PANEL_dialog_NPCTALK.activeSelf == false)
+        // A click only starts the part when neither dialog panel is open (Find skips inactive
+        // panels), so a click cannot stack a second dialog on an open one.
+        if ((PANEL_dialog == null || PANEL_dialog.activeSelf == false) && (PANEL_dialog_NPCTALK == null || PANEL_dialog_NPCTALK.activeSelf == false))
         {
             FPSplayer = GameObject.FindWithTag("Player");
             triggerON(FPSplayer);
