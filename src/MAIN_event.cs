@@ -936,7 +936,7 @@ public class MAIN_event : MonoBehaviour {
 						
 					//balance prices
 					if(item_value_2 == "bal"){
-						if(skill_price > 0){ skill_price -= UnityEngine.Random.Range(0.01f,0.1f); }else{ skill_price += UnityEngine.Random.Range(0.01f,0.1f); }
+						if(skill_price > 1){ skill_price -= UnityEngine.Random.Range(0.01f,0.1f); }else{ skill_price += UnityEngine.Random.Range(0.01f,0.1f); }
 					}
 					//prices go up
 					if(item_value_2 == "+price"){
@@ -1088,6 +1088,7 @@ public class MAIN_event : MonoBehaviour {
 						save_data = save_data + "WARPGATE;" + rand_value + ";generate;1;" + UnityEngine.Random.Range(-2000,2000) + ";" + UnityEngine.Random.Range(-2000,2000) + ";" + UnityEngine.Random.Range(-2000,2000) + ";" + UnityEngine.Random.Range(1,10) + ";wormhole;0.0" + "\r\n\r\n";
 					}
 					job_added = true;
+					save_data = save_data + value + "\r\n";
 				}else{
 					save_data = save_data + value + "\r\n";
 				}
@@ -1096,6 +1097,7 @@ public class MAIN_event : MonoBehaviour {
 			System.IO.File.WriteAllText(path + file_name, save_data);
 				
 			//create news report
+			if(sec_level > GlobalVars.WORLD_OPTIONS_wormhole_chance*100){ return; }
 			string newsperson_name = MAIN_generator.GO.GetComponent<MAIN_generator>().nameGenerator("npc_name_nt");
 			string newsdesc1 = item_title.Replace("(PERSON_1)",newsperson_name);
 				newsdesc1 = newsdesc1.Replace("(FACTION_1)",faction);
@@ -1149,7 +1151,7 @@ public class MAIN_event : MonoBehaviour {
 						if(data_1 == "food" || data_1 == "water" || data_1 == "thermal" || data_1 == "waste" ){
 							float lvl = float.Parse(data[2]);
 							if(item_value_3 == "bal"){
-								if(lvl > 0){ lvl -= UnityEngine.Random.Range(0.01f,0.1f); }else{ lvl += UnityEngine.Random.Range(0.01f,0.1f); }
+								if(lvl > 1){ lvl -= UnityEngine.Random.Range(0.01f,0.1f); }else{ lvl += UnityEngine.Random.Range(0.01f,0.1f); }
 							}
 							//level goes up
 							if(item_value_3 == "+up"){
