@@ -1005,7 +1005,7 @@ public partial class MAIN_generator : MonoBehaviour {
 
 				//brings back at init for when returning to title, also primes loop as positive float, deals with common input mistake where volume is 0 but flag says otherwise
 			if (GlobalVars.GAME_OPTIONS_GRAPHICS_music_vol <= 0) {
-				// The floor of 0.001 keeps the logarithm below finite. Mathf.Log(0) is negative
+				// The floor of 0.001 keeps the logarithm below finite. Mathf.Log10(0) is negative
 				// infinity, which the mixer cannot take as a level.
 				GlobalVars.GAME_OPTIONS_GRAPHICS_music_vol = 0.001f;
 			}
@@ -1018,8 +1018,8 @@ public partial class MAIN_generator : MonoBehaviour {
 			
 				//Conversion from UI slider, to what Unity's audio mixer expects for dB levels
 				//used by the title when loading more than once/ return to menu, only mgen knows audio mixer
-				AUDIO_mixer.SetFloat ("music_vol", Mathf.Log (GlobalVars.GAME_OPTIONS_GRAPHICS_music_vol) * 20);
-			AUDIO_mixer.SetFloat ("soundui_vol", Mathf.Log (GlobalVars.GAME_OPTIONS_GRAPHICS_ui_vol) * 20);
+				AUDIO_mixer.SetFloat ("music_vol", Mathf.Log10 (GlobalVars.GAME_OPTIONS_GRAPHICS_music_vol) * 20);
+			AUDIO_mixer.SetFloat ("soundui_vol", Mathf.Log10 (GlobalVars.GAME_OPTIONS_GRAPHICS_ui_vol) * 20);
 				if (this.MAIN_title != null) {
 					// Clearing the flag makes later calls read the volumes from the file instead
 					// of from the title fields. This happens only after the volumes above have

@@ -764,9 +764,9 @@ public partial class MAIN_generator : MonoBehaviour
         // This runs after both the loaded and missing-file branches, so load mode always ends
         // here.
         is_LOADSAVE_data = false; //prevents token payments from being paid upon loading existing savegame; only available to new contracts
-        // Converts the linear volume setting to decibels as 20·ln(v). For example, v=1 gives 0 dB
-        // and v≈0.37 gives -20 dB. A value of 0 yields negative infinity.
-        AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log(GlobalVars.GAME_OPTIONS_GRAPHICS_soundfx_vol) * 20); //refresh output
+        // Converts the linear volume setting to decibels as 20·log10(v). For example, v=1 gives 0 dB
+        // and v=0.1 gives -20 dB. A value of 0 yields negative infinity.
+        AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log10(GlobalVars.GAME_OPTIONS_GRAPHICS_soundfx_vol) * 20); //refresh output
     }
     
 }

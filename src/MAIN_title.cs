@@ -581,9 +581,9 @@ public class MAIN_title : MonoBehaviour
         if(OPTION_sfx_vol <= 0) { OPTION_sfx_vol = 0.001f ; }
         if(OPTION_ui_vol <= 0) { OPTION_ui_vol = 0.001f ; }
 
-        AUDIO_mixer.SetFloat("music_vol", Mathf.Log(OPTION_music_vol)*20) ;
-        AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log(OPTION_sfx_vol)*20) ;
-        AUDIO_mixer.SetFloat("soundui_vol", Mathf.Log(OPTION_ui_vol)*20) ;
+        AUDIO_mixer.SetFloat("music_vol", Mathf.Log10(OPTION_music_vol)*20) ;
+        AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log10(OPTION_sfx_vol)*20) ;
+        AUDIO_mixer.SetFloat("soundui_vol", Mathf.Log10(OPTION_ui_vol)*20) ;
         
         toggle_vsync.isOn = OPTION_vsync ;
         toggle_depth.isOn = OPTION_depth ;
@@ -760,9 +760,9 @@ public class MAIN_title : MonoBehaviour
             }
         }
 
-        AUDIO_mixer.SetFloat("music_vol", Mathf.Log(OPTION_music_vol)*20) ;
-        AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log(OPTION_sfx_vol)*20) ;
-        AUDIO_mixer.SetFloat("soundui_vol", Mathf.Log(OPTION_ui_vol)*20) ;
+        AUDIO_mixer.SetFloat("music_vol", Mathf.Log10(OPTION_music_vol)*20) ;
+        AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log10(OPTION_sfx_vol)*20) ;
+        AUDIO_mixer.SetFloat("soundui_vol", Mathf.Log10(OPTION_ui_vol)*20) ;
         
         toggle_vsync.isOn = OPTION_vsync ;
         toggle_depth.isOn = OPTION_depth ;
@@ -920,9 +920,9 @@ public class MAIN_title : MonoBehaviour
 
         File.WriteAllText(Application.dataPath + "/MOD/game_config.txt", config_file) ;
 
-        AUDIO_mixer.SetFloat("music_vol", Mathf.Log(OPTION_music_vol)*20) ;
-        AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log(OPTION_sfx_vol)*20) ;
-        AUDIO_mixer.SetFloat("soundui_vol", Mathf.Log(OPTION_ui_vol)*20) ;
+        AUDIO_mixer.SetFloat("music_vol", Mathf.Log10(OPTION_music_vol)*20) ;
+        AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log10(OPTION_sfx_vol)*20) ;
+        AUDIO_mixer.SetFloat("soundui_vol", Mathf.Log10(OPTION_ui_vol)*20) ;
         
         toggle_vsync.isOn = OPTION_vsync ;
         toggle_depth.isOn = OPTION_depth ;

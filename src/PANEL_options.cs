@@ -666,9 +666,9 @@ public class PANEL_options : MonoBehaviour {
 		if(slider_ui_soundfx_vol.value <= 0.0f) {slider_ui_soundfx_vol.value = 0.001f;}
 
 		//
-		AUDIO_mixer.SetFloat("music_vol", Mathf.Log(slider_music_vol.value) * 20.0f);
-		AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log(slider_soundfx_vol.value) * 20.0f);
-		AUDIO_mixer.SetFloat("soundui_vol", Mathf.Log(slider_ui_soundfx_vol.value) * 20.0f);
+		AUDIO_mixer.SetFloat("music_vol", Mathf.Log10(slider_music_vol.value) * 20.0f);
+		AUDIO_mixer.SetFloat("soundfx_vol", Mathf.Log10(slider_soundfx_vol.value) * 20.0f);
+		AUDIO_mixer.SetFloat("soundui_vol", Mathf.Log10(slider_ui_soundfx_vol.value) * 20.0f);
 	}
 
 	/// <summary>
