@@ -426,8 +426,8 @@ public partial class MAIN_generator : MonoBehaviour
 
                             // sector_effect is a comma list of "stat#amount" pairs, for example
                             // "energy#5,defense#-2". A structure with no sector_effect line still
-                            // gets here with an empty string, and parsing its amount fails.
-                            string[] aa = seffect.Split(',');
+                            // gets here with an empty string, which adds nothing.
+                            string[] aa = seffect.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
                             foreach (string seffs in aa)
                             {
                                 string[] ab = seffs.Split('#');
