@@ -170,7 +170,10 @@ public partial class MAIN_generator : MonoBehaviour {
                     // Range(1,2) always returns 1, so each station gets one fresh mission.
                     int rnd = UnityEngine.Random.Range(1,2);
                     for (int i = 0; i < rnd; i++) { 
-                        new_file = new_file + this.MAIN_missions.GetComponent<MAIN_missions>().generateNewMission("random",0,0,(-1));
+                        string new_mission = this.MAIN_missions.GetComponent<MAIN_missions>().generateNewMission("random",0,0,(-1));
+                        if(new_mission != "error"){
+                            new_file = new_file + new_mission + "\r\n";
+                        }
 
                         missions_generated++;
                     }
@@ -462,9 +465,8 @@ public partial class MAIN_generator : MonoBehaviour {
 				if(rand_item > 0){
 					int loop_safe_1 = 0;
 					bool loop_safe_2 = false;
-					// The item id is drawn once per slot, so the level check repeats on the same
-					// item. Once the counter passes 100, that item is placed whatever its level,
-					// which ends the loop.
+					// A new item is drawn after each failed level check. Once the counter passes
+					// 100, the last checked item is placed whatever its level, which ends the loop.
 					while(!loop_safe_2){
 						int item_id = int.Parse(split_active_items_1[rand_item]);
 						loop_safe_1 = loop_safe_1 + 1;;
@@ -485,6 +487,7 @@ public partial class MAIN_generator : MonoBehaviour {
 							}
 							loop_safe_2 = true;
 						}else{
+							rand_item = UnityEngine.Random.Range(0, split_active_items_1.Length -1);
 							if(loop_safe_1 > 100){
 								ships_active_item_place = ships_active_item_place + "MODULE;"+i.ToString()+";"+item_id.ToString()+"\r\n";
 								if(GlobalDatabase.DBITEMS[item_id].DBclass == "20mm Turret"){
