@@ -555,11 +555,12 @@ public partial class MAIN_generator : MonoBehaviour
 			string new_bonus_formatted = "";
 			// Buffs look like "name-0.1,other-0.05": "name-0.1" becomes "NAME +10%". A profession
 			// with no buffs, or no matching profession id, leaves an entry without '-', which
-			// throws.
+			// is skipped.
 			string[] pbonus_split = GlobalVars.PLAYER_profession_bonus.Split(new char[]{','});
 			foreach(string pbonus in pbonus_split)
 			{
 				string[] pbonus0 = pbonus.Split('-');
+				if (pbonus0.Length < 2) { continue; }
 				new_bonus_formatted = new_bonus_formatted + (pbonus0[0].ToUpper() + " +" + ((float.Parse(pbonus0[1])) * 100f).ToString() + "%" + " \n");
 			}
 			GlobalVars.PLAYER_profession_bonus = new_bonus_formatted;
