@@ -1148,7 +1148,7 @@ public class MAIN_missions : MonoBehaviour
             // nine '#' fields, padded with "null". The pay placeholders are filled in only after
             // all branches have run.
             OUTPUT_DATA = OUTPUT_DATA + "MISSION;" + rand_mission.ToString() + ";" + GlobalDatabase.DBMISSIONS[rand_mission].MISSIONtime.ToString() 
-                + ";" + Random.Range(100000, 999999).ToString() + ";" + MISSREQ[0] + "#" + total_units.ToString() 
+                + ";" + random_mission_key.ToString() + ";" + MISSREQ[0] + "#" + total_units.ToString() 
                 + "#" + ITEM_ID.ToString() + "#" + DEST + "#" + SRC + "#null#null#null#null;" + MISSIONTITLE + ";" + MISSION_FACTION.ToString()
                 + ";" + MISSIONDESC + ";<MISSIONPAY>;<JUMPBONUS>";
         }
@@ -1197,6 +1197,7 @@ public class MAIN_missions : MonoBehaviour
                     return "error";
                 }
             }
+            DEST_ID = SECTOR_ID;
             SECTOR_S = GlobalDatabase.SECITEMS[SECTOR_ID].SECname;
             string RETURN_SECTOR = GlobalDatabase.SECITEMS[SRC_SECTOR].SECname;
             STATION_S = "";
@@ -1292,14 +1293,14 @@ public class MAIN_missions : MonoBehaviour
             if (MISSREQ[0] == "SCAN_PILOT")
             {
                 OUTPUT_DATA = OUTPUT_DATA + "MISSION;" + rand_mission.ToString() + ";" + GlobalDatabase.DBMISSIONS[rand_mission].MISSIONtime.ToString() 
-                    + ";" + Random.Range(100000, 999999).ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + MISSION_NAME + "#" + SPILOT
+                    + ";" + random_mission_key.ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + MISSION_NAME + "#" + SPILOT
                     + "#" + SLEVEL.ToString() +"#null#null#null;" + MISSIONTITLE + ";" + MISSION_FACTION.ToString()
                     + ";" + MISSIONDESC + ";<MISSIONPAY>;<JUMPBONUS>";
             }
             if (MISSREQ[0] == "SCAN_STRUCTURE")
             {
                 OUTPUT_DATA = OUTPUT_DATA + "MISSION;" + rand_mission.ToString() + ";" + GlobalDatabase.DBMISSIONS[rand_mission].MISSIONtime.ToString() 
-                    + ";" + Random.Range(100000, 999999).ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + S_NAME + "#" + RSTRUCT
+                    + ";" + random_mission_key.ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + S_NAME + "#" + RSTRUCT
                     + "#" + STRUCTLEVEL.ToString() +"#null#null#null;" + MISSIONTITLE + ";" + MISSION_FACTION.ToString()
                     + ";" + MISSIONDESC + ";<MISSIONPAY>;<JUMPBONUS>";
             }
@@ -1309,7 +1310,7 @@ public class MAIN_missions : MonoBehaviour
                 // compares that field with "is_hostile" and "is_raider".
                 string KILLDATA = MISSREQ[6];
                 OUTPUT_DATA = OUTPUT_DATA + "MISSION;" + rand_mission.ToString() + ";" + GlobalDatabase.DBMISSIONS[rand_mission].MISSIONtime.ToString() 
-                    + ";" + Random.Range(100000, 999999).ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + MISSION_NAME + "#" + SPILOT
+                    + ";" + random_mission_key.ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + MISSION_NAME + "#" + SPILOT
                     + "#" + SLEVEL.ToString() + "#" + KILLDATA + "#null#null;" + MISSIONTITLE + ";" + MISSION_FACTION.ToString()
                     + ";" + MISSIONDESC + ";<MISSIONPAY>;<JUMPBONUS>";
             }
@@ -1340,7 +1341,7 @@ public class MAIN_missions : MonoBehaviour
                 MISSIONDESC = MISSIONDESC.Replace("(QTY)", total_units.ToString());
                 MISSIONDESC = MISSIONDESC.Replace("(ITEM)", RESOURCENAME);
                 OUTPUT_DATA = OUTPUT_DATA + "MISSION;" + rand_mission.ToString() + ";" + GlobalDatabase.DBMISSIONS[rand_mission].MISSIONtime.ToString() 
-                    + ";" + Random.Range(100000, 999999).ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + MISSION_NAME + "#" + SPILOT
+                    + ";" + random_mission_key.ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + MISSION_NAME + "#" + SPILOT
                     + "#" + SLEVEL.ToString() + "#" + total_units.ToString() + "#" + RESOURCEID.ToString() + "#null;" + MISSIONTITLE + ";" + MISSION_FACTION.ToString()
                     + ";" + MISSIONDESC + ";<MISSIONPAY>;<JUMPBONUS>";
             }
@@ -1366,7 +1367,7 @@ public class MAIN_missions : MonoBehaviour
                 MISSIONDESC = MISSIONDESC.Replace("(QTY_RAIDERS)", RAIDERS_QTY.ToString());
                 MISSIONDESC = MISSIONDESC.Replace("(LVL_RAIDERS)", SLEVEL.ToString());
                 OUTPUT_DATA = OUTPUT_DATA + "MISSION;" + rand_mission.ToString() + ";" + GlobalDatabase.DBMISSIONS[rand_mission].MISSIONtime.ToString() 
-                    + ";" + Random.Range(100000, 999999).ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + RAIDERS_QTY.ToString()
+                    + ";" + random_mission_key.ToString() + ";" + MISSREQ[0] + "#" + SRC_SECTORs + "#" + DEST_SECTORs + "#" + RAIDERS_QTY.ToString()
                     + "#" + SLEVEL.ToString() + "#" + RAIDER_1 + "#" + RAIDER_2 + "#" + RAIDER_3 + "#" + RAIDER_4 + ";" + MISSIONTITLE + ";" + MISSION_FACTION.ToString()
                     + ";" + MISSIONDESC + ";<MISSIONPAY>;<JUMPBONUS>";
             }
@@ -1400,6 +1401,7 @@ public class MAIN_missions : MonoBehaviour
             SRC_ID = SRC_SECTOR;
             int DEST_SECTOR_2 = 0;
             DEST_SECTOR_2 = Int32.Parse(DEST_SECTORs.Split('.')[0].Split('_')[1]);
+            DEST_ID = DEST_SECTOR_2;
             float sector_threat = GlobalDatabase.SECITEMS[DEST_SECTOR_2].SEClvl;
             SECTOR_S = GlobalDatabase.SECITEMS[DEST_SECTOR_2].SECname;
             string RETURN_SECTOR = GlobalDatabase.SECITEMS[SRC_SECTOR].SECname;
@@ -1462,7 +1464,7 @@ public class MAIN_missions : MonoBehaviour
                 MISSIONDESC = MISSIONDESC.Replace("(RETURN_STATION)", STATION_S);
                 MISSIONDESC = MISSIONDESC.Replace("(RETURN_SECTOR)", RETURN_SECTOR);
                 OUTPUT_DATA = OUTPUT_DATA + "MISSION;" + rand_mission.ToString() + ";" + GlobalDatabase.DBMISSIONS[rand_mission].MISSIONtime.ToString() 
-                    + ";" + Random.Range(100000, 999999).ToString() + ";HARVEST#" + total_units.ToString()
+                    + ";" + random_mission_key.ToString() + ";HARVEST#" + total_units.ToString()
                     + "#" + RESOURCEID.ToString() + "#" + DEST_SECTORs + "#" + SRC_SECTORs + "#null#null#null#null;" + MISSIONTITLE + ";" + MISSION_FACTION.ToString()
                     + ";" + MISSIONDESC + ";<MISSIONPAY>;<JUMPBONUS>";
             }
@@ -1573,7 +1575,7 @@ public class MAIN_missions : MonoBehaviour
             MISSIONDESC = MISSIONDESC.Replace("(STATION_2)", STATION_D);
             MISSIONDESC = MISSIONDESC.Replace("(SECTOR_2)", SECTOR_D);
             OUTPUT_DATA = OUTPUT_DATA + "MISSION;" + rand_mission.ToString() + ";" + GlobalDatabase.DBMISSIONS[rand_mission].MISSIONtime.ToString() 
-                + ";" + Random.Range(100000, 999999).ToString() + ";ESCORT#" + SRC + "#" + DEST + "#" + MISSION_NAME 
+                + ";" + random_mission_key.ToString() + ";ESCORT#" + SRC + "#" + DEST + "#" + MISSION_NAME 
                 + "#" + NPC_SHIP + "#" + SHIPLVL.ToString() + "#null#null#null;" + MISSIONTITLE + ";" + MISSION_FACTION.ToString()
                 + ";" + MISSIONDESC + ";<MISSIONPAY>;<JUMPBONUS>";
         }
@@ -1606,6 +1608,7 @@ public class MAIN_missions : MonoBehaviour
             SRC_ID = SRC_SECTOR;
             int DEST_SECTOR_2 = 0;
             DEST_SECTOR_2 = Int32.Parse(DEST_SECTORs.Split('.')[0].Split('_')[1]);
+            DEST_ID = DEST_SECTOR_2;
             if (pre_mission_id <= 0)
             {
                 if (DEST_SECTOR == DEST_SECTOR_2)
@@ -1672,7 +1675,7 @@ public class MAIN_missions : MonoBehaviour
                 MISSIONDESC = MISSIONDESC.Replace("(RETURN_STATION)", STATION_S);
                 MISSIONDESC = MISSIONDESC.Replace("(RETURN_SECTOR)", RETURN_SECTOR);
                 OUTPUT_DATA = OUTPUT_DATA + "MISSION;" + rand_mission.ToString() + ";" + GlobalDatabase.DBMISSIONS[rand_mission].MISSIONtime.ToString() 
-                    + ";" + Random.Range(100000, 999999).ToString() + ";RECOVER#" + total_units.ToString() + "#" + RESOURCEID.ToString() + "#" + DEST_SECTORs 
+                    + ";" + random_mission_key.ToString() + ";RECOVER#" + total_units.ToString() + "#" + RESOURCEID.ToString() + "#" + DEST_SECTORs 
                     + "#" + SRC_SECTORs + "#null#null#null#null;" + MISSIONTITLE + ";" + MISSION_FACTION.ToString()
                     + ";" + MISSIONDESC + ";<MISSIONPAY>;<JUMPBONUS>";
             }
@@ -1706,6 +1709,7 @@ public class MAIN_missions : MonoBehaviour
             DEST_ID = DEST_SECTOR;
             SRC_ID = SRC_SECTOR;
             int DEST_SECTOR_2 = Int32.Parse(DEST.Split('.')[0].Split('_')[1]);
+            DEST_ID = DEST_SECTOR_2;
             if (pre_mission_id <= 0)
             {
                 // make sure sectors not the same
