@@ -136,9 +136,9 @@ public partial class MAIN_new_sandbox : MonoBehaviour
 
         if (nametype == "station_type")
         {
-            // Throws if LIST_station_types is empty; with one entry the range (0, 0) returns 0.
-            // The last entry is never picked when there are two or more.
-            int l1 = Random.Range(0, LIST_station_types.Count - 1);
+            // Throws if LIST_station_types is empty; with one entry the range (0, 1) returns 0.
+            // Every entry, including the last, can be picked.
+            int l1 = Random.Range(0, LIST_station_types.Count);
             returner += LIST_station_types[l1];
         }
 
