@@ -136,6 +136,9 @@ public class MAIN_scripting : MonoBehaviour {
 	/// </summary>
 	public void openDialogBox(GameObject target_object){
 		wipeDialogBox();
+		// Set before the tag blocks, so a CHAT_MISSION_COMPLETE run during the open already reads
+		// the new object.
+		PANEL_dialog.GetComponent<PANEL_dialog>().DIALOG_target_object = target_object;
 		if(target_object.tag == "NPC_SHIP"){
 			TARGET_object = target_object;
 			int scripting_id = target_object.GetComponent<NPC_SHIP>().SHIP_scripting_id;
@@ -279,10 +282,6 @@ public class MAIN_scripting : MonoBehaviour {
 			}
 			PANEL_dialog.SetActive(true);
 		}
-
-		// This is set after the tag blocks, so it already points at the new object when a later
-		// CHAT_MISSION_COMPLETE reads it.
-		PANEL_dialog.GetComponent<PANEL_dialog>().DIALOG_target_object = target_object;
 	}
 
 	/// <summary>
@@ -374,7 +373,7 @@ public class MAIN_scripting : MonoBehaviour {
 		string link3_options = line_stream_parts[8];
 		string link4_options = line_stream_parts[9];
 		string trader_bonus = line_stream_parts[10];
-		string station_price_percent = line_stream_parts[11];
+		string station_price_percent = line_stream_parts.Length > 11 ? line_stream_parts[11] : "";
 
 
 
@@ -1529,7 +1528,7 @@ public class MAIN_scripting : MonoBehaviour {
 			string[] spawn_location = link1_options.Split('#');
 			new_ship.GetComponent<NPC_SHIP>().SHIP_start_position = new Vector3(float.Parse(spawn_location[0]),float.Parse(spawn_location[1]),float.Parse(spawn_location[2]));
 			new_ship.GetComponent<NPC_SHIP>().SHIP_faction_id = int.Parse(link2_options);
-			new_ship.GetComponent<NPC_SHIP>().SHIP_faction = GlobalVars.PLAYER_factions[int.Parse(link2_options)-1].FACTIONname;
+			new_ship.GetComponent<NPC_SHIP>().SHIP_faction = GlobalVars.PLAYER_factions[int.Parse(link2_options)].FACTIONname;
 			new_ship.GetComponent<NPC_SHIP>().SHIP_level = int.Parse(link3_options);
 			new_ship.GetComponent<NPC_SHIP>().SHIP_owner = link4_options;
 			if(command == "SPAWN_LAW"){
