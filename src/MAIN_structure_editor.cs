@@ -375,9 +375,9 @@ public class MAIN_structure_editor : MonoBehaviour
         if (FPS_camera_mode == true)
         {
             PART_structure_highlight.SetActive(true);
-            // The mask ~(1 << layer_mask) shifts by a mask value rather than a layer number, so
-            // what it leaves out depends on which bit the "ship_editor_cam" mask holds.
-            if (Physics.Raycast(ray, out RaycastHit hit, 50, ~(1 << layer_mask)) && hit.transform.gameObject != null && PART_structure_build_model_id != -1)
+            // The mask ~layer_mask leaves out the "ship_editor_cam" layer and keeps every other
+            // layer.
+            if (Physics.Raycast(ray, out RaycastHit hit, 50, ~layer_mask) && hit.transform.gameObject != null && PART_structure_build_model_id != -1)
             {
                 // Hits snap to a grid of 1/snap_to. With snap_to at 4, x = 2.37 gives 9.48, which
                 // rounds to 9 and then divides back to 2.25.
