@@ -382,9 +382,6 @@ public class MOD_item_editor : MonoBehaviour
 
         if (EDIT_ID>-1)
         {
-             // DBrawdata must be updated before any later save, because EDIT_RAW is re-read from
-             // it when the item is opened again.
-             DBITEMS[EDIT_ID].DBrawdata = difData;
             DBITEMS[EDIT_ID].DBcategory = ITEMS_category.text;
             // The Parse calls throw on malformed field text. That aborts before the file is
             // written, and the saving box stays shown.
@@ -410,6 +407,10 @@ public class MOD_item_editor : MonoBehaviour
             DBITEMS[EDIT_ID].DBvalue_9= ITEMS_9.text;
             DBITEMS[EDIT_ID].DBvalue_10= ITEMS_10.text;
             DBITEMS[EDIT_ID].DBdesc= ITEMS_desc.text;
+             // DBrawdata must be updated before any later save, because EDIT_RAW is re-read from
+             // it when the item is opened again.
+             DBITEMS[EDIT_ID].DBrawdata = difData;
+            EDIT_RAW = difData;
 
             
 
