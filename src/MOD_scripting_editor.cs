@@ -426,7 +426,10 @@ public class MOD_scripting_editor : MonoBehaviour
 		string newfile_text = "//; ASTROX IMPERIUM : SCRIPTING EDITOR : PAT EXAMPLE 2019\r\n";
 		newfile_text += "// SCRIPT;\tID;\tLABEL;\tCOMMAND;\tCHAIN;\tVALUE 1;\tVALUE 2;\tVALUE 3;\tVALUE 4;\tVALUE 5;\tVALUE 6;\tVALUE 7;\tVALUE 8\t\r\n";
 		newfile_text += "// -------------------------------------------------------------------------------------------------------------------------------------\r\n";
-		File.WriteAllText(Application.dataPath + "/MOD/scripting/" + filename, newfile_text);
+		if ( !File.Exists ( Application.dataPath + "/MOD/scripting/" + filename ) )
+		{
+			File.WriteAllText(Application.dataPath + "/MOD/scripting/" + filename, newfile_text);
+		}
 
 		loadScriptFilesList();
 		EDIT_filename = filename;
