@@ -180,6 +180,10 @@ public class MOD_station_editor : MonoBehaviour
             STATIONS_folder = tmp_path + "/stations/";
         }
 
+        // The loaded station belongs to the previous folder, so its details are hidden until a
+        // file from this folder is picked.
+        DETAILS_box.SetActive(false);
+
         // Destroy only takes effect at the end of the frame, so old buttons stay in the hierarchy
         // while new ones are added. Clearing first keeps repeated calls from piling up duplicates.
         foreach (Transform t in STATIONS_folder_box.transform)
