@@ -19,6 +19,7 @@ public class MOD_wallpaper : MonoBehaviour
     private float max_timer = 0f;
     private int wallpaper_pick = 0;
     public bool is_mod_wallpaper = false;
+    private HashSet<Texture> loaded_textures = new HashSet<Texture>();
 
     void Start()
     {
@@ -94,7 +95,17 @@ public class MOD_wallpaper : MonoBehaviour
 
             WALLPAPER_active_slide.color = new Color(1f,1f,1f,0f);
 
-            WALLPAPER_active_slide.texture = loadIcon(the_image);
+            Texture old_texture = WALLPAPER_active_slide.texture;
+            if (old_texture != null && loaded_textures.Remove(old_texture))
+            {
+                Destroy(old_texture);
+            }
+            Texture2D new_texture = loadIcon(the_image);
+            if (new_texture != null)
+            {
+                loaded_textures.Add(new_texture);
+            }
+            WALLPAPER_active_slide.texture = new_texture;
             // Makes the new slide the last sibling so it draws above the one it replaces.
             WALLPAPER_active_slide.gameObject.transform.SetSiblingIndex(100);
 
