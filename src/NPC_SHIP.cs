@@ -536,6 +536,7 @@ public class NPC_SHIP : MonoBehaviour
 						// Standing stays within -10..10.
 						GlobalVars.PLAYER_factions[SHIP_faction_id].FACTIONscore-=HAWK_RATING;
 						GlobalVars.PLAYER_factions[SHIP_faction_id].FACTIONscore = Mathf.Clamp(GlobalVars.PLAYER_factions[SHIP_faction_id].FACTIONscore,-10f,10f);
+						GlobalVars.PLAYER_credits -= PAYOUT;
 
 						PLAYER_FLEET MERC_SHIP_FLEET = null;
 						foreach ( PLAYER_FLEET PLF in GlobalVars.PLAYER_fleet )
@@ -1042,7 +1043,7 @@ public class NPC_SHIP : MonoBehaviour
 					{
 						SHIP_attack_pass_timer += GAMETIMER;
 						if ( SHIP_attackpass_location != Vector3.zero ) //makes sure that the attack pass coordinates are not equal to 0,0,0
-							targetRotation = Quaternion.LookRotation ( SHIP_attackpass_location );
+							targetRotation = Quaternion.LookRotation ( SHIP_attackpass_location - transform.position );
 					}
 				}
 				if ( GAMETIMER > 0 )
@@ -2166,6 +2167,7 @@ public class NPC_SHIP : MonoBehaviour
 
 			// If the line in the text file is PILOTCAM or MODSLOT, the item codex is referenced and loads in the item.
 			// MODULE, CARGO and the ship attribute lines are read in the same pass.
+			bool ENGINE_COLOR_LOADED = false;
 			for ( int i = 0; i < SHIP_LINES.Length; i++ )
 			{
 				string[] LINE = SHIP_LINES[i].Split(';');
@@ -2357,8 +2359,9 @@ public class NPC_SHIP : MonoBehaviour
 								float COLOR_B_LOAD = Mathf.Clamp ( float.Parse ( LINE [3] ), 0, 1 );
 								float COLOR_A_LOAD = Mathf.Clamp ( float.Parse ( LINE [4] ), 0, 1 );
 								SHIP_engine_color = new Color ( COLOR_R_LOAD, COLOR_G_LOAD, COLOR_B_LOAD, COLOR_A_LOAD );
+								ENGINE_COLOR_LOADED = true;
 							}
-						}else{
+						}else if ( !ENGINE_COLOR_LOADED ) {
 							SHIP_engine_color = new Color ( 1f, 1f, 1f, 1f );
 						}
 
@@ -2990,6 +2993,7 @@ public class NPC_SHIP : MonoBehaviour
 				if ( LOAD_ITEM_VAL > 0 )
 				{
 					SHIP_target.GetComponent<STRUCTURE>().addToCargo( ITEM.DBid, LOAD_ITEM_VAL );
+					SILO_SPACE -= ITEM.DBsize * LOAD_ITEM_VAL;
 					addToShipCargo (ITEM.DBid, -LOAD_ITEM_VAL);
 				}
 			}
@@ -3164,19 +3168,20 @@ public class NPC_SHIP : MonoBehaviour
 			SHIP_tactics = "Neutral";
 		}
 		SHIP_attacked_by = null;
+		GameObject DOCKED_STATION = SHIP_target;
 		SHIP_target = null;
 		SHIP_follow_target = null;
 		SHIP_is_hostile = false;
 		resetAI ();
 		gameObject.SetActive ( true );
 
-		if ( SHIP_is_merc && SHIP_target != null && SHIP_target.tag == "STATION" )
+		if ( SHIP_is_merc && DOCKED_STATION != null && DOCKED_STATION.tag == "STATION" )
 		{
-			foreach ( GameObject GO in SHIP_target.GetComponent<STATION>().NPC_docked_ships )
+			foreach ( GameObject GO in DOCKED_STATION.GetComponent<STATION>().NPC_docked_ships )
 			{
 				if ( GO == gameObject )
 				{
-					SHIP_target.GetComponent<STATION> ().NPC_docked_ships.Remove ( GO );
+					DOCKED_STATION.GetComponent<STATION> ().NPC_docked_ships.Remove ( GO );
 					break;
 				}
 			}

@@ -418,7 +418,7 @@ public class StationTests
     }
 
     [Fact]
-    public void Lounge_shows_the_news_hires_a_merc_and_entertains_the_fleet()
+    public void Lounge_shows_the_news_hires_a_merc_and_entertains_the_fleet_and_a_disloyal_merc_quits_with_its_severance()
     {
         string data = MainGame.Load();
         // Docking brings the day's news.
@@ -442,6 +442,13 @@ public class StationTests
         lounge.buyEntertainment();
         Assert.Equal((0.55f, 0.52f), (npc.SHIP_morale, npc.SHIP_loyalty));
         Assert.Equal(credits - 500, GlobalVars.PLAYER_credits);
+
+        // A merc whose loyalty has run out leaves the fleet and takes its severance.
+        credits = GlobalVars.PLAYER_credits;
+        npc.SHIP_loyalty = -0.01f;
+        EngineHost.RunSeconds(0.5f);
+        Assert.Empty(GlobalVars.PLAYER_fleet);
+        Assert.Equal(credits - npc.SHIP_level * 1000 * (1 - GlobalVars.PLAYER_buff_merc_cost), GlobalVars.PLAYER_credits, 3);
         Assert.Empty(Debug.exceptions);
     }
 
