@@ -134,10 +134,10 @@ public class PANEL_bookmark : MonoBehaviour
             {
                 Vector3 v3 = GlobalGUIVars.SHIP_gameobject.transform.position;
 
-                // The fields are sector;title;notes;x;y;z. The title and notes are not stripped of
-                // ';' on this path.
+                // The fields are sector;title;notes;x;y;z. The title and notes have ';' turned into
+                // spaces on this path too.
                 GlobalVars.PLAYER_bookmarks.Add(new PLAYER_BOOKMARK(
-                    GlobalVars.SECTOR_id.ToString() + ";" + bookmark_title.text + ";" + bookmark_notes.text + ";" + v3.x.ToString() + ";" + v3.y.ToString() + ";" + v3.z.ToString()
+                    GlobalVars.SECTOR_id.ToString() + ";" + bookmark_title.text.Replace(";", " ") + ";" + bookmark_notes.text.Replace(";", " ") + ";" + v3.x.ToString() + ";" + v3.y.ToString() + ";" + v3.z.ToString()
                     ));
             }
         }
