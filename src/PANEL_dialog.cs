@@ -29,6 +29,8 @@ public class PANEL_dialog : MonoBehaviour
 	public Text panel_message;
 	public Vector3 goto_scale = new Vector3(0,0,0);
 	public float alpha_fade = 0;
+	private Texture2D face_a_tex;
+	private Texture2D face_b_tex;
 
 	[Header("DIALOGUE BOX")]
     public GameObject DIALOG_options_box;
@@ -318,12 +320,32 @@ public class PANEL_dialog : MonoBehaviour
 		// FUNCTION: UPDATE PANEL FACE SPRITES -----
 	public void refreshFace ()
 	{
-		panel_face_a_img.texture = loadIcon (DIALOG_pilot_face_1);
-		panel_face_b_img.texture = loadIcon (DIALOG_pilot_face_2);
+		Texture2D old_face_a = face_a_tex;
+		Texture2D old_face_b = face_b_tex;
+		face_a_tex = loadIcon (DIALOG_pilot_face_1);
+		face_b_tex = loadIcon (DIALOG_pilot_face_2);
+		panel_face_a_img.texture = face_a_tex;
+		panel_face_b_img.texture = face_b_tex;
 		// Faces c and d mirror a and b. Only c is checked, so d is expected whenever c is set.
 		if (panel_face_c_img != null) {
 			panel_face_c_img.texture = panel_face_a_img.texture;
 			panel_face_d_img.texture = panel_face_b_img.texture;
+		}
+		if (old_face_a != null) {
+			Destroy (old_face_a);
+		}
+		if (old_face_b != null) {
+			Destroy (old_face_b);
+		}
+	}
+
+	void OnDestroy ()
+	{
+		if (face_a_tex != null) {
+			Destroy (face_a_tex);
+		}
+		if (face_b_tex != null) {
+			Destroy (face_b_tex);
 		}
 	}
 
@@ -479,6 +501,7 @@ public class PANEL_dialog : MonoBehaviour
 			return tex;
 		}
 	
+		Destroy(tex);
 		return null;
 	}
 
