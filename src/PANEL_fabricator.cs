@@ -194,14 +194,16 @@ public void preProcessFabricator(float time_elapased) {
         float sim_seconds = ( time_elapased * time_mult );
         FABRICATOR_is_active = true;
 
-        // The loop also ends early once processFabricatorInventory deactivates the fabricator,
-        // which it does when materials or capacity run out.
-        while(sim_seconds > 0 && FABRICATOR_is_active){
+        // The loop also ends early at the first cycle that makes nothing, as when materials or
+        // capacity run out; the fabricator itself is switched off once its panel shows.
+        while(sim_seconds > 0 && FABRICATOR_is_active && !string.IsNullOrEmpty(FABRICATOR_document_materials)){
             sim_seconds--;
             // Deduct Credits based on crafting cost
             if(GlobalVars.PLAYER_credits >= FABRICATOR_cycle_cost){
                 GlobalVars.PLAYER_credits -= FABRICATOR_cycle_cost;
+                int produced = LAST_production_count;
                 processFabricatorInventory(FABRICATOR_document_materials);
+                if(LAST_production_count == produced){ break; }
             }
         }
 

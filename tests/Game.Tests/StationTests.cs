@@ -368,8 +368,12 @@ public class StationTests
         Assert.Contains("STORAGE;30;1;0;FABRICATOR", StationLines(data));
         EngineHost.RunSeconds(3f);
         Dock();
+        double credits = GlobalVars.PLAYER_credits;
         Station.openFabricator();
         EngineHost.RunSeconds(1f);
+        // The catch-up pays for its cycles up to the first that finds the materials gone, not for
+        // the rest of the time away.
+        Assert.Equal(2 * fab.FABRICATOR_cycle_cost, credits - GlobalVars.PLAYER_credits, 3);
         Assert.Equal((3, 0, 0), (Held(fab.FABRICATOR_inventory, 30), Held(fab.FABRICATOR_inventory, 20), Held(fab.FABRICATOR_inventory, 21)));
         Assert.False(fab.FABRICATOR_is_active);
         Drop(CargoRow(30, "FABRICATOR"), 3, MAIN_gui.UI_PANEL[1]);
