@@ -62,13 +62,13 @@ void LateUpdate()
 		merc_count.text = GlobalVars.PLAYER_fleet.Count.ToString() + "/" + GlobalVars.PLAYER_FLEET_max_pilots.ToString();
 		drone_count.text = GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().SHIP_drone_inventory.Count.ToString() + "/" + GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().SHIP_max_drones.ToString();
 		
-	// Ctrl plus the launch or dock key acts on every drone row in the scrollbox, even when the
-	// panel is showing the fleet list.
-	if (Input.GetKeyDown(GlobalVars.KEY_OPTIONS_drones_launch) && Input.GetKey(KeyCode.LeftControl))
+	// Ctrl plus the launch or dock key acts on every drone row in the scrollbox, only while the
+	// panel is showing the drone list.
+	if (drone_options.activeSelf && Input.GetKeyDown(GlobalVars.KEY_OPTIONS_drones_launch) && Input.GetKey(KeyCode.LeftControl))
 	{
 		launchAllDockedDrones();
 	}
-	if (Input.GetKeyDown(GlobalVars.KEY_OPTIONS_drones_dock) && Input.GetKey(KeyCode.LeftControl))
+	if (drone_options.activeSelf && Input.GetKeyDown(GlobalVars.KEY_OPTIONS_drones_dock) && Input.GetKey(KeyCode.LeftControl))
 	{
 		dockAllLaunchedDrones();
 	}
@@ -571,8 +571,8 @@ public void cargoSelectedDrones()
 		PANEL_notify.GO.GetComponent<PANEL_notify>().addNotify("drones.png", "Drone Retrieved.", "The drone has been retrieved and stored into your ship's cargo bay.");
 		
 				// The drone is removed from the ship's drone inventory before it is destroyed, so
-				// the inventory never holds a destroyed object. Its list row stays in the
-				// scrollbox until the list is rebuilt.
+				// the inventory never holds a destroyed object. Its list row is destroyed with
+				// it.
 				GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().SHIP_drone_inventory.Remove(child.gameObject.GetComponent<list_drone_box_item>().drone_gameobject);
 				
 				//Dock Power Drain
@@ -587,6 +587,7 @@ public void cargoSelectedDrones()
 				
 				
 				GameObject.Destroy(child.gameObject.GetComponent<list_drone_box_item>().drone_gameobject);
+				GameObject.Destroy(child.gameObject);
 			}else
 			{
 				
