@@ -465,6 +465,7 @@ public class PANEL_garage : MonoBehaviour {
         foreach (Transform child in PANEL_modules_box.transform)
         {
             GameObject temp_module = child.gameObject;
+            if (temp_module.name == "module_hud_buttons") continue;
             module_repair_cost += temp_module.GetComponent<list_module_script>().MODULE_life * GlobalVars.SANDBOX_repair_module_modfier;
 
         }
@@ -478,6 +479,7 @@ public class PANEL_garage : MonoBehaviour {
             foreach (Transform child in PANEL_modules_box.transform)
             {
                 GameObject temp_module = child.gameObject;
+                if (temp_module.name == "module_hud_buttons") continue;
                 // Setting life to 0 marks each listed module as fully repaired.
                 temp_module.GetComponent<list_module_script>().MODULE_life = 0;
             }
