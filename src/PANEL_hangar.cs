@@ -285,10 +285,10 @@ void Start () {
                 if (SORT_type == "ALL" || HSHIP_type == SORT_type)
                 {
                     //PLAYER FACTION BONUS
-                    float factor = Mathf.Clamp(GlobalVars.PLAYER_factions[GlobalVars.PLAYER_station_faction_id - 1].FACTIONscore * 0.035f, -0.05f, 0.35f);
+                    float factor = GlobalVars.PLAYER_station_faction_id > 0 ? Mathf.Clamp(GlobalVars.PLAYER_factions[GlobalVars.PLAYER_station_faction_id - 1].FACTIONscore * 0.035f, -0.05f, 0.35f) : 0f;
                     // Flat bonus of 0.5 per point, never negative and capped at 5. For example,
                     // score 4 gives 2 and any negative score gives 0.
-                    float factor2 = Mathf.Clamp(GlobalVars.PLAYER_factions[GlobalVars.PLAYER_station_faction_id - 1].FACTIONscore * 0.5f, 0f, 5f);
+                    float factor2 = GlobalVars.PLAYER_station_faction_id > 0 ? Mathf.Clamp(GlobalVars.PLAYER_factions[GlobalVars.PLAYER_station_faction_id - 1].FACTIONscore * 0.5f, 0f, 5f) : 0f;
                     string F_color = "white";
                     string DATA_bonus = "<color='cyan'>Shipyard Faction Bonus:</color>\n";
                     // The old values are kept in temp variables so the bonus text shows the amount
@@ -296,11 +296,14 @@ void Start () {
                     int temp1_int = 0;
                     float temp5_1 = 0f;
                     float temp5_2 = 0f;
+                    if (GlobalVars.PLAYER_station_faction_id > 0)
+                    {
                     DATA_bonus += "<color='" + F_color + "'>Rating: " + GlobalVars.PLAYER_factions[GlobalVars.PLAYER_station_faction_id - 1].FACTIONname + " </color>";
                     // A score of exactly 0 is shown in red, the same as a negative score.
                     if (GlobalVars.PLAYER_factions[GlobalVars.PLAYER_station_faction_id - 1].FACTIONscore > 0) { F_color = "green"; }
                     else { F_color = "red"; }
                     DATA_bonus += "<color='" + F_color + "'>" + GlobalVars.PLAYER_factions[GlobalVars.PLAYER_station_faction_id - 1].FACTIONscore.ToString() + "</color>\n";
+                    }
                     //Terran Trust
                     if (GlobalVars.PLAYER_station_faction_id == 1 || GlobalVars.PLAYER_station_faction_id == 2 || GlobalVars.PLAYER_station_faction_id == 3) {
                         temp1_int = HSHIP_base_scan_max_targets;
@@ -472,7 +475,7 @@ void Start () {
         //clear list
         foreach (Transform child in list_hangar_content_box.transform) { Destroy(child.gameObject); }
         if (ListShips != null) { StopCoroutine(ListShips); }
-        StartCoroutine(this.populateDockList(mode));
+        ListShips = StartCoroutine(this.populateDockList(mode));
     }
 
     /// <summary>

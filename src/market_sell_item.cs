@@ -102,7 +102,7 @@ public class market_sell_item : MonoBehaviour
         //BaseTax
         float basetax = GlobalDatabase.DBITEMS[ITEM_id].DBbaseprice * (GlobalVars.SANDBOX_economy_base_tax - GlobalVars.PLAYER_buff_market_tax);
         //Faction Tax
-        float factiontax = GlobalDatabase.DBITEMS[ITEM_id].DBbaseprice * (GlobalVars.PLAYER_factions[GlobalVars.PLAYER_station_faction_id - 1].FACTIONscore * 0.01f);
+        float factiontax = GlobalDatabase.DBITEMS[ITEM_id].DBbaseprice * (GlobalVars.PLAYER_station_faction_id > 0 ? GlobalVars.PLAYER_factions[GlobalVars.PLAYER_station_faction_id - 1].FACTIONscore * 0.01f : 0f);
         //Discount
         float discount = GlobalDatabase.DBITEMS[ITEM_id].DBbaseprice * (GlobalVars.PLAYER_buff_market_discount);
         //Sell Only Tax

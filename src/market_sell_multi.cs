@@ -95,9 +95,9 @@ public class market_sell_multi : MonoBehaviour {
             // Tax, faction charge and discount all scale the database base price, not the cargo's
             // own base price.
             float tax = GlobalDatabase.DBITEMS[i].DBbaseprice * (GlobalVars.SANDBOX_economy_base_tax - GlobalVars.PLAYER_buff_market_tax);
-            // Faction ids are 1-based, hence the -1. A faction score of 20 charges 20% of the base
-            // price.
-            float fax = GlobalDatabase.DBITEMS[i].DBbaseprice * (GlobalVars.PLAYER_factions[(GlobalVars.PLAYER_station_faction_id-1)].FACTIONscore * 0.01f);
+            // Faction ids are 1-based, hence the -1, and 0 (no faction) charges nothing. A faction
+            // score of 20 charges 20% of the base price.
+            float fax = GlobalDatabase.DBITEMS[i].DBbaseprice * (GlobalVars.PLAYER_station_faction_id > 0 ? GlobalVars.PLAYER_factions[(GlobalVars.PLAYER_station_faction_id-1)].FACTIONscore * 0.01f : 0f);
             float dis = GlobalDatabase.DBITEMS[i].DBbaseprice * GlobalVars.PLAYER_buff_market_discount;
             float use = 0.0f;
             if(i < 4000){
