@@ -204,12 +204,21 @@ public class PANEL_map_editor : MonoBehaviour
     {
         string rawdata = "";
 
+        int last_filled = -1;
+        for (int k = 0; k < edit_object_box.Length; k++)
+        {
+            if (edit_object_box[k].text != "")
+            {
+                last_filled = k;
+            }
+        }
+
         int i = 0;
         foreach (InputField input_item in edit_object_box)
         {
-            // Empty boxes are skipped, so the fields after a blank one shift left in the built
-            // line; for example, "A", "", "C" gives "A;C;".
-            if(i < edit_object_box.Length && input_item.text != "")
+            // Empty boxes before the last filled one stay as empty fields, so the later fields
+            // keep their positions; for example, "A", "", "C" gives "A;;C;".
+            if(i < edit_object_box.Length && i <= last_filled)
             {
                 rawdata = rawdata + input_item.text + ";";
             }
@@ -281,7 +290,7 @@ public class PANEL_map_editor : MonoBehaviour
     public void addNewMapItem(string newMapItem)
     {
         int id = 0;
-        int created_item_id = 0;
+        int created_item_id = -1;
         foreach(string row in MASTER_map_data)
         {
             // The split does not depend on row but is repeated for every iteration of the loop.
@@ -296,14 +305,17 @@ public class PANEL_map_editor : MonoBehaviour
             id++;
         }
 
-        // A match only at index 0, or no match at all, leaves created_item_id at 0, so nothing is
-        // inserted or saved.
-        if (created_item_id > 0)
+        // With no matching row, created_item_id stays at -1 and the new line is appended at the end.
+        if (created_item_id >= 0)
         {
             MASTER_map_data.Insert(created_item_id, newMapItem);
-
-            saveMapData();
         }
+        else
+        {
+            MASTER_map_data.Add(newMapItem);
+        }
+
+        saveMapData();
     }
     public void saveMapData()
     {

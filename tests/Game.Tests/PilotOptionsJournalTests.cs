@@ -351,9 +351,9 @@ public class PilotOptionsJournalTests
         EngineHost.RunSeconds(1f);
         Assert.Contains("SECTOR;name;Haven Reach;", File.ReadAllLines(Save(data, "sectors/sector_0.txt")));
         Assert.Equal("Haven Reach", GlobalVars.SECTOR_name);
-        // A line of a kind the sector lacks is not inserted.
+        // A line of a kind the sector lacks is added at the end and saved.
         editor.addNewMapItem("ALIEN;x");
-        Assert.DoesNotContain("ALIEN;x", editor.MASTER_map_data);
+        Assert.Equal("ALIEN;x", File.ReadAllLines(Save(data, "sectors/sector_0.txt")).Last());
 
         var sky = GameObject.Find("SKYBOX_editor").GetComponent<SKYBOX_editor>();
         sky.slider_fog_red[0].value = 0.9f;
