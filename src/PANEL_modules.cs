@@ -51,7 +51,9 @@ public class PANEL_modules : MonoBehaviour
     //=======================================================================
     public void refreshModulesOrder()
     {
-        foreach (Transform child in modules_box.transform)
+        Transform[] children = new Transform[modules_box.transform.childCount];
+        for (int i = 0; i < children.Length; i++) { children[i] = modules_box.transform.GetChild(i); }
+        foreach (Transform child in children)
         {
             // The hud button row is skipped and keeps its position; each other child must have a
             // list_module_script.

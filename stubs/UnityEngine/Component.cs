@@ -91,6 +91,7 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
         public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
