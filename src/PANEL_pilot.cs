@@ -120,6 +120,7 @@ public class PANEL_pilot : MonoBehaviour
 
 	public float alpha_fade = 0f;
 	private Texture2D imgtex;
+	private HashSet<Texture> loaded_faces = new HashSet<Texture>();
 
 	public float gametimer = 0f;
 
@@ -455,7 +456,9 @@ public class PANEL_pilot : MonoBehaviour
 		img_highlight.transform.position = selected_btn.transform.position;
 
         // Faces are reloaded on every tab switch, so edits made elsewhere show up here.
+        releaseFace(pilot_face_1);
         pilot_face_1.texture = loadFace(GlobalVars.PLAYER_face_1);
+        releaseFace(pilot_face_2);
         pilot_face_2.texture = loadFace(GlobalVars.PLAYER_face_2);
 	}
 
@@ -524,6 +527,10 @@ public class PANEL_pilot : MonoBehaviour
 		
 		foreach(PLAYER_SKILL skill in GlobalVars.PLAYER_skills)
 		{
+			if(skill.SKILLtime > 0)
+			{
+				skill_in_training_counter++;
+			}
 			// A skill shows when the filter is "All", when the filter equals its database type, or
 			// when the filter is "TRAINING" and the skill still has training time left.
 			if(sort == "All" || sort == GlobalDatabase.DBSKILLS[skill.SKILLid].SKILLtype || (sort == "TRAINING" && skill.SKILLtime > 0))
@@ -909,6 +916,13 @@ public class PANEL_pilot : MonoBehaviour
 			
 			foreach (Transform child in fleet_scrollbox.transform)
 			{
+				list_fleet_script fleet_item = child.GetComponent<list_fleet_script>();
+				if(fleet_item != null)
+				{
+					releaseFace(fleet_item.img_face_1);
+					releaseFace(fleet_item.img_face_2);
+					releaseFace(fleet_item.img_ship);
+				}
 				Destroy(child.gameObject);
 			}
 			
@@ -2514,6 +2528,7 @@ public class PANEL_pilot : MonoBehaviour
             }
 
             GlobalVars.PLAYER_face_1 = GlobalDatabase.NPC_male_heads[gendercount];
+            releaseFace(pilot_face_1);
             pilot_face_1.texture = loadFace(GlobalVars.PLAYER_face_1);
 		}
 		
@@ -2529,6 +2544,7 @@ public class PANEL_pilot : MonoBehaviour
             }
 
 			GlobalVars.PLAYER_face_2 = GlobalDatabase.NPC_accessory_heads[gendercount_2];
+			releaseFace(pilot_face_2);
 			pilot_face_2.texture = loadFace(GlobalVars.PLAYER_face_2);
 		}
 	}
@@ -2677,7 +2693,9 @@ public class PANEL_pilot : MonoBehaviour
 		GlobalVars.PLAYER_face_2 = "accessory_"+acc_id.ToString()+".png";
 		
 		// update pilot face feed
+        releaseFace(pilot_face_1);
         pilot_face_1.texture = loadFace(GlobalVars.PLAYER_face_1);
+        releaseFace(pilot_face_2);
         pilot_face_2.texture = loadFace(GlobalVars.PLAYER_face_2);
 	}
 
@@ -2690,9 +2708,16 @@ public class PANEL_pilot : MonoBehaviour
         string facefile = Application.dataPath + "/MOD/scripting/npcs/faces/" + face;
         string shipfile = Application.dataPath + "/MOD/saves/" + GlobalVars.GAME_savegame_folder + "/ships/" + face;
         
-        // A new texture is made on every call. LoadImage replaces the 512×512 size with the
+        if (!File.Exists(facefile) && !File.Exists(shipfile))
+        {
+            return null;
+        }
+
+        // A new texture is made on every call that finds a file, and is tracked so it can be
+        // released when replaced. LoadImage replaces the 512×512 size with the
         // image's own size.
         imgtex = new Texture2D(512, 512, TextureFormat.RGBA32, false);
+        loaded_faces.Add(imgtex);
 
         if (File.Exists(facefile))
         {
@@ -2710,6 +2735,14 @@ public class PANEL_pilot : MonoBehaviour
         return null;
     }
 	
+	private void releaseFace(RawImage img)
+	{
+		if (img != null && img.texture != null && loaded_faces.Remove(img.texture))
+		{
+			Destroy(img.texture);
+		}
+	}
+
 	// faded load (fade into game)
 	public void FadeIn()
 	{
