@@ -868,11 +868,17 @@ public class PANEL_structure : MonoBehaviour
             }
         }
 
-        // A new entry is added at full quantity with no space check, and only when no stackable
+        // A new entry is added with as many whole units as fit, and only when no stackable
         // entry with this id exists.
         if (!item_exists)
         {
-            STRUCTURE_gameobject.GetComponent<STRUCTURE>().STRUCTURE_cargo_inventory.Add(new DATABASE_ITEM(GlobalDatabase.DBITEMS[item_id].DBrawdata, item_qty, 0, ""));
+            int add_qty = item_qty;
+            if (space_available < (GlobalDatabase.DBITEMS[item_id].DBsize * item_qty))
+            {
+                add_qty = Mathf.RoundToInt(Mathf.Floor(space_available / GlobalDatabase.DBITEMS[item_id].DBsize));
+                leftover_qty = item_qty - add_qty;
+            }
+            STRUCTURE_gameobject.GetComponent<STRUCTURE>().STRUCTURE_cargo_inventory.Add(new DATABASE_ITEM(GlobalDatabase.DBITEMS[item_id].DBrawdata, add_qty, 0, ""));
         }
 
         // update the inventory
