@@ -196,10 +196,9 @@ public class PANEL_video : MonoBehaviour {
     //scrub the video player to a new location using the slider
     public void videoJump()
     {
-        // After the jump, videoPlay runs, so a video that was playing gets paused rather than
-        // resumed.
+        // After the jump, a video that was playing keeps playing and a paused one stays paused.
         video_player.frame = (long) Mathf.RoundToInt(video_slider_position.value);
-        videoPlay();
+        if (PANEL_video_isplaying) { video_player.Play(); }
     }
 
     
@@ -267,6 +266,7 @@ public class PANEL_video : MonoBehaviour {
 
     //move the mouse
     public void dragResize(){
+        PANEL_isdragging = true;
         Vector2 ui_canvas_size = MAIN_gui.GO.GetComponent<MAIN_gui>().ui_canvas_main_panel.GetComponent<CanvasScaler>().referenceResolution;
 
         Vector2 MAIN_mouse_position = new Vector2(Screen.width - Input.mousePosition.x, Screen.height - Input.mousePosition.y);
