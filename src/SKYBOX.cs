@@ -211,6 +211,7 @@ public class SKYBOX : MonoBehaviour
                 {
                     SKYBOX_color[count] = new Color(SKYBOX_color[0].r + Random.Range(-0.5f, 0.5f), SKYBOX_color[0].g + Random.Range(-0.5f, 0.5f), SKYBOX_color[0].b + Random.Range(-0.5f, 0.5f), Random.Range(0.75f, 1.0f));
                     cloud.GetComponent<ParticleSystemRenderer>().material = SKYBOX_materials[p_skybox_mat_no];
+                    SKYBOX_matid[count] = p_skybox_mat_no;
                     if (count == 1)
                     {
                         // Layers 1 and 2, if shown, replace the bottom light and star colours
@@ -249,16 +250,18 @@ public class SKYBOX : MonoBehaviour
         {
 
     
-            MAIN_camera.GetComponent<DynamicFog>().distance = Random.Range(0.002f, 0.013f);
-            MAIN_camera.GetComponent<DynamicFog>().alpha = Random.Range(0.2f, 0.3f);
-            MAIN_camera.GetComponent<DynamicFog>().color = new Color(Random.Range(0.7f, 0.9f), Random.Range(0.7f, 0.9f), Random.Range(0.7f, 0.9f), 1.0f);
-            MAIN_camera.GetComponent<DynamicFog>().color2 = new Color(Random.Range(0.7f, 0.9f), Random.Range(0.7f, 0.9f), Random.Range(0.7f, 0.9f), 1.0f);
+            SKYBOX_foggy = true;
+            MAIN_camera.GetComponent<DynamicFog>().distance = SKYBOX_distance = Random.Range(0.002f, 0.013f);
+            MAIN_camera.GetComponent<DynamicFog>().alpha = SKYBOX_alpha = Random.Range(0.2f, 0.3f);
+            MAIN_camera.GetComponent<DynamicFog>().color = SKYBOX_color_1 = new Color(Random.Range(0.7f, 0.9f), Random.Range(0.7f, 0.9f), Random.Range(0.7f, 0.9f), 1.0f);
+            MAIN_camera.GetComponent<DynamicFog>().color2 = SKYBOX_color_2 = new Color(Random.Range(0.7f, 0.9f), Random.Range(0.7f, 0.9f), Random.Range(0.7f, 0.9f), 1.0f);
 
             MAIN_camera.GetComponent<DynamicFog>().enabled = false;
             MAIN_camera.GetComponent<DynamicFog>().enabled = true;
         }
         else
         {
+            SKYBOX_foggy = false;
             MAIN_camera.GetComponent<DynamicFog>().alpha = 0.0f;
         }
 
@@ -275,6 +278,9 @@ public class SKYBOX : MonoBehaviour
 
         // Layers, lights and fog are applied with the new values, and their alpha caps are
         // enforced there.
+        SKYBOX_light_top_color = LIGHT_top.color;
+        SKYBOX_light_bottom_color = LIGHT_bottom.color;
+        SKYBOX_light_star_color = LIGHT_star.color;
         setSkybox();
     }
 }
