@@ -650,13 +650,13 @@ public class SKYBOX_editor : MonoBehaviour
 
 	public void setColorPick()
 	{
-		// The mouse offset from the colour map's position is multiplied by the canvas scale factor
+		// The mouse offset from the colour map's position is divided by the canvas scale factor
 		// to get a texture pixel. This assumes the map's pivot is at its bottom-left corner. For
-		// example, a mouse 40 by 30 units from the map at scale 1.5 samples pixel (60, 45). The
+		// example, a mouse 40 by 30 units from the map at scale 1.5 samples pixel (27, 20). The
 		// sprite texture must be readable for GetPixel to work.
 		float scale_factor = MAIN_gui.GO.GetComponent<MAIN_gui>().ui_canvas_main_panel.GetComponent<CanvasScaler>().scaleFactor;
 
-		Vector2 rel_pos = new Vector2(Input.mousePosition.x - img_colormap.transform.position.x, Input.mousePosition.y - img_colormap.transform.position.y)*scale_factor;
+		Vector2 rel_pos = new Vector2(Input.mousePosition.x - img_colormap.transform.position.x, Input.mousePosition.y - img_colormap.transform.position.y)/scale_factor;
 		Color col = img_colormap.sprite.texture.GetPixel(Mathf.RoundToInt(rel_pos.x),Mathf.RoundToInt(rel_pos.y));
 
 
@@ -680,7 +680,7 @@ public class SKYBOX_editor : MonoBehaviour
 
 		// This uses the same pixel mapping as setColorPick, so the preview and the applied colour
 		// always come from the same texel. It runs every frame while the picker is open.
-		Vector2 rel_pos = new Vector2(Input.mousePosition.x - img_colormap.transform.position.x, Input.mousePosition.y - img_colormap.transform.position.y)*scale_factor;
+		Vector2 rel_pos = new Vector2(Input.mousePosition.x - img_colormap.transform.position.x, Input.mousePosition.y - img_colormap.transform.position.y)/scale_factor;
 		Color col = img_colormap.sprite.texture.GetPixel(Mathf.RoundToInt(rel_pos.x),Mathf.RoundToInt(rel_pos.y));
 
 		
