@@ -357,6 +357,7 @@ public class STRUCTURE : MonoBehaviour
 				GameObject.Destroy (go);
 			}
 			
+			STRUCTURE_active_modules[x] = null;
 			STRUCTURE_modslot_pos[x] = Vector3.zero;
 			STRUCTURE_modslot_rot[x] = Vector3.zero;
 			
@@ -1185,7 +1186,10 @@ public class STRUCTURE : MonoBehaviour
 						attack_counter = 0;
 					
 						//NEGATIVE DIPLOMACY
-						GlobalVars.PLAYER_factions[STRUCTURE_faction_id - 1].FACTIONscore -= GlobalVars.WORLD_OPTIONS_fraction_drop_per_shot;
+						if(STRUCTURE_faction_id > 0)
+						{
+							GlobalVars.PLAYER_factions[STRUCTURE_faction_id - 1].FACTIONscore -= GlobalVars.WORLD_OPTIONS_fraction_drop_per_shot;
+						}
 						STRUCTURE_emergency = true;
 						// The delay shrinks with sector level. For example, at level 5 it is 60 -
 						// 30 + (5..29) = 35..59 seconds. STRUCTURE_emergency is never cleared in
