@@ -100,7 +100,7 @@ public class fps_editor : MonoBehaviour
             this.rotation.y = this.transform.eulerAngles.y / mouse_speed;
             // Brings the mouse-look state in line with the new angles so the view does not jump
             // back.
-            this.rotation.x = this.CameraHead.transform.localEulerAngles.x / mouse_speed;
+            this.rotation.x = Mathf.DeltaAngle(0f, this.CameraHead.transform.localEulerAngles.x) / mouse_speed;
 
             // move player instead of camera
             controller.Move(new Vector3(0f, moveDirection.y - gravity * 1f, 0) * 1f);

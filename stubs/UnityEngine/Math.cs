@@ -505,6 +505,14 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0f, 1f);
 
+        // The shortest signed turn from current to target, in -180..180 degrees.
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (target - current) % 360f;
+            if (delta < 0f) delta += 360f;
+            return delta > 180f ? delta - 360f : delta;
+        }
+
         // 2D gradient noise (Perlin), mapped to 0..1.
         static readonly int[] perm = MakePerm();
 
