@@ -87,7 +87,7 @@ public class interior_fps : MonoBehaviour
 		if (focus_mode && focus_target != null) {
 
 			Quaternion lookRotation = Quaternion.LookRotation (focus_target.transform.position - transform.position);
-			transform.eulerAngles = new Vector2 (transform.eulerAngles.x, Mathf.Lerp (transform.eulerAngles.y, lookRotation.eulerAngles.y, Time.deltaTime *2.0f));
+			transform.eulerAngles = new Vector2 (transform.eulerAngles.x, Mathf.LerpAngle (transform.eulerAngles.y, lookRotation.eulerAngles.y, Time.deltaTime *2.0f));
 
 			Quaternion lookRotationHead = Quaternion.Lerp (CameraHead.transform.rotation, Quaternion.LookRotation (focus_target.transform.position - CameraHead.transform.position), Time.deltaTime * 2.0f);
 			CameraHead.transform.localEulerAngles = new Vector2 (lookRotationHead.eulerAngles.x, CameraHead.transform.localEulerAngles.y);
@@ -96,7 +96,7 @@ public class interior_fps : MonoBehaviour
 			// These are rescaled into the divided form so that mouse look resumes from the focused
 			// angle without a jump once focus ends.
 			rotation.y = transform.eulerAngles.y / mouse_speed;
-			rotation.x = CameraHead.transform.localEulerAngles.x / mouse_speed;
+			rotation.x = Mathf.DeltaAngle (0f, CameraHead.transform.localEulerAngles.x) / mouse_speed;
 
 
 			controller.Move(new Vector3(0f, moveDirection.y - gravity, 0f));

@@ -513,6 +513,8 @@ namespace UnityEngine
             return delta > 180f ? delta - 360f : delta;
         }
 
+        public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp(t, 0f, 1f);
+
         // 2D gradient noise (Perlin), mapped to 0..1.
         static readonly int[] perm = MakePerm();
 
