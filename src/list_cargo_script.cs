@@ -490,10 +490,10 @@ public class list_cargo_script : MonoBehaviour {
 				}
 			}
 		}
-		// Undocked, a ship item released anywhere except panels 5 and 1 is ejected into space. The
+		// Undocked, a ship item released anywhere except panels 5, 1 and 27 is ejected into space. The
 		// whole stack (CARGO_qty) is dropped, not drag_qty, and this entry is destroyed.
 		if(!GlobalVars.PLAYER_isdocked && CARGO_location=="SHIP") {
-			if(!MAIN_gui.checkMouseOverUIPanel(5) && !MAIN_gui.checkMouseOverUIPanel(1) && !MAIN_transfer_step_complete) {
+			if(!MAIN_gui.checkMouseOverUIPanel(5) && !MAIN_gui.checkMouseOverUIPanel(1) && !MAIN_gui.checkMouseOverUIPanel(27) && !MAIN_transfer_step_complete) {
 				// Eject item into space
 				GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().dropCargo(CARGO_id, CARGO_qty);
 				mouse_over_item.SetActive(false);
