@@ -479,9 +479,8 @@ public class list_dock_script : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The ship rows are matched by a substring of the icon name, so every SHIP row whose path
-	/// contains that name is moved to this station and sector with both flags cleared. The last
-	/// match becomes the one recorded.
+	/// The ship row is matched by this entry's save path, so only that SHIP row is moved to this
+	/// station and sector with both flags cleared.
 	/// </summary>
 	public void moveShipToStation()
 	{
@@ -493,7 +492,7 @@ public class list_dock_script : MonoBehaviour
 		foreach (string line in array)
 		{
 			string[] row = line.Split(';');
-			if (row[0] == "SHIP" && row[1].Contains(HSHIP_icon_filename))
+			if (row[0] == "SHIP" && row[1] == SHIP_fullpath_file)
 			{
 				save_string = save_string + row[0] + ";" + row[1] + ";False;False;" + GlobalVars.PLAYER_STATION_filename + ";" + GlobalVars.PLAYER_sector + ";" + row[6] + ";" + row[7] + ";" + row[8] + "\r\n";
 				ship_filename_to_move = row[1];
