@@ -181,10 +181,10 @@ public class list_galaxy_map_item : MonoBehaviour{
 			foreach(PLAYER_MISSION pm in GlobalVars.PLAYER_missions){
 				string test_sector = "";
 				string[] mdata = pm.MISSIONdata.Split('#');
-				// A mission with fewer than five '#' fields ends the whole scan, and the colour
-				// already chosen is kept.
+				// A mission with fewer than five '#' fields is skipped, and the scan moves on to
+				// the next mission.
 				if(mdata.Length < 5){
-					return;
+					continue;
 				}
 				string[] from_sector_data = mdata[1].Split('_');
 				string[] to_sector_data = mdata[2].Split('_');
@@ -379,25 +379,25 @@ public class list_galaxy_map_item : MonoBehaviour{
 		fuel_count = 0;
 		// Fuel items are tried in a fixed order: 11, then 400, 401 and 402. DBvalue_10 is used as
 		// the units per item. Only the first item with enough stock is spent.
-		if(GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().checkShipForCargo(11, Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[11].DBvalue_10)))==true){
+		if(GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().checkShipForCargo(11, 1+Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[11].DBvalue_10)))==true){
 			fuel_type_id = 11;
-			// The amount removed is one more than the amount the check asked for, and it is
-			// negative because addToShipCargo subtracts it. Example: 49 fuel at 10 units per item
-			// checks for 5 and removes 6, so fuel_count is -6.
+			// The amount removed is the amount the check asked for, and it is negative because
+			// addToShipCargo subtracts it. Example: 49 fuel at 10 units per item checks for 6
+			// and removes 6, so fuel_count is -6.
 			fuel_count = (1+Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[fuel_type_id].DBvalue_10)))*-1;
 			GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().addToShipCargo(fuel_type_id, (1+Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[fuel_type_id].DBvalue_10)))*-1);
 		}else
-		if(GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().checkShipForCargo(400, Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[400].DBvalue_10)))==true){
+		if(GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().checkShipForCargo(400, 1+Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[400].DBvalue_10)))==true){
 			fuel_type_id = 400;
 			fuel_count = (1+Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[fuel_type_id].DBvalue_10)))*-1;
 			GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().addToShipCargo(400, fuel_count);
 		}else
-		if(GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().checkShipForCargo(401, Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[401].DBvalue_10)))==true){
+		if(GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().checkShipForCargo(401, 1+Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[401].DBvalue_10)))==true){
 			fuel_type_id = 401;
 			fuel_count = (1+Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[fuel_type_id].DBvalue_10)))*-1;
 			GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().addToShipCargo(fuel_type_id, fuel_count);
 		}else
-		if(GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().checkShipForCargo(402, Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[402].DBvalue_10)))==true){
+		if(GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().checkShipForCargo(402, 1+Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[402].DBvalue_10)))==true){
 			fuel_type_id = 402;
 			fuel_count = (1+Mathf.RoundToInt(fuel_req/float.Parse(GlobalDatabase.DBITEMS[fuel_type_id].DBvalue_10)))*-1;
 			GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().addToShipCargo(402, fuel_count);
