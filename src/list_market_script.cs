@@ -188,7 +188,7 @@ public class list_market_script: MonoBehaviour {
 		}
 
 		//get Market_demand array from the currently docked Station
-		string[] tmp_market_demand = GlobalDatabase.STAITEMS [tmp_sd_obj_id].STATIONmarket_demand.Split (',');
+		string[] tmp_market_demand = GlobalDatabase.STAITEMS [tmp_sd_obj_id].STATIONmarket_demand.Split (new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
 
 		float tmp_fin_price = MARKET_price;
 
