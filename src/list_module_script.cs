@@ -347,6 +347,11 @@ public class list_module_script : MonoBehaviour
                 // state because the quantity is still below 1.
                 reloadAmmo();
             }
+            else
+            {
+                MODULE_ammo_qty = 0;
+                MODULE_loaded_ammo_item = null;
+            }
         }
     }
 
