@@ -91,7 +91,7 @@ public class list_npc_hud_script : MonoBehaviour
 				
 				
 				
-				ship_details += "\nShield: " + target.GetComponent<NPC_SHIP>().SHIP_max_shield.ToString("F0") + " / " + target.GetComponent<NPC_SHIP>().SHIP_max_shield.ToString("F0");
+				ship_details += "\nShield: " + target.GetComponent<NPC_SHIP>().SHIP_shield.ToString("F0") + " / " + target.GetComponent<NPC_SHIP>().SHIP_max_shield.ToString("F0");
 				ship_details += "\nArmor: " + target.GetComponent<NPC_SHIP>().SHIP_armor.ToString("F0") + " / " +  target.GetComponent<NPC_SHIP>().SHIP_max_armor.ToString("F0");
 				ship_details += "\nCargo: " + target.GetComponent<NPC_SHIP>().SHIP_cargo.ToString("F0") + " / " + target.GetComponent<NPC_SHIP>().SHIP_max_cargo.ToString("F0");
 				ship_details += "\nEnergy: " + target.GetComponent<NPC_SHIP>().SHIP_energy.ToString("F0") + " / " + target.GetComponent<NPC_SHIP>().SHIP_max_energy.ToString("F0");
