@@ -105,14 +105,14 @@ public class list_target_hud_script : MonoBehaviour
 				}
 			}
 
-			// The law check runs after the raider/hostile check and also matches hostile ships, so
-			// a hostile ship ends up with the green pulser colour.
+			// The law check runs after the raider/hostile check and skips hostile ships, so
+			// a hostile ship keeps the red pulser colour.
 			if (TARGET_gameobject.tag == "NPC_SHIP" ) {
 				if (TARGET_gameobject.GetComponent<NPC_SHIP> ().SHIP_is_raider == true || TARGET_gameobject.GetComponent<NPC_SHIP> ().SHIP_is_hostile == true) {
 					TARGET_img_pulser.color = new Color32 (255, 50, 50, 255);
 				}
 				
-				if (TARGET_gameobject.GetComponent<NPC_SHIP> ().SHIP_is_law == true || TARGET_gameobject.GetComponent<NPC_SHIP> ().SHIP_is_hostile == true) {
+				if (TARGET_gameobject.GetComponent<NPC_SHIP> ().SHIP_is_law == true && TARGET_gameobject.GetComponent<NPC_SHIP> ().SHIP_is_hostile == false) {
 					TARGET_img_pulser.color = new Color32 (25, 255, 50, 255);
 				}
 
@@ -510,9 +510,9 @@ public class list_target_hud_script : MonoBehaviour
 					GameObject msgbox = MAIN_gui.GO.GetComponent<MAIN_gui>().panel_msgbox;
 					msgbox.SetActive(true);
 					msgbox.GetComponent<PANEL_msgbox>().MSGBOX_title.text = "Warp Gate Access Denied.";
-					// This message reads the entry before sel_goto_id. When sel_goto_id is 0 that
-					// index is -1, because the guard above only protects the condition.
-					msgbox.GetComponent<PANEL_msgbox>().MSGBOX_body.text = "You have not cleared the previous sector of all raiders. This gate will remain locked until " + GlobalDatabase.SECITEMS[sel_goto_id-1].SECname + " has been cleared.";
+					// This message reads the entry before sel_goto_id. When sel_goto_id is 0 it
+					// reads entry 0 instead.
+					msgbox.GetComponent<PANEL_msgbox>().MSGBOX_body.text = "You have not cleared the previous sector of all raiders. This gate will remain locked until " + GlobalDatabase.SECITEMS[Mathf.Max( sel_goto_id - 1 , 0 )].SECname + " has been cleared.";
 					if( GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP>().SHIP_autowarp ) {
 						msgbox.GetComponent<PANEL_msgbox>().MSGBOX_body.text += "\n\nYour AUTOWARP has been toggled OFF.";
 					}
