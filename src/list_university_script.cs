@@ -202,6 +202,7 @@ public class list_university_script : MonoBehaviour {
 			if ( SKILL_img_state.activeSelf ) {
 				SKILL_img_state.SetActive( false );
 			}
+			SKILL_is_training = false;
 
 			if ( (SKILL_level-1) < SKILL_max_level ) {
 				var_detail_2.text = "Train to Level: " + SKILL_level.ToString();
