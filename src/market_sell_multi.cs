@@ -238,7 +238,8 @@ public class market_sell_multi : MonoBehaviour {
         bool missing_item = false;
         float val = 0.0f;
         foreach(GameObject obj in market_items_list){
-            // A null entry keeps the previous entry's values, so it is processed again.
+            // A null entry is skipped.
+            if(obj == null){ continue; }
             if(obj != null){
                 i = obj.GetComponent<list_cargo_script>().CARGO_id;
                 b = obj.GetComponent<list_cargo_script>().CARGO_qty;
