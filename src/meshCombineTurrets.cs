@@ -39,9 +39,11 @@ public class meshCombineTurrets : MonoBehaviour
 	
 	public void meshPartCombine(Transform part)
 	{
-		// The gun is hidden while the hull combines, so its meshes are not merged into the hull;
-		// it is switched back on when the gun itself is combined.
+		// The gun and launcher are hidden while the hull combines, so their meshes are not merged
+		// into the hull; each is switched back on when it is combined itself.
 		if(part == TURRET_hull && TURRET_gun != null) { TURRET_gun.gameObject.SetActive(false); }
+		if(part == TURRET_hull && TURRET_launcher != null) { TURRET_launcher.gameObject.SetActive(false); }
+		if(part == TURRET_launcher) { TURRET_launcher.gameObject.SetActive(true); }
 		if(part == TURRET_gun)
 		{
 			TURRET_gun.gameObject.SetActive(true);
