@@ -49,7 +49,7 @@ public class meshgen_asteroid : MonoBehaviour
 			astroidpart.transform.SetParent(transform);
 			
 			//randomize placement and size
-			astroidpart.transform.position = new Vector3(Random.Range(-wopp, wopp),Random.Range(-wopp, wopp),Random.Range(-wopp, wopp));
+			astroidpart.transform.localPosition = new Vector3(Random.Range(-wopp, wopp),Random.Range(-wopp, wopp),Random.Range(-wopp, wopp));
 			// Each later part gets smaller by 0.085 per index. The fourth part (xx = 3) is scaled
 			// between 0.245 and 0.745.
 			astroidpart.transform.localScale = new Vector3(Random.Range(min_size-(xx*reduc),size-(xx*reduc)),Random.Range(min_size-(xx*reduc),size-(xx*reduc)),Random.Range(min_size-(xx*reduc),size-(xx*reduc)));
@@ -67,9 +67,8 @@ public class meshgen_asteroid : MonoBehaviour
         while (i < meshFilters.Length)
         {
             combine[i].mesh = meshFilters[i].sharedMesh;
-            // World matrices are used, so the result lines up only while this object sits at the
-            // origin without rotation or scaling.
-            combine[i].transform = meshFilters[i].transform.localToWorldMatrix;
+            // Matrices are taken relative to this object, so the result lines up wherever it sits.
+            combine[i].transform = transform.worldToLocalMatrix * meshFilters[i].transform.localToWorldMatrix;
             meshFilters[i].gameObject.SetActive(false);
 
             i++;
