@@ -135,11 +135,10 @@ public class market_sell_item : MonoBehaviour
         bool in_supply = false;
         if (station_id > -1)
         {
-            // Both lists are comma-separated item ids. int.Parse throws on an empty or non-numeric
-            // entry, so an empty list or a trailing comma in the station data would break this
-            // dialog.
-            string[] bdemand = GlobalDatabase.STAITEMS[station_id].STATIONmarket_demand.Split(',');
-            string[] bsupply = GlobalDatabase.STAITEMS[station_id].STATIONmarket_supply.Split(',');
+            // Both lists are comma-separated item ids. Empty entries, as an empty list or a trailing
+            // comma gives, are left out; int.Parse throws on a non-numeric one.
+            string[] bdemand = GlobalDatabase.STAITEMS[station_id].STATIONmarket_demand.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] bsupply = GlobalDatabase.STAITEMS[station_id].STATIONmarket_supply.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
             foreach (string bddat in bdemand)
             {
                 if (ITEM_id == int.Parse(bddat))

@@ -121,10 +121,10 @@ public class market_sell_multi : MonoBehaviour {
             bool market_supply = false;
             bool market_demand = false;
             if(sta_id > -1){
-                // Each comma-separated entry must parse as an int, or int.Parse throws and the
-                // preview stops partway.
-                string[] sta_demand = GlobalDatabase.STAITEMS[sta_id].STATIONmarket_demand.Split(',');
-                string[] sta_supply = GlobalDatabase.STAITEMS[sta_id].STATIONmarket_supply.Split(',');
+                // Empty entries are left out; every other comma-separated entry must parse as an
+                // int, or int.Parse throws and the preview stops partway.
+                string[] sta_demand = GlobalDatabase.STAITEMS[sta_id].STATIONmarket_demand.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] sta_supply = GlobalDatabase.STAITEMS[sta_id].STATIONmarket_supply.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
                 foreach(string check in sta_demand){
                     if(i == int.Parse(check)){
                         market_demand = true;

@@ -221,7 +221,7 @@ public class PANEL_market : MonoBehaviour
 				}
 			}
 			
-			string[] supply = GlobalDatabase.STAITEMS[i].STATIONmarket_supply.Split(char.Parse(","));
+			string[] supply = GlobalDatabase.STAITEMS[i].STATIONmarket_supply.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			if (supply.Length > 0)
 			{
 				foreach (string item in supply)
@@ -236,7 +236,7 @@ public class PANEL_market : MonoBehaviour
 					MARKET_inventory.Add(new DATABASE_ITEM(GlobalDatabase.DBITEMS[item_id].DBrawdata, item_qty, item_price_mod,""));
 				}
 			}
-			string[] demand = GlobalDatabase.STAITEMS[i].STATIONmarket_demand.Split(char.Parse(","));
+			string[] demand = GlobalDatabase.STAITEMS[i].STATIONmarket_demand.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			if (demand.Length > 0)
 			{
 				foreach (string item in demand)
@@ -321,14 +321,14 @@ public class PANEL_market : MonoBehaviour
 					// The demand and supply multipliers are applied after the clamp. A demanded
 					// item can reach 5x base and a supplied one can drop to 1/16 of base. An id
 					// listed twice is multiplied twice.
-					foreach (string item in GlobalDatabase.STAITEMS[i].STATIONmarket_demand.Split(char.Parse(",")))
+					foreach (string item in GlobalDatabase.STAITEMS[i].STATIONmarket_demand.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 					{
 						if (MARKET_inventory[i_id].DBid == int.Parse(item))
 						{
 							price = price * 2f;
 						} 
 					}
-					foreach (string item in GlobalDatabase.STAITEMS[i].STATIONmarket_supply.Split(char.Parse(",")))
+					foreach (string item in GlobalDatabase.STAITEMS[i].STATIONmarket_supply.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 					{
 						if (MARKET_inventory[i_id].DBid == int.Parse(item))
 						{
@@ -343,6 +343,7 @@ public class PANEL_market : MonoBehaviour
 					}
 				}
 			}
+		MARKET_inventory.RemoveAll(x => x.DBqty == -99);
 		market_loaded = true;
 		loadMarketLog();
 		current_page = 1;
