@@ -75,7 +75,7 @@ public class script_ammo_a : MonoBehaviour {
 
             // Combat skill credit uses raw damage without the modifier, and only for the player or
             // their mercs.
-            if (AMMO_damage > 0f)
+            if ((AMMO_damage > 0f) && (collision.gameObject.tag != "AMMO"))
             {
                 if ((AMMO_owner.tag == "SHIP") || ((AMMO_owner.tag == "NPC_SHIP") && (AMMO_owner.GetComponent<NPC_SHIP>().SHIP_is_merc)))
                 {
