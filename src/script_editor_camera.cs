@@ -82,8 +82,8 @@ public class script_editor_camera : MonoBehaviour {
             scroll = Input.GetAxis ("Mouse ScrollWheel") * -2;
         }
 
-        // camdist itself has no limit. Only the derived distance is clamped.
-        camdist = camdist + scroll;
+        // camdist is kept within the range whose derived distance falls inside distanceMin..distanceMax.
+        camdist = Mathf.Clamp(camdist + scroll, Mathf.Sqrt(distanceMin / zoomSpeed), Mathf.Sqrt(distanceMax / zoomSpeed));
 
         rotationYAxis += velocityX;
         rotationXAxis -= velocityY;
