@@ -37,8 +37,8 @@ public class script_laser_a : MonoBehaviour
     void Update()
     {
         // Range is measured from the owner's current position, so a moving owner changes when the
-        // bolt expires; with no owner the bolt never expires this way.
-        if (LASER_owner != null && Vector3.Distance(LASER_owner.transform.position, gameObject.transform.position) > LASER_range)
+        // bolt expires; with no owner the bolt is removed at once.
+        if (LASER_owner == null || Vector3.Distance(LASER_owner.transform.position, gameObject.transform.position) > LASER_range)
         {
             Destroy(gameObject);
         }
