@@ -177,6 +177,10 @@ public class script_module_cloak : MonoBehaviour
         {
             MODULE_parent_ship.GetComponent<SHIP>().CLOAKTIMER = 0;
             MODULE_is_active = false;
+            if (MODULE_ui_btn != null)
+            {
+                MODULE_ui_btn.GetComponent<list_module_script>().MODULE_is_active = false;
+            }
         }
 
         if (MODULE_ui_btn != null)
