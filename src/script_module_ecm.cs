@@ -336,7 +336,7 @@ public class script_module_ecm : MonoBehaviour{
 			MODULE_damage = MODULE_damage + (MODULE_damage * GlobalVars.PLAYER_buff_ecm_strength);
 
 			MODULE_maxrange = MODULE_maxrange + (MODULE_maxrange * this.MODULE_parent_ship.GetComponent<SHIP>().SHIP_buff_ecm_range);
-			MODULE_energy_use = MODULE_energy_use + (MODULE_energy_use * this.MODULE_parent_ship.GetComponent<SHIP>().SHIP_buff_ecm_energy);
+			MODULE_energy_use = MODULE_energy_use - (MODULE_energy_use * this.MODULE_parent_ship.GetComponent<SHIP>().SHIP_buff_ecm_energy);
 			MODULE_damage = MODULE_damage + (MODULE_damage * this.MODULE_parent_ship.GetComponent<SHIP>().SHIP_buff_ecm_strength);
 			
 			// Floors keep the cycle and energy cost from reaching zero or going negative under
