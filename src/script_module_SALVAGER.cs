@@ -166,12 +166,11 @@ public class script_module_salvager : MonoBehaviour {
             this.rotator.localRotation = Quaternion.Lerp(this.rotator.localRotation, new Quaternion(this.rotator.localRotation.x, 0.0f, this.rotator.localRotation.z, 1f), 0.02f);
             this.elevator.localRotation = Quaternion.Lerp(this.elevator.localRotation, new Quaternion(0.0f, this.elevator.localRotation.y, this.elevator.localRotation.z, 1f), 0.02f);
         }
-        // The light fades toward 0.25 rather than 0. For example, intensity 5 gives tmp = 4.75,
-        // which leaves 0.25. After that, tmp is 0, so the light stays at 0.25.
+        // The light fades by 0.25 each frame down to 0. For example, intensity 5 becomes 4.75.
         if (this.light_fx.intensity > 0.0) {
             this.tmp_intensity = this.light_fx.intensity;
             this.tmp_intensity = Mathf.Clamp(this.tmp_intensity - 0.25f, 0.0f, 5f);
-            this.light_fx.intensity -= this.tmp_intensity;
+            this.light_fx.intensity = this.tmp_intensity;
         }
         if (this.MODULE_is_active) {
             this.fire_timer += (Time.deltaTime*GlobalVars.WORLD_OPTIONS_game_speed);

@@ -183,10 +183,10 @@ public class script_module_beam : MonoBehaviour
         if (light_fx.intensity > 0)
         {
             tmp_intensity = light_fx.intensity;
-            // Fades the light by (intensity - 0.25) clamped to 0..5 each frame, so from 1 it drops
-            // to 0.25 after one frame, then stays there because the subtracted amount becomes 0.
+            // Fades the light by 0.25 each frame, kept within 0..5, so from 1 it is out after four
+            // frames.
             tmp_intensity = Mathf.Clamp(tmp_intensity -= 0.25f, 0, 5);
-            light_fx.intensity -= tmp_intensity;
+            light_fx.intensity = tmp_intensity;
         }
 
         // fire current module if active

@@ -185,7 +185,7 @@ public class script_module_gun : MonoBehaviour {
 			// The light dims by 0.25 each step. At intensity 5 it goes to 4.75, and at 0.25 or
 			// less it goes straight to 0.
 			tmp_intensity = Mathf.Clamp(tmp_intensity = tmp_intensity - 0.25f, 0, 5);
-			light_fx.intensity = light_fx.intensity - tmp_intensity;
+			light_fx.intensity = tmp_intensity;
 		}
 		
 		//--// cycle rate and time accumulation

@@ -187,12 +187,11 @@ public class script_module_launcher : MonoBehaviour {
             elevator.localRotation = Quaternion.Lerp(elevator.localRotation, new Quaternion(0f, elevator.localRotation.y, elevator.localRotation.z, 1f), 0.02f);
         }
 
-        // This subtracts (intensity - 0.25) clamped to 0..5. Any intensity above 0.25 therefore
-        // drops straight to 0.25 in one frame, e.g. 5 becomes 5 - 4.75.
+        // The light fades by 0.25 each frame, kept within 0..5, e.g. 5 becomes 4.75.
         if (light_fx.intensity > 0) {
             tmp_intensity = light_fx.intensity;
             tmp_intensity = Mathf.Clamp((tmp_intensity -= 0.25f), 0, 5f);
-            light_fx.intensity -= tmp_intensity;
+            light_fx.intensity = tmp_intensity;
         }
 
         if (MODULE_is_active) {

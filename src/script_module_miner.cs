@@ -169,7 +169,7 @@ public class script_module_miner : MonoBehaviour {
         }
 
         // The light fades over several steps after a shot set it to 5.
-        if (light_fx.intensity > 0)      {tmp_intensity = light_fx.intensity;tmp_intensity = Mathf.Clamp(tmp_intensity -= 0.25f, 0, 5);light_fx.intensity -= tmp_intensity;}
+        if (light_fx.intensity > 0)      {tmp_intensity = light_fx.intensity;tmp_intensity = Mathf.Clamp(tmp_intensity -= 0.25f, 0, 5);light_fx.intensity = tmp_intensity;}
 
         // fire_timer only counts up while active and is capped at MODULE_cycle_rate, so a full bar
         // means ready. A bound UI button is the source of truth for target and active state, and

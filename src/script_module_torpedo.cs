@@ -227,12 +227,11 @@ public class script_module_torpedo : MonoBehaviour
         {
             tmp_intensity = light_fx.intensity;
 
-            // Each frame the light drops to at most 0.25. Intensity minus clamp(intensity - 0.25)
-            // equals 0.25 when intensity is 0.25 or more, so the flash of 5 vanishes almost at
-            // once.
+            // Each frame the light fades by 0.25, kept within 0..5, so a flash of 5 is out after
+            // twenty frames.
             tmp_intensity = Mathf.Clamp(tmp_intensity -= 0.25f, 0f, 5f);
 
-            light_fx.intensity -= tmp_intensity;
+            light_fx.intensity = tmp_intensity;
         }
 
 

@@ -236,10 +236,9 @@ public class script_module_tractor : MonoBehaviour {
     
     if(light_fx.intensity > 0){
       tmp_intensity = light_fx.intensity;
-      // The muzzle light decays each frame: at intensity 5 the step is 4.75, leaving 0.25, and
-      // below 0.25 the step clamps to 0, so it settles at a small nonzero value.
+      // The muzzle light fades by 0.25 each frame: intensity 5 becomes 4.75, and it stops at 0.
       tmp_intensity = Mathf.Clamp(tmp_intensity -= 0.25f, 0f, 5f);
-      light_fx.intensity -= tmp_intensity;
+      light_fx.intensity = tmp_intensity;
     }
     
     if(MODULE_is_active) {
