@@ -687,7 +687,7 @@ public float MODULE_mobility_modifer;
                     makeJournalData("misc", MODULE_scan_title_final, MODULE_scan_image, MODULE_scan_data_1_final, MODULE_scan_data_2_final, MODULE_scan_data_3_final, MODULE_scan_data_4_final);
                 }//end CRATE
             }
-            else
+            else if (MODULE_parent_ship.tag != "NPC_SHIP")
             {
                 PANEL_notify.GO.GetComponent<PANEL_notify>().addNotify("scan_targets.png", "Target out of Range.", "The target you are attempting to scan is not currently within range for this module to function properly. Fly towards the target as the scanner continues to cycle until your ship is within the required range.");
             }
