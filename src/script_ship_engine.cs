@@ -288,12 +288,12 @@ public class script_ship_engine: MonoBehaviour {
 
                 if (sound_fx_1.isPlaying)
                 {
-                    // Volume is ratio times 100, clamped to 0..90, well above AudioSource's 0..1
-                    // range, so any ratio above 0.01 plays at full volume. Pitch runs 0.25 to
+                    // Volume is ratio times 100, clamped to 0..90 as a percentage and applied to
+                    // the AudioSource as 0..0.9. Pitch runs 0.25 to
                     // 1.25.
                     sound_volume = Mathf.Clamp(engine_sfx_ratio * 100f, 0f, 90f);
                     sound_pitch = Mathf.Clamp(engine_sfx_ratio + engine_sfx_modifier, engine_sfx_modifier, engine_sfx_modifier + 1f);
-                    sound_fx_1.volume = sound_volume;
+                    sound_fx_1.volume = sound_volume / 100f;
                     sound_fx_1.pitch = sound_pitch;
                     // Silence stops the loop; it restarts with a fresh random delay when thrust
                     // returns.
