@@ -57,9 +57,9 @@ public class skill_buy_item : MonoBehaviour
         string error = "";
         this.var_error.text = "";
 
-        // Changes the SKILL_price field itself, so each call applies the discount again. For
-        // example, a price of 1000 with a discount of 0.1 becomes 900, then 810.
-        SKILL_price = SKILL_price - (SKILL_price*SKILL_discount);
+        // Works out the discounted price without changing the SKILL_price field. For
+        // example, a price of 1000 with a discount of 0.1 becomes 900 on every call.
+        float price = SKILL_price - (SKILL_price*SKILL_discount);
 
         GameObject MSGBOX = MAIN_gui.GO.GetComponent<MAIN_gui>().panel_msgbox;
         int SKILL_GLOBAL_train_bonus = this.PANEL_university.GetComponent<PANEL_university>().skills_in_training;
@@ -67,7 +67,7 @@ public class skill_buy_item : MonoBehaviour
         // minimum of 1. For example, with 3 in training, times are tripled.
         if (SKILL_GLOBAL_train_bonus < 1) { SKILL_GLOBAL_train_bonus = 1; }
 
-        if (GlobalVars.PLAYER_credits >= SKILL_price)
+        if (GlobalVars.PLAYER_credits >= price)
         {
             if (GlobalVars.PLAYER_skill_points >= SKILL_points)
             {
@@ -132,7 +132,7 @@ public class skill_buy_item : MonoBehaviour
             if (error == "OK")
             {
                 MAIN_gui.GO.GetComponent<MAIN_gui>().playGUISFX(18);
-                GlobalVars.PLAYER_credits -= SKILL_price;
+                GlobalVars.PLAYER_credits -= price;
                 GlobalVars.PLAYER_skill_points -= SKILL_points;
                 // Stat 52 collects the total skill points spent.
                 GlobalVars.PLAYER_stats[52].STATpoints += SKILL_points;
@@ -142,8 +142,8 @@ public class skill_buy_item : MonoBehaviour
                     this.SKILL_level = 0;
 
                     // A new skill starts at level 0 with both its remaining and total time set to
-                    // the full duration.
-                    GlobalVars.PLAYER_skills.Add(new PLAYER_SKILL(SKILL_id, 0, SKILL_traintime * SKILL_GLOBAL_train_bonus, SKILL_traintime * SKILL_GLOBAL_train_bonus));
+                    // the duration less the university buff, as an owned skill's next level is.
+                    GlobalVars.PLAYER_skills.Add(new PLAYER_SKILL(SKILL_id, 0, (SKILL_traintime - (SKILL_traintime * GlobalVars.PLAYER_buff_university_train_speed)) * SKILL_GLOBAL_train_bonus, (SKILL_traintime - (SKILL_traintime * GlobalVars.PLAYER_buff_university_train_speed)) * SKILL_GLOBAL_train_bonus));
                 }
 
                 PANEL_pilot.SendMessage("showSkillsBox_A");
@@ -162,7 +162,7 @@ public class skill_buy_item : MonoBehaviour
                     MSGBOX.GetComponent<PANEL_msgbox>().updateMsg();
                 }
 
-                this.PANEL_university.GetComponent<PANEL_university>().updateUniversityLog((this.SKILL_level + 1).ToString(), this.convertToTime(this.SKILL_traintime * SKILL_GLOBAL_train_bonus), this.SKILL_name, this.SKILL_price.ToString("F1"), GameObject.Find("panel_STATION").GetComponent<PANEL_station>().txt_station_name.text);
+                this.PANEL_university.GetComponent<PANEL_university>().updateUniversityLog((this.SKILL_level + 1).ToString(), this.convertToTime(this.SKILL_traintime * SKILL_GLOBAL_train_bonus), this.SKILL_name, price.ToString("F1"), GameObject.Find("panel_STATION").GetComponent<PANEL_station>().txt_station_name.text);
                 this.gameObject.SetActive(false);
             }
             else
@@ -190,9 +190,9 @@ public class skill_buy_item : MonoBehaviour
     public string convertToTime(float time_secs)
     {
 
-        // Only the minutes within the current hour are shown, rounded up. For example, 3700 s
-        // shows as "2 min" and 7200 s as "0 min".
-        return Mathf.CeilToInt((time_secs % 3600) / 60).ToString() + " min";
+        // The whole duration is shown in minutes, rounded up. For example, 3700 s
+        // shows as "62 min" and 7200 s as "120 min".
+        return Mathf.CeilToInt(time_secs / 60).ToString() + " min";
     }
 
 }
