@@ -44,8 +44,8 @@ public class tool3d_stick_script : MonoBehaviour
     void OnMouseDrag() 
     {
       if (editor_cam.GetComponent<script_ship_editor_camera>().checkMouseOverUI()==false){
-        // stick_type must be green, red or blue. Otherwise newpos stays Vector3.zero.
-        Vector3 newpos = Vector3.zero;
+        // stick_type must be green, red or blue. Otherwise newpos stays at the current position.
+        Vector3 newpos = transform.parent.parent.position;
         float z = editor_cam.WorldToScreenPoint(transform.position).z;
         Vector3 mouse = editor_cam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, z));
 
