@@ -2268,11 +2268,11 @@ public class NPC_SHIP : MonoBehaviour
 					}
 					else if ( LINE [0] == "CARGO" )      //used for loading in initial ship cargo
 					{
-						int CARGO_SLOT = int.Parse (LINE [1]);
+						int CARGO_QTY = int.Parse (LINE [1]);
 						int CARGO_ID = int.Parse (LINE [2]);
 						// LINE[1] is passed in as the quantity argument and LINE[2] as the item
 						// id.
-						addToShipCargo (CARGO_ID, CARGO_SLOT);
+						addToShipCargo (CARGO_ID, CARGO_QTY);
 					}
 					else
 					{

@@ -1933,11 +1933,11 @@ public class SHIP : MonoBehaviour
                 }
                 else if (raw_split[0] == "CARGO")
                 {
-                    int raw_item_id = int.Parse(raw_split[1]);
-                    int raw_qty = int.Parse(raw_split[2]);
+                    int raw_qty = int.Parse(raw_split[1]);
+                    int raw_item_id = int.Parse(raw_split[2]);
                     // Cargo is added while max cargo is still 0, since stats are only computed
                     // later. loadToShipCargo takes everything in that case.
-                    loadToShipCargo(raw_qty, raw_item_id);
+                    loadToShipCargo(raw_item_id, raw_qty);
                 }
                 else if (raw_split[0] == "DRONE")
                 {
@@ -2199,11 +2199,11 @@ public class SHIP : MonoBehaviour
             {
                 if (raw_split[0] == "MODULE" || raw_split[0] == "PMODULE")
                 {
-                    // The slot comes from field 2 and the item id from field 1. Fields 3 to 5
+                    // The slot comes from field 1 and the item id from field 2. Fields 3 to 5
                     // (durability, mobility text, ammo id) are optional, so shorter lines still
                     // load.
-                    int item_slot_id = int.Parse(raw_split[2]);
-                    int item_id = int.Parse(raw_split[1]);
+                    int item_slot_id = int.Parse(raw_split[1]);
+                    int item_id = int.Parse(raw_split[2]);
                     int mod_avg_mobility = 0;
                     int module_ammo_id = 0;
                     string mod_mob_written = "";
@@ -2223,7 +2223,7 @@ public class SHIP : MonoBehaviour
                         module_ammo_id = int.Parse(raw_split[5]);
                     }
 
-                    addModuleToShip(item_slot_id, item_id, false, "", mod_avg_mobility, mod_mob_written, module_ammo_id);
+                    addModuleToShip(item_id, item_slot_id, false, "", mod_avg_mobility, mod_mob_written, module_ammo_id);
                 }
             }
         }

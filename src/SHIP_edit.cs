@@ -254,8 +254,8 @@ public class SHIP_edit : MonoBehaviour
                 }
                 else if (txt[0] == "CARGO")
                 {
-                    int i_id = int.Parse(txt[1]);
-                    int amount = int.Parse(txt[2]);
+                    int amount = int.Parse(txt[1]);
+                    int i_id = int.Parse(txt[2]);
                 }
                 else
                 {
