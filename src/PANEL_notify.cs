@@ -43,14 +43,9 @@ public class PANEL_notify : MonoBehaviour
         // gets a new row.
         if (last_notify != null && last_notify.GetComponent<item_notify>().MSG_title.text == title) { last_notify.GetComponent<item_notify>().MSG_count += 1; return; }
         //cull list below
-        int c = 0;
         // Destroys at most one child, the oldest (first), per call once 13 rows exist, so a list
         // already over 13 shrinks by one row per new alert rather than all at once.
-        foreach (Transform child in notify_scrollbox.transform)
-        {
-            c++;
-            if (c > 12) { UnityEngine.GameObject.Destroy(notify_scrollbox.transform.GetChild(0).gameObject); break; }
-        }
+        if (notify_scrollbox.transform.childCount > 12) { UnityEngine.GameObject.Destroy(notify_scrollbox.transform.GetChild(0).gameObject); }
         //add new
         GameObject go;
         go = (GameObject)Instantiate(item_notify);

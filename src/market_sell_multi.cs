@@ -240,13 +240,11 @@ public class market_sell_multi : MonoBehaviour {
         foreach(GameObject obj in market_items_list){
             // A null entry is skipped.
             if(obj == null){ continue; }
-            if(obj != null){
-                i = obj.GetComponent<list_cargo_script>().CARGO_id;
-                b = obj.GetComponent<list_cargo_script>().CARGO_qty;
-                loc = obj.GetComponent<list_cargo_script>().CARGO_location;
-                go = obj.GetComponent<list_cargo_script>().CARGO_gameobject;
-                val = obj.GetComponent<list_cargo_script>().CARGO_marketprice;
-            }
+            i = obj.GetComponent<list_cargo_script>().CARGO_id;
+            b = obj.GetComponent<list_cargo_script>().CARGO_qty;
+            loc = obj.GetComponent<list_cargo_script>().CARGO_location;
+            go = obj.GetComponent<list_cargo_script>().CARGO_gameobject;
+            val = obj.GetComponent<list_cargo_script>().CARGO_marketprice;
             bool itemfound = false;
             // An item that is not present at its recorded location aborts the batch below. This
             // guards against cargo moved after the preview was built.

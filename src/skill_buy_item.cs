@@ -143,7 +143,8 @@ public class skill_buy_item : MonoBehaviour
 
                     // A new skill starts at level 0 with both its remaining and total time set to
                     // the duration less the university buff, as an owned skill's next level is.
-                    GlobalVars.PLAYER_skills.Add(new PLAYER_SKILL(SKILL_id, 0, (SKILL_traintime - (SKILL_traintime * GlobalVars.PLAYER_buff_university_train_speed)) * SKILL_GLOBAL_train_bonus, (SKILL_traintime - (SKILL_traintime * GlobalVars.PLAYER_buff_university_train_speed)) * SKILL_GLOBAL_train_bonus));
+                    float traintime = (SKILL_traintime - (SKILL_traintime * GlobalVars.PLAYER_buff_university_train_speed)) * SKILL_GLOBAL_train_bonus;
+                    GlobalVars.PLAYER_skills.Add(new PLAYER_SKILL(SKILL_id, 0, traintime, traintime));
                 }
 
                 PANEL_pilot.SendMessage("showSkillsBox_A");
