@@ -56,8 +56,6 @@ public class BILLBOARD : MonoBehaviour {
           if(BILLBOARD_sprite_ad == null) { BILLBOARD_image_counter = 0; BILLBOARD_timer = 0f; }
         }
         
-        // Clearing the type stops the image branch from running again on later frames.
-        BILLBOARD_type = "";
         return;
       }
       // ---------------

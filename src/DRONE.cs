@@ -1046,7 +1046,7 @@ public class DRONE : MonoBehaviour {
 			DRONE_max_hp += DRONE_max_hp * GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP> ().SHIP_buff_drone_armor;
 			DRONE_speed += DRONE_speed * GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP> ().SHIP_buff_drone_speed;
 			DRONE_cargo_max += DRONE_cargo_max * GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP> ().SHIP_buff_drone_cargo;
-			DRONE_range += DRONE_range * GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP> ().SHIP_buff_drone_armor;
+			DRONE_range += DRONE_range * GlobalGUIVars.SHIP_gameobject.GetComponent<SHIP> ().SHIP_buff_drone_range;
 
 
 			// The ship's drone strength is added to each skill buff before multiplying. For

@@ -7,9 +7,9 @@ public class MAIN_launcher : MonoBehaviour
     public GameObject[] sponsor_logo;
     void Start()
     {
-        loadSponsors();
         // Title scene loads 2.5 seconds after start.
         Invoke("launchAstrox", 2.5f);
+        loadSponsors();
     }
 
     // Update is called once per frame

@@ -103,15 +103,15 @@ public class STAR : MonoBehaviour {
             if (GlobalVars.GAME_OPTIONS_map_editor_mode) {
                 GameObject panel = GameObject.Find ("panel_map_editor"); 
                 panel.GetComponent<PANEL_map_editor>().selected_map_object_line_id = STAR_line_id;
-                // The map editor record puts y before x, unlike the station record, which writes
-                // x, y, z.
                 string map_data = 
                     "STAR" + ";" + 
                     "object" + ";" +
                     "1" + ";" +
-                    this.transform.position.y.ToString("F1") + ";" +
                     this.transform.position.x.ToString("F1") + ";" +
-                    this.transform.position.z.ToString("F1");
+                    this.transform.position.y.ToString("F1") + ";" +
+                    this.transform.position.z.ToString("F1") + ";" +
+                    STAR_scale.ToString("F1") + ";" +
+                    STAR_light_radius.ToString("F1");
                 panel.GetComponent<PANEL_map_editor>().editMapData(map_data);     
             } 
             else 

@@ -143,9 +143,10 @@ public class script_module_torpedo : MonoBehaviour
         MODULE_size = float.Parse(SPLIT_items[7]);
         MODULE_baseprice = float.Parse(SPLIT_items[8]);
         MODULE_prefab_id = int.Parse(SPLIT_items[9]);
-        // The ammo type is fixed at 3 and the record's field 10 is ignored. loadNPCAmmo matches
-        // this value against the cargo item DBsubclass.
-        MODULE_ammo_type_id = int.Parse("3");
+        // The ammo type is fixed at 7, the torpedo type list_module_script gives a Torpedo
+        // Launcher, and the record's field 10 is ignored. loadNPCAmmo matches this value against
+        // the cargo item DBsubclass.
+        MODULE_ammo_type_id = int.Parse("7");
         MODULE_projectile_id = int.Parse(SPLIT_items[11]);
         MODULE_is_stackable = bool.Parse(SPLIT_items[12]);
         MODULE_cycle_rate = float.Parse(SPLIT_items[13]);
@@ -568,10 +569,9 @@ public class script_module_torpedo : MonoBehaviour
 
 
 
-        // Parents other than "SHIP" and "NPC_SHIP" get 0 here, so this check blocks them unless
-        // the energy use is 0 or less. Unlike the searchlight, energy is checked but never
-        // deducted.
-        float min_energy_needed = 0;
+        // Parents with no energy store, such as structures, start from a large default so the
+        // energy test passes. Unlike the searchlight, energy is checked but never deducted.
+        float min_energy_needed = 10000f;
 
         if (MODULE_parent_ship.tag == "SHIP")
         {

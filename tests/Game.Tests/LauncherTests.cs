@@ -25,4 +25,14 @@ public class LauncherTests
         Assert.Equal(new[] { "boot", "title" }, EngineHost.loadedScenes);
         Assert.Empty(Debug.exceptions);
     }
+
+    [Fact]
+    public void Launcher_without_its_config_file_still_loads_the_title()
+    {
+        string data = TestData.Copy();
+        File.Delete(data + "/MOD/game_config.txt");
+        Scenes.Boot(data);
+        EngineHost.RunSeconds(2.6f);
+        Assert.Contains("title", EngineHost.loadedScenes);
+    }
 }

@@ -347,9 +347,12 @@ public class PilotOptionsJournalTests
         Assert.Equal("Haven", editor.edit_object_box[2].text);
         editor.edit_object_box[2].text = "Haven Reach";
         editor.editInputBox();
+        // A star clicked in the editor gives back its line as the sector holds it: x, y, z, scale, light radius.
+        GameObject.FindWithTag("STAR").SendMessage("OnMouseUp");
         editor.saveMapData();
         EngineHost.RunSeconds(1f);
         Assert.Contains("SECTOR;name;Haven Reach;", File.ReadAllLines(Save(data, "sectors/sector_0.txt")));
+        Assert.Contains("STAR;object;1;3000.0;500.0;-4000.0;1.0;6000.0", File.ReadAllLines(Save(data, "sectors/sector_0.txt")));
         Assert.Equal("Haven Reach", GlobalVars.SECTOR_name);
         // A line of a kind the sector lacks is added at the end and saved.
         editor.addNewMapItem("ALIEN;x");

@@ -411,6 +411,7 @@ public class WorldTests
         Ship.removeModuleFromShip("Passive Module", 1);
         Ship.addModuleToShip(114, 1, false, "", 0, "", 0);
         EngineHost.RunFrame();
+        Ship.SHIP_specials_raw = "Drone Range#0.5,Drone Armor#0.2";
         Ship.updateShipStats();
         Assert.Equal(1, Ship.SHIP_max_drones);
         var cloud = GameObject.FindGameObjectsWithTag("RESOURCE").Select(r => r.GetComponent<RESOURCE>()).First(r => r.RESOURCE_id == 11);
@@ -420,6 +421,8 @@ public class WorldTests
         EngineHost.RunFrame();
         var drone = GameObject.FindGameObjectsWithTag("DRONE").Single().GetComponent<DRONE>();
         Assert.Equal(0, Ship.checkShipCargoForQty(71));
+        // The ship's drone range special stretches the drone's 800 range, its armour special does not.
+        Assert.Equal(800f * (1 + GlobalVars.PLAYER_buff_drone_range) * 1.5f, drone.DRONE_range, 1);
         Ship.addToShipTargeting(cloud.gameObject);
         Ship.SHIP_target = cloud.gameObject;
         fleet.showDroneList();
@@ -441,6 +444,8 @@ public class WorldTests
     public void Structures_deploy_from_kits_build_on_a_timer_link_power_dock_open_a_locked_lockbox_and_take_an_upgrade()
     {
         string data = Undocked();
+        string template = data + "/MOD/structures/structure_dock_1.txt";
+        File.WriteAllText(template, File.ReadAllText(template).Replace("<PARTS>", "MODSLOT;module_slot;1;97;0.0;5.0;0.0;0.00;0.00;0.00\r\nMODULE;1;106\r\n<PARTS>") + "CARGO;4;82\r\n");
         var built = Deploy(90, 91);
         var platform = built.Single(b => b.STRUCTURE_type == "Dock");
         var generator = built.Single(b => b.STRUCTURE_type == "Generator");
@@ -454,6 +459,16 @@ public class WorldTests
         Assert.Equal(generator.gameObject, platform.STRUCTURE_powered_by);
         Assert.Equal(generator.STRUCTURE_gen_power_rate, platform.STRUCTURE_gen_power_rate);
         Assert.True(platform.STRUCTURE_has_power);
+
+        // Powered, its torpedo launcher fires at a raider that comes in range, from the torpedoes in its hold.
+        var raider = GameObject.FindGameObjectsWithTag("NPC_SHIP").Single();
+        raider.GetComponent<NPC_SHIP>().SHIP_is_raider = true;
+        for (int i = 0; i < 1500 && Object.FindObjectsOfType<script_torpedo_a>().Length == 0; i++)
+        {
+            raider.transform.position = platform.transform.position + new Vector3(0, 0, 1000);
+            EngineHost.RunFrame();
+        }
+        Assert.NotEmpty(Object.FindObjectsOfType<script_torpedo_a>());
 
         // Docked inside, the locker stays shut until the pilot holds its plot key.
         Dock(platform);
