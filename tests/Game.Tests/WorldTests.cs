@@ -463,11 +463,7 @@ public class WorldTests
         // Powered, its torpedo launcher fires at a raider that comes in range, from the torpedoes in its hold.
         var raider = GameObject.FindGameObjectsWithTag("NPC_SHIP").Single();
         raider.GetComponent<NPC_SHIP>().SHIP_is_raider = true;
-        for (int i = 0; i < 1500 && Object.FindObjectsOfType<script_torpedo_a>().Length == 0; i++)
-        {
-            raider.transform.position = platform.transform.position + new Vector3(0, 0, 1000);
-            EngineHost.RunFrame();
-        }
+        Hold(raider, 30f, () => Object.FindObjectsOfType<script_torpedo_a>().Length > 0, 1000);
         Assert.NotEmpty(Object.FindObjectsOfType<script_torpedo_a>());
 
         // Docked inside, the locker stays shut until the pilot holds its plot key.
